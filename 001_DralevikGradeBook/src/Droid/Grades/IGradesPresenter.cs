@@ -1,0 +1,14 @@
+using Android.App;
+using Android.Content;
+
+namespace Dralevik.GradeBook.Droid.Grades
+{
+    interface IGradesPresenter
+    {
+        /// <summary>
+        /// Loads student averages and grades for one marking period in one section.
+        /// </summary>
+        void GetAllColumns(Activity _activity,Context context, int mpId, int sectionid);
+        void ErrorToLoadAllColumns();
+    }
+}
