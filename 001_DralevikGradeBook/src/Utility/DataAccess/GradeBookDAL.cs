@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SQLite;
-using Android.OS;
 using System.IO;
 using Dralevik.GradeBook.Utility.Common;
 

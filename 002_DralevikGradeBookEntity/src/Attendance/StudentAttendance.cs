@@ -1,0 +1,21 @@
+namespace Dralevik.GradeBook.Entity.Attendance
+{
+    /// <summary>
+    /// One student's attendance on the loaded day; a null AttCode is PRESENT.
+    /// </summary>
+    public class StudentAttendance
+    {
+        public int StudentID { get; set; }
+        public string StudentName { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string AttCode { get; set; }
+        public string AttCodeDescription { get; set; }
+        public int AttCodeID { get; set; }
+        public string AttendanceColorCode { get; set; }
+        /// <summary>
+        /// "D", "W" or "I" for a withdrawn student.
+        /// </summary>
+        public string WithdrawnStatus { get; set; }
+    }
+}
