@@ -22,7 +22,6 @@ using FragmentTransaction = Android.Support.V4.App.FragmentTransaction;
 using IMenuItem = Android.Views.IMenuItem;
 using System;
 using System.IO;
-using Dralevik.GradeBook.Entity.Security;
 
 namespace Dralevik.GradeBook.Droid.Account
 {

@@ -21,7 +21,6 @@ using Newtonsoft.Json;
 using Dralevik.GradeBook.Entity.Account;
 using Dralevik.GradeBook.Entity.Common;
 using Dralevik.GradeBook.Entity.GradeBook;
-using Dralevik.GradeBook.Droid.GenericUI;
 using Dralevik.GradeBook.Droid.Util;
 using Dralevik.GradeBook.Utility.Common;
 using Dralevik.GradeBook.Utility.Contracts;

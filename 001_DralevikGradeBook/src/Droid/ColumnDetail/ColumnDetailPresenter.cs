@@ -1,11 +1,8 @@
 namespace Dralevik.GradeBook.Droid.ColumnDetail
 {
     using Org.Json;
-    using Dralevik.GradeBook.API.Domain.Models;
     using Dralevik.GradeBook.Droid.LocalData;
-    using Dralevik.GradeBook.Droid.SDA;
     using Dralevik.GradeBook.Droid.Util;
-    using Dralevik.GradeBook.ServiceAccess.Request;
     using Dralevik.GradeBook.Utility.Factory;
     using System;
     using System.Collections.Generic;

@@ -721,6 +721,43 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
             }
         }
 
+        /// <summary>
+        /// Loads this page's column again; ShowColumnsInfo receives it.
+        /// </summary>
+        public void OnInfoClick()
+        {
+            if (Utils.IsConnected(Activity))
+            {
+                presenter.GetColumnsInfo(Activity, gbHeaders.AssignmentID, extra_section_id);
+            }
+            else
+            {
+                UIHelper.ShowSnackBar(Activity, mRootView, GetString(Resource.String.no_internet_connection));
+            }
+        }
+
+        /// <summary>
+        /// Shows this page's column from a fresh response: its statistics and toggle icons.
+        /// </summary>
+        public void ShowColumnsInfo(AllColumnDetailsResponse response)
+        {
+            try
+            {
+                info = response;
+                marking_period_lock = info.MPLockStatus;
+                gbHeaders = info.GBheaders.First(x => x.AssignmentID == gbHeaders.AssignmentID);
+                columnStats = info.ColumnStatistics.First(x => x.AssignmentID == gbHeaders.AssignmentID);
+                mAdapter = new ColumnInfoAdapter(Activity, gbHeaders, columnStats, presenter, extra_column_weight_status, info.SectionType);
+                mRecyclerView.SetAdapter(mAdapter);
+                gbUpdateTogglesPresenter.OnPublicPrivateClick(gbHeaders.PublicAssignment);
+                gbUpdateTogglesPresenter.OnLockClick(gbHeaders.ColumnLock);
+            }
+            catch (Exception exc)
+            {
+                UIHelper.LogException(exc, Activity);
+            }
+        }
+
         #endregion
     }
 }

@@ -9,13 +9,11 @@ using Dralevik.GradeBook.Entity;
 using Dralevik.GradeBook.Entity.Account;
 using Dralevik.GradeBook.Entity.Common;
 using Dralevik.GradeBook.Entity.Demographics;
-using Dralevik.GradeBook.Utility.ServicesAccess;
 using Dralevik.GradeBook.Utility.Contracts;
 using Dralevik.GradeBook.Droid.Util;
 using Android.Graphics;
 using Dralevik.GradeBook.Entity.Attendance;
 using System.Net.Http;
-using System.Web.Services.Protocols;
 using Org.Json;
 #endregion
 

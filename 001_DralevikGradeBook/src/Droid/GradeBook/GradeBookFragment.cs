@@ -22,8 +22,6 @@ using Dralevik.GradeBook.Droid.Util;
 using Dralevik.GradeBook.Entity;
 using Dralevik.GradeBook.Entity.Common;
 using Dralevik.GradeBook.Entity.GradeBook;
-using Dralevik.GradeBook.Entity.Login;
-using Dralevik.GradeBook.Entity.MarkingPeriod;
 using Dralevik.GradeBook.Utility.DataAccess;
 using static Android.Support.V4.View.PagerTabStrip;
 using static Android.Support.V4.Widget.SwipeRefreshLayout;

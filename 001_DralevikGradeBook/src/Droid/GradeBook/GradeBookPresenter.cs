@@ -11,7 +11,6 @@ using Dralevik.GradeBook.Entity.GradeBook;
 using Dralevik.GradeBook.Utility.Contracts;
 using Dralevik.GradeBook.Utility.DataAccess;
 using Dralevik.GradeBook.Utility.Factory;
-using Dralevik.GradeBook.Utility.ServicesAccess;
 using Dralevik.GradeBook.Droid;
 using Dralevik.GradeBook.Utility.Business;
 using System.Threading.Tasks;

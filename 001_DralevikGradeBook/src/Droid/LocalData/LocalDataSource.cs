@@ -9,7 +9,6 @@ namespace Dralevik.GradeBook.Droid.LocalData
     using Android.OS;
     using Android.Preferences;
     using Dralevik.GradeBook.Entity.Account;
-    using Dralevik.GradeBook.Entity.School;
     using SQLite;
 
     /// <summary>
