@@ -110,11 +110,18 @@ namespace Android.App
         /// Activities the app asked to start, oldest first, with the asking context and request
         /// code (-1 without result); the host takes them from here.
         /// </summary>
-        public static Queue<(Android.Content.Context From, Intent Intent, int RequestCode)> PendingStarts { get; } = new Queue<(Android.Content.Context, Intent, int)>();
+        public static System.Collections.Concurrent.ConcurrentQueue<(Android.Content.Context From, Intent Intent, int RequestCode)> PendingStarts { get; } = new System.Collections.Concurrent.ConcurrentQueue<(Android.Content.Context, Intent, int)>();
 
         internal static List<(BroadcastReceiver Receiver, IntentFilter Filter, Android.Content.Context Context)> Receivers { get; } = new List<(BroadcastReceiver, IntentFilter, Android.Content.Context)>();
 
-        internal static void Started(Android.Content.Context from, Intent intent, int requestCode) => PendingStarts.Enqueue((from, intent, requestCode));
+        /// <summary>
+        /// Queues the start and wakes the UI loop, after whose current work the host starts it.
+        /// </summary>
+        internal static void Started(Android.Content.Context from, Intent intent, int requestCode)
+        {
+            PendingStarts.Enqueue((from, intent, requestCode));
+            Looper.MainLooper.Post(() => { });
+        }
     }
 
     /// <summary>
@@ -172,6 +179,18 @@ namespace Android.App
         public FrameLayout ContentFrame => content;
 
         public View CurrentFocus => content.FocusedInWindow;
+
+        /// <summary>
+        /// Where the host has brought the lifecycle: 0 none or destroyed, 1 created or stopped, 2
+        /// started or paused, 3 resumed (the fragments follow it).
+        /// </summary>
+        internal int State { get; set; }
+
+        /// <summary>
+        /// The options menu the host made (null until made, and again when a fragment with menu
+        /// items comes or goes).
+        /// </summary>
+        internal IMenu OptionsMenu { get; set; }
 
         protected internal virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -289,7 +308,11 @@ namespace Android.App
 
         public void SetCancelable(bool flag) => Cancelable = flag;
 
-        public virtual void Show() => IsShowing = true;
+        public virtual void Show()
+        {
+            IsShowing = true;
+            Host.Overlays.Shown(this);
+        }
 
         public void Hide() => IsShowing = false;
 

@@ -81,12 +81,14 @@ namespace Android.OS
     }
 
     /// <summary>
-    /// The UI thread's queue: View.Post, RunOnUiThread from other threads and animators put work here,
-    /// and the host's loop runs it.
+    /// The UI thread's queue: View.Post, RunOnUiThread from other threads, transactions, animators and
+    /// the SynchronizationContext put work here, and the host's UI thread runs it in Loop.
     /// </summary>
     public sealed class Looper : Java.Lang.Object
     {
         private readonly System.Collections.Concurrent.ConcurrentQueue<Action> queue = new System.Collections.Concurrent.ConcurrentQueue<Action>();
+        private readonly System.Threading.SemaphoreSlim signal = new System.Threading.SemaphoreSlim(0);
+        private int running;
 
         private Looper()
         {
@@ -95,27 +97,49 @@ namespace Android.OS
         public static Looper MainLooper { get; } = new Looper();
 
         /// <summary>
-        /// The thread that runs the queue: the first one to call RunPending.
+        /// The thread that runs the queue; until a host starts one, everything counts as on it.
         /// </summary>
-        public System.Threading.Thread Thread { get; private set; }
+        public System.Threading.Thread Thread { get; internal set; }
 
         internal bool IsCurrentThread => Thread == null || Thread == System.Threading.Thread.CurrentThread;
 
-        internal void Post(Action action) => queue.Enqueue(action);
+        /// <summary>
+        /// Nothing queued and nothing running.
+        /// </summary>
+        internal bool Idle => running == 0 && queue.IsEmpty;
+
+        internal void Post(Action action)
+        {
+            queue.Enqueue(action);
+            signal.Release();
+        }
 
         /// <summary>
-        /// Runs the queued work, and the work it queues, until the queue is empty; returns how many ran.
+        /// Runs the queued work as it comes, for ever; after each item afterEach runs. What escapes
+        /// an item goes to crashed (on a phone the app would stop).
         /// </summary>
-        public int RunPending()
+        internal void Loop(Action afterEach, Action<Exception> crashed)
         {
-            Thread ??= System.Threading.Thread.CurrentThread;
-            int count = 0;
-            while (queue.TryDequeue(out Action action))
+            while (true)
             {
-                action();
-                count++;
+                signal.Wait();
+                System.Threading.Interlocked.Exchange(ref running, 1);
+                if (queue.TryDequeue(out Action action))
+                {
+                    foreach (Action step in new[] { action, afterEach })
+                    {
+                        try
+                        {
+                            step();
+                        }
+                        catch (Exception e)
+                        {
+                            crashed(e);
+                        }
+                    }
+                }
+                System.Threading.Interlocked.Exchange(ref running, 0);
             }
-            return count;
         }
     }
 

@@ -41,6 +41,88 @@ namespace Android.Support.V4.App
 
         public string GetString(int resId) => Resources.GetString(resId);
 
+        private bool created;
+
+        /// <summary>
+        /// The lifecycle state, as Activity.State: 0 no view, 1 view made, 2 started, 3 resumed.
+        /// </summary>
+        internal int State { get; private set; }
+
+        /// <summary>
+        /// The container given directly (a ViewPager's page); else it is found by ContainerId.
+        /// </summary>
+        internal ViewGroup Container { get; set; }
+
+        /// <summary>
+        /// Brings the fragment to the state: its view made and put into its container, or taken out,
+        /// and the callbacks on the way; its child fragments follow.
+        /// </summary>
+        internal void MoveTo(int target)
+        {
+            if (State < 1 && target >= 1)
+            {
+                if (!created)
+                {
+                    created = true;
+                    OnCreate(null);
+                }
+                Android.Views.View parentView = FragmentManager.Parent == null ? Activity.ContentFrame : FragmentManager.Parent.View;
+                var container = Container ?? parentView?.FindViewById(ContainerId) as ViewGroup
+                    ?? throw new Java.Lang.Exception("IllegalArgumentException: No view found for id 0x" + ContainerId.ToString("x") + " for fragment " + GetType().Name);
+                View = OnCreateView(Activity.LayoutInflater, container, null);
+                if (View != null && View.Parent == null)
+                {
+                    container.AddView(View);
+                }
+                if (View != null && IsHidden)
+                {
+                    View.Visibility = ViewStates.Gone;
+                }
+                State = 1;
+                OnActivityCreated(null);
+            }
+            if (State < 2 && target >= 2)
+            {
+                State = 2;
+                OnStart();
+            }
+            if (State < 3 && target >= 3)
+            {
+                State = 3;
+                OnResume();
+            }
+            if (State > 2 && target < 3)
+            {
+                State = 2;
+                OnPause();
+            }
+            if (State > 1 && target < 2)
+            {
+                State = 1;
+                OnStop();
+            }
+            childFragmentManager?.MoveAll(target);
+            if (State > 0 && target < 1)
+            {
+                State = 0;
+                (View?.Parent as ViewGroup)?.RemoveView(View);
+                View = null;
+            }
+        }
+
+        /// <summary>
+        /// Takes the view away and ends the fragment (OnDestroy).
+        /// </summary>
+        internal void Destroy()
+        {
+            MoveTo(0);
+            if (created)
+            {
+                created = false;
+                OnDestroy();
+            }
+        }
+
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
 
         /// <summary>
@@ -186,20 +268,53 @@ namespace Android.Support.V4.App
             return ran;
         }
 
-        internal void Attach(Fragment fragment, int containerId)
+        /// <summary>
+        /// Adds the fragment and brings it to the state of its activity (or parent fragment).
+        /// </summary>
+        internal void Attach(Fragment fragment, int containerId, ViewGroup container = null)
         {
             fragment.Activity = Host ?? Parent.Activity;
             fragment.FragmentManager = this;
             fragment.ContainerId = containerId;
+            fragment.Container = container;
             fragment.IsAdded = true;
             added.Add(fragment);
+            fragment.MoveTo(Host?.State ?? Parent.State);
+            InvalidateMenu(fragment);
         }
 
-        internal void Detach(Fragment fragment)
+        /// <summary>
+        /// Removes the fragment: its view goes; with destroy (not kept on the back stack) it ends.
+        /// </summary>
+        internal void Detach(Fragment fragment, bool destroy)
         {
             fragment.IsAdded = false;
             added.Remove(fragment);
+            if (destroy)
+            {
+                fragment.Destroy();
+            }
+            else
+            {
+                fragment.MoveTo(0);
+            }
+            InvalidateMenu(fragment);
         }
+
+        private void InvalidateMenu(Fragment fragment)
+        {
+            if (fragment.HasOptionsMenu)
+            {
+                fragment.Activity.OptionsMenu = null;
+            }
+        }
+
+        /// <summary>
+        /// Brings every fragment here to the state (the activity's lifecycle reaching them).
+        /// </summary>
+        internal void MoveAll(int state) => added.ToList().ForEach(f => f.MoveTo(state));
+
+        internal void DestroyAll() => added.ToList().ForEach(f => f.Destroy());
 
         internal IEnumerable<Fragment> InContainer(int containerId) => added.Where(f => f.ContainerId == containerId).ToList();
 
@@ -262,7 +377,7 @@ namespace Android.Support.V4.App
         public FragmentTransaction Add(int containerViewId, Fragment fragment) => With(m =>
         {
             m.Attach(fragment, containerViewId);
-            undo.Add(u => u.Detach(fragment));
+            undo.Add(u => u.Detach(fragment, true));
         });
 
         /// <summary>
@@ -272,18 +387,27 @@ namespace Android.Support.V4.App
         {
             foreach (Fragment old in m.InContainer(containerViewId))
             {
-                m.Detach(old);
+                m.Detach(old, !AddedToBackStack);
                 undo.Add(u => u.Attach(old, containerViewId));
             }
             m.Attach(fragment, containerViewId);
-            undo.Add(u => u.Detach(fragment));
+            undo.Add(u => u.Detach(fragment, true));
         });
 
         public FragmentTransaction Hide(Fragment fragment) => With(m =>
         {
-            fragment.IsHidden = true;
-            undo.Add(u => fragment.IsHidden = false);
+            Show(fragment, false);
+            undo.Add(u => Show(fragment, true));
         });
+
+        private static void Show(Fragment fragment, bool shown)
+        {
+            fragment.IsHidden = !shown;
+            if (fragment.View != null)
+            {
+                fragment.View.Visibility = shown ? ViewStates.Visible : ViewStates.Gone;
+            }
+        }
 
         public FragmentTransaction AddToBackStack(string name)
         {
@@ -328,6 +452,20 @@ namespace Android.Support.V4.App
         public FragmentManager FragmentManager { get; }
 
         public abstract Fragment GetItem(int position);
+
+        /// <summary>
+        /// A page is the adapter's fragment, added to the manager with the pager as its container.
+        /// </summary>
+        internal override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+        {
+            Fragment fragment = GetItem(position);
+            FragmentManager.Attach(fragment, container.Id, container);
+            return fragment;
+        }
+
+        internal override void DestroyItem(ViewGroup container, int position, Java.Lang.Object item) => FragmentManager.Detach((Fragment)item, true);
+
+        internal override Android.Views.View PageView(Java.Lang.Object item) => ((Fragment)item).View;
     }
 }
 
@@ -379,6 +517,14 @@ namespace Android.Support.V4.View
                 observer.OnChanged();
             }
         }
+
+        internal virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
+
+        internal virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object item)
+        {
+        }
+
+        internal virtual Android.Views.View PageView(Java.Lang.Object item) => item as Android.Views.View;
     }
 
     /// <summary>
@@ -398,6 +544,8 @@ namespace Android.Support.V4.View
         {
         }
 
+        private readonly Dictionary<int, Java.Lang.Object> pages = new Dictionary<int, Java.Lang.Object>();
+
         /// <summary>
         /// The pages; a new adapter starts at page 0.
         /// </summary>
@@ -406,8 +554,44 @@ namespace Android.Support.V4.View
             get => adapter;
             set
             {
+                foreach (var page in pages)
+                {
+                    adapter.DestroyItem(this, page.Key, page.Value);
+                }
+                pages.Clear();
                 adapter = value;
                 CurrentItem = 0;
+                adapter?.RegisterDataSetObserver(new DataSetObserver(RequestLayoutPass));
+                RequestLayoutPass();
+            }
+        }
+
+        /// <summary>
+        /// The view of the page shown.
+        /// </summary>
+        internal Android.Views.View CurrentPage => pages.TryGetValue(CurrentItem, out var item) ? adapter.PageView(item) : null;
+
+        /// <summary>
+        /// Keeps the pages within OffscreenPageLimit of the current one, as a pager does: makes the
+        /// missing ones, drops those further off or that the adapter reports gone.
+        /// </summary>
+        internal override void OnLayoutPass()
+        {
+            int count = adapter?.Count ?? 0;
+            foreach (var page in pages.ToList())
+            {
+                if (page.Key >= count || Math.Abs(page.Key - CurrentItem) > OffscreenPageLimit || adapter.GetItemPosition(page.Value) == PagerAdapter.PositionNone)
+                {
+                    pages.Remove(page.Key);
+                    adapter.DestroyItem(this, page.Key, page.Value);
+                }
+            }
+            for (int i = Math.Max(0, CurrentItem - OffscreenPageLimit); i < Math.Min(count, CurrentItem + OffscreenPageLimit + 1); i++)
+            {
+                if (!pages.ContainsKey(i))
+                {
+                    pages[i] = adapter.InstantiateItem(this, i);
+                }
             }
         }
 
@@ -446,6 +630,7 @@ namespace Android.Support.V4.View
                 return;
             }
             CurrentItem = item;
+            RequestLayoutPass();
             foreach (var listener in (onPageChangeListener == null ? listeners : listeners.Append(onPageChangeListener)).ToArray())
             {
                 listener.OnPageSelected(item);
@@ -704,7 +889,15 @@ namespace Android.Support.V7.Widget
             queryText = new AutoCompleteTextView(context) { Id = Resources.GetIdentifier("search_src_text", "id", null) };
             queryText.TextChanged += (sender, e) => QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(false, queryText.Text));
             AddView(queryText);
+            Suggestions = new ListView(context);
+            Suggestions.ItemClick += (sender, e) => PerformSuggestionClick(e.Position);
+            AddView(Suggestions);
         }
+
+        /// <summary>
+        /// The drop-down under the text: a row per suggestion, made by SuggestionsAdapter.
+        /// </summary>
+        internal ListView Suggestions { get; }
 
         public SearchView(Context context, IAttributeSet attrs) : this(context)
         {
@@ -713,7 +906,11 @@ namespace Android.Support.V7.Widget
         public string Query => queryText.Text;
         public bool Iconified { get; set; } = true;
         public Android.App.SearchableInfo SearchableInfo { get; private set; }
-        public V4.Widget.CursorAdapter SuggestionsAdapter { get; set; }
+        public V4.Widget.CursorAdapter SuggestionsAdapter
+        {
+            get => (V4.Widget.CursorAdapter)Suggestions.Adapter;
+            set => Suggestions.Adapter = value;
+        }
 
         public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
 
@@ -791,17 +988,12 @@ namespace Android.Support.V7.Widget
 
         public RecyclerView(Context context) : base(context)
         {
-            observer = new DataSetObserver(() => DataChanged = true);
+            observer = new DataSetObserver(RequestLayoutPass);
         }
 
         public RecyclerView(Context context, IAttributeSet attrs) : this(context)
         {
         }
-
-        /// <summary>
-        /// Whether the rows are out of date with the adapter.
-        /// </summary>
-        public bool DataChanged { get; internal set; }
 
         public int ItemViewCacheSize { get; private set; } = 2;
 
@@ -821,7 +1013,33 @@ namespace Android.Support.V7.Widget
             this.adapter?.Observers.Remove(observer);
             this.adapter = adapter;
             adapter?.Observers.Add(observer);
-            DataChanged = true;
+            RequestLayoutPass();
+        }
+
+        private readonly List<ViewHolder> holders = new List<ViewHolder>();
+
+        /// <summary>
+        /// Makes every row: the holder at a place is bound again when its view type still fits,
+        /// else the adapter makes a new one.
+        /// </summary>
+        internal override void OnLayoutPass()
+        {
+            RemoveAllViews();
+            int count = adapter?.ItemCount ?? 0;
+            for (int i = 0; i < count; i++)
+            {
+                int type = adapter.GetItemViewType(i);
+                if (i == holders.Count || holders[i].ItemViewType != type)
+                {
+                    ViewHolder made = adapter.OnCreateViewHolder(this, type);
+                    made.ItemViewType = type;
+                    holders.Insert(i, made);
+                }
+                holders[i].AdapterPosition = i;
+                adapter.OnBindViewHolder(holders[i], i);
+                AddView(holders[i].ItemView);
+            }
+            holders.RemoveRange(count, holders.Count - count);
         }
 
         public Adapter GetAdapter() => adapter;
@@ -883,6 +1101,8 @@ namespace Android.Support.V7.Widget
             public int AdapterPosition { get; internal set; } = -1;
 
             public int LayoutPosition => AdapterPosition;
+
+            internal int ItemViewType { get; set; }
 
             [Obsolete("Use AdapterPosition or LayoutPosition.")]
             public int Position => AdapterPosition;
@@ -1001,7 +1221,11 @@ namespace Android.Support.Design.Widget
             return this;
         }
 
-        public void Show() => IsShown = true;
+        public void Show()
+        {
+            IsShown = true;
+            Host.Overlays.Shown(this);
+        }
 
         public void Dismiss() => IsShown = false;
     }

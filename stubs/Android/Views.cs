@@ -249,6 +249,28 @@ namespace Android.Views
 
         public virtual bool CanScrollVertically(int direction) => false;
 
+        private bool layoutPassAsked;
+
+        /// <summary>
+        /// Asks for a layout pass on the UI loop, where lists make their rows and pagers their pages.
+        /// </summary>
+        internal void RequestLayoutPass()
+        {
+            if (!layoutPassAsked)
+            {
+                layoutPassAsked = true;
+                Looper.MainLooper.Post(() =>
+                {
+                    layoutPassAsked = false;
+                    OnLayoutPass();
+                });
+            }
+        }
+
+        internal virtual void OnLayoutPass()
+        {
+        }
+
         public View FindViewById(int id) => FindViewTraversal(id);
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewTraversal(id);
@@ -617,8 +639,7 @@ namespace Android.Views
         /// <summary>
         /// Builds the view tree of a layout; with attachToRoot it is added to root and root is returned.
         /// </summary>
-        public virtual View Inflate(int resource, ViewGroup root, bool attachToRoot) =>
-            throw new NotSupportedException("Layout resource " + resource + " cannot be read: the layout reader is not in place.");
+        public virtual View Inflate(int resource, ViewGroup root, bool attachToRoot) => Host.Inflation.Inflate(Context, resource, root, attachToRoot);
     }
 
     /// <summary>
@@ -665,6 +686,8 @@ namespace Android.Views
 
         public IMenuItem GetItem(int index) => items[index];
 
+        internal IList<IMenuItem> Items => items;
+
         private sealed class MenuItemImpl : Java.Lang.Object, IMenuItem
         {
             public MenuItemImpl(int itemId, string title)
@@ -706,8 +729,7 @@ namespace Android.Views
 
         public Context Context { get; }
 
-        public virtual void Inflate(int menuRes, IMenu menu) =>
-            throw new NotSupportedException("Menu resource " + menuRes + " cannot be read: the menu reader is not in place.");
+        public virtual void Inflate(int menuRes, IMenu menu) => Host.Inflation.InflateMenu(Context, menuRes, menu);
     }
 
     /// <summary>

@@ -59,6 +59,7 @@ namespace Android.Widget
         public Text.Method.IMovementMethod MovementMethod { get; set; }
         public JustificationMode JustificationMode { get; set; }
         public string Error { get; set; }
+        public string Hint { get; set; }
         public InputTypes InputType { get; set; }
         public bool ShowSoftInputOnFocus { get; set; } = true;
         public bool CursorVisible { get; private set; } = true;
@@ -480,6 +481,20 @@ namespace Android.Widget
     }
 
     /// <summary>
+    /// A frame whose one child scrolls; nothing is laid out, so nothing scrolls.
+    /// </summary>
+    public class ScrollView : FrameLayout
+    {
+        public ScrollView(Context context) : base(context)
+        {
+        }
+
+        public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    /// <summary>
     /// A group of radio buttons of which one at most is checked.
     /// </summary>
     public class RadioGroup : LinearLayout
@@ -786,12 +801,7 @@ namespace Android.Widget
             }
         }
 
-        /// <summary>
-        /// Whether the rows are out of date with the adapter.
-        /// </summary>
-        public bool DataChanged { get; private set; }
-
-        private void OnDataSetChanged() => DataChanged = true;
+        private void OnDataSetChanged() => RequestLayoutPass();
 
         public int CheckedItemPosition { get; private set; } = -1;
 
@@ -824,7 +834,27 @@ namespace Android.Widget
 
         public IList<View> HeaderViews { get; } = new List<View>();
 
-        public void AddHeaderView(View v) => HeaderViews.Add(v);
+        public void AddHeaderView(View v)
+        {
+            HeaderViews.Add(v);
+            RequestLayoutPass();
+        }
+
+        /// <summary>
+        /// Makes the rows: the header views, then every adapter row through GetView, which gets the
+        /// row made before at that place to reuse.
+        /// </summary>
+        internal override void OnLayoutPass()
+        {
+            var old = Enumerable.Range(0, ChildCount).Select(GetChildAt).ToList();
+            RemoveAllViews();
+            var rows = HeaderViews.ToList();
+            for (int i = 0; i < (Adapter?.Count ?? 0); i++)
+            {
+                rows.Add(Adapter.GetView(i, old.ElementAtOrDefault(rows.Count), this));
+            }
+            rows.Where(row => row != null).ToList().ForEach(AddView);
+        }
     }
 
     /// <summary>
@@ -844,9 +874,40 @@ namespace Android.Widget
 
         public IExpandableListAdapter ExpandableListAdapter { get; private set; }
 
-        public void SetAdapter(IExpandableListAdapter adapter) => ExpandableListAdapter = adapter;
+        public void SetAdapter(IExpandableListAdapter adapter)
+        {
+            ExpandableListAdapter = adapter;
+            adapter?.RegisterDataSetObserver(new Database.DataSetObserver(RequestLayoutPass));
+            RequestLayoutPass();
+        }
 
-        public bool ExpandGroup(int groupPos) => expanded.Add(groupPos);
+        public bool ExpandGroup(int groupPos)
+        {
+            if (!expanded.Add(groupPos))
+            {
+                return false;
+            }
+            RequestLayoutPass();
+            return true;
+        }
+
+        /// <summary>
+        /// Makes the rows: each group, followed by its children when it is expanded.
+        /// </summary>
+        internal override void OnLayoutPass()
+        {
+            RemoveAllViews();
+            var adapter = ExpandableListAdapter;
+            for (int group = 0; group < (adapter?.GroupCount ?? 0); group++)
+            {
+                AddView(adapter.GetGroupView(group, IsGroupExpanded(group), null, this));
+                int children = IsGroupExpanded(group) ? adapter.GetChildrenCount(group) : 0;
+                for (int child = 0; child < children; child++)
+                {
+                    AddView(adapter.GetChildView(group, child, child == children - 1, null, this));
+                }
+            }
+        }
 
         public bool IsGroupExpanded(int groupPosition) => expanded.Contains(groupPosition);
     }
@@ -875,6 +936,7 @@ namespace Android.Widget
         {
             Anchor = parent;
             IsShowing = true;
+            Host.Overlays.Shown(this);
         }
 
         public void Dismiss() => IsShowing = false;
@@ -906,7 +968,11 @@ namespace Android.Widget
 
         public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text, duration);
 
-        public void Show() => IsShown = true;
+        public void Show()
+        {
+            IsShown = true;
+            Host.Overlays.Shown(this);
+        }
     }
 
     /// <summary>
