@@ -16,13 +16,14 @@ namespace Device
     /// </summary>
     public static class Program
     {
-        private const string Usage = "usage: Device [--activity <full class name>] [--extra key=value]... [--data <folder>]";
+        private const string Usage = "usage: Device [--activity <full class name>] [--extra key=value]... [--data <folder>]\n  [--session <token>,<staff id>,<school code>,<school id>,<year id>,<user name>]";
 
         public static int Main(string[] args)
         {
             string activity = null;
             string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".gradebook-device");
             var extras = new Dictionary<string, string>();
+            string[] session = null;
             for (int i = 0; i < args.Length; i += 2)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -38,12 +39,19 @@ namespace Device
                     case "--data" when value != null:
                         data = value;
                         break;
+                    case "--session" when value != null && value.Split(',').Length == 6:
+                        session = value.Split(',');
+                        break;
                     default:
                         Console.Error.WriteLine(Usage);
                         return 2;
                 }
             }
             using var host = new AppHost(Assembly.Load("Dralevik.GradeBook"), data);
+            if (session != null)
+            {
+                Do(() => Session.Save(session[0], int.Parse(session[1]), session[2], int.Parse(session[3]), int.Parse(session[4]), session[5], DateTime.Now.AddHours(8)));
+            }
             Do(() => host.Start(activity, extras));
             for (string line; (line = Console.ReadLine()) != null;)
             {

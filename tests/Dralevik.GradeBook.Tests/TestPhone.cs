@@ -59,12 +59,9 @@ namespace Dralevik.GradeBook.Tests
         /// </summary>
         public void StartSignedIn(string activityClass, int staffId = 1, IDictionary<string, string> extras = null)
         {
-            new GradeBookDBBL().CreateGradeBookDB();
             Session session = Service.Store.AddSession(staffId, DateTime.UtcNow.AddHours(1));
             School school = Service.Store.Schools.First(x => x.SchoolCode == session.SchoolCode);
-            Data.SaveAuthTokenDetails(staffId, session.Token, DateTime.Now.ToString(), session.Expires.ToLocalTime().ToString(), school.SchoolId, school.YearId);
-            Data.SaveSchoolCode(school.SchoolCode);
-            Data.SaveUserEmailId(Service.Store.Staff.First(x => x.StaffId == staffId).UserName);
+            global::Device.Session.Save(session.Token, staffId, school.SchoolCode, school.SchoolId, school.YearId, Service.Store.Staff.First(x => x.StaffId == staffId).UserName, session.Expires.ToLocalTime());
             Host.Start(activityClass, extras);
         }
 
