@@ -24,7 +24,8 @@ namespace Android.Host
         public void Click(string view) => Act(() => Tap(Find(view)));
 
         /// <summary>
-        /// Types into a text view: it takes the focus and its text becomes the text.
+        /// Types into a text view: it takes the focus, its text becomes the text and, as keys change
+        /// the text, its error is cleared.
         /// </summary>
         public void Type(string view, string text) => Act(() =>
         {
@@ -32,6 +33,7 @@ namespace Android.Host
             Usable(field);
             field.RequestFocus();
             field.Text = text;
+            field.Error = null;
         });
 
         /// <summary>

@@ -109,7 +109,7 @@ namespace Android.Host
         }
 
         /// <summary>
-        /// One view: id name (or "-"), type, text (a password as stars) or hint, image, error and state.
+        /// One view: id name (or "-"), type, text (a password as stars) or hint, error, colour, image, scroll and state.
         /// </summary>
         private static string Describe(View view)
         {
@@ -119,6 +119,7 @@ namespace Android.Host
                 string shown = field.InputType.HasFlag(InputTypes.TextVariationPassword) ? new string('*', field.Text.Length) : field.Text;
                 line.Append(shown.Length > 0 ? Quote(shown) : string.IsNullOrEmpty(field.Hint) ? "" : " hint" + Quote(field.Hint));
                 line.Append(field.Error == null ? "" : " error" + Quote(field.Error));
+                line.Append(field.CurrentTextColor == unchecked((int)0xFF000000) ? "" : " colour #" + field.CurrentTextColor.ToString("X8").Substring(2));
             }
             if (view is ImageView { Image: not null } image)
             {
@@ -136,6 +137,7 @@ namespace Android.Host
             {
                 line.Append(" tabs: " + string.Join(" | ", Enumerable.Range(0, tabs.TabCount).Select(i => (i == tabs.SelectedTabPosition ? "*" : "") + tabs.GetTabAt(i).Text)));
             }
+            line.Append(view is AbsListView { ScrolledToPosition: > 0 } list ? " scrolled to row " + list.ScrolledToPosition : "");
             line.Append(view is SwipeRefreshLayout { Refreshing: true } ? " [refreshing]" : "");
             line.Append(view.Enabled ? "" : " [disabled]").Append(view.IsFocused ? " [focused]" : "").Append(view.HasOnClickListeners ? " [clickable]" : "");
             return line.ToString();

@@ -234,10 +234,10 @@ namespace Dralevik.GradeBook.Droid.HealthQuestionnaire
                         var selectedID = hQSections[i].Questionnaires.Where(x => x.Answer == "").FirstOrDefault().ID; //selector
                         isAllAnswered = false;
                         // all_questions holds only the questions of sections up to and including
-                        // this one, so the index is the question's position across sections in
-                        // display order. With sections of 3 and 4 questions, the 2nd question of
-                        // section two gives 4.
-                        var groupId = all_questions.FindIndex(x => x.ID == selectedID);
+                        // this one; with every group expanded, the row is the question's index
+                        // plus the i + 1 section rows above it. With sections of 3 and 4
+                        // questions, the 2nd question of section two is row 6.
+                        var groupId = all_questions.FindIndex(x => x.ID == selectedID) + i + 1;
                         expListView.SmoothScrollToPositionFromTop(groupId, 0);
                         break;
                     }
