@@ -1012,6 +1012,7 @@ namespace Android.Support.V7.Widget
         {
             this.adapter?.Observers.Remove(observer);
             this.adapter = adapter;
+            holders.Clear();
             adapter?.Observers.Add(observer);
             RequestLayoutPass();
         }

@@ -102,14 +102,13 @@ namespace Dralevik.GradeBook.Droid.Account
         }
         /// <summary>
         /// Back asks before exiting when at most one entry is on the back stack; otherwise it
-        /// returns from adding a school only while the add-school flag is set. The count comes from
-        /// FragmentManager, though fragments are added through SupportFragmentManager.
+        /// returns from adding a school only while the add-school flag is set.
         /// </summary>
         public override void OnBackPressed()
         {
             try
             {
-                int backStackEntry = this.FragmentManager.BackStackEntryCount;
+                int backStackEntry = this.SupportFragmentManager.BackStackEntryCount;
                 if (backStackEntry <= 1)
                 {
                     ShowAlertDialog();
@@ -135,7 +134,7 @@ namespace Dralevik.GradeBook.Droid.Account
                     }
                     else
                     {
-                        this.FragmentManager.PopBackStack();
+                        this.SupportFragmentManager.PopBackStack();
                     }
                 }
             }

@@ -200,7 +200,7 @@ namespace Dralevik.GradeBook.Droid.Account
                     localDataSource.SaveAddSchoolClickValue(true);
                     var ft = Activity.SupportFragmentManager.BeginTransaction();
                     RegistrationFragment loginFragment = new RegistrationFragment();
-                    ft.Replace(Resource.Id.fragment_container_to_be_replaced, loginFragment);
+                    ft.Replace(Resource.Id.frame_layout, loginFragment);
                     ft.AddToBackStack(null);
                     ft.Commit();
                     handlingKeyboard = true;

@@ -288,7 +288,7 @@ namespace Dralevik.GradeBook.Droid.Account
                             // updated. The transaction is added to the back stack, so Back returns
                             // to this screen.
                             FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
-                            transaction.Replace(Resource.Id.loginview_fragment, login);
+                            transaction.Replace(Resource.Id.frame_layout, login);
                             transaction.AddToBackStack(null);
                             transaction.Commit();
                         }
@@ -323,7 +323,7 @@ namespace Dralevik.GradeBook.Droid.Account
                     {
                         LoginFragment login = new LoginFragment();
                         FragmentTransaction transaction = FragmentManager.BeginTransaction();
-                        transaction.Replace(Resource.Id.loginview_fragment, login);
+                        transaction.Replace(Resource.Id.frame_layout, login);
                         transaction.AddToBackStack(null);
                         transaction.Commit();
                     }
@@ -331,7 +331,7 @@ namespace Dralevik.GradeBook.Droid.Account
                     {
                         RegistrationFragment login = new RegistrationFragment();
                         FragmentTransaction transaction = FragmentManager.BeginTransaction();
-                        transaction.Replace(Resource.Id.loginview_fragment, login);
+                        transaction.Replace(Resource.Id.frame_layout, login);
                         transaction.AddToBackStack(null);
                         transaction.Commit();
                     }
