@@ -63,12 +63,7 @@ namespace Dralevik.GradeBook.Tests
         [Fact]
         public void SwitchSchool_PickerRow_SetsTheLoginSchool()
         {
-            using var phone = new TestPhone();
-            phone.StoreSchool("RHS");
-            phone.StoreSchool("RMS");
-            phone.Host.Start();
-
-            phone.Host.Click("school_rl");
+            using TestPhone phone = PickerOfTwoSchools();
             phone.Host.Row("datalist", 0);
 
             Assert.Empty(phone.Host.OverlaysShown);
@@ -79,12 +74,7 @@ namespace Dralevik.GradeBook.Tests
         [Fact]
         public void RemoveSchool_SwipeDelete_RefusesTheSelectedOne_CloseStoresTheOther()
         {
-            using var phone = new TestPhone();
-            phone.StoreSchool("RHS");
-            phone.StoreSchool("RMS");
-            phone.Host.Start();
-
-            phone.Host.Click("school_rl");
+            using TestPhone phone = PickerOfTwoSchools();
             phone.Host.Swipe("datalist", 1, "Delete");
             Assert.Contains("The selected school cannot be removed.", phone.Host.Screen());
             phone.Host.Swipe("datalist", 0, "Delete");
@@ -152,6 +142,16 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Click("login_button");
             Assert.Equal("Please enter your password.", Text(phone, "enterpassword"));
             Assert.Empty(phone.Host.OverlaysShown);
+        }
+
+        private static TestPhone PickerOfTwoSchools()
+        {
+            var phone = new TestPhone();
+            phone.StoreSchool("RHS");
+            phone.StoreSchool("RMS");
+            phone.Host.Start();
+            phone.Host.Click("school_rl");
+            return phone;
         }
 
         private static string Text(TestPhone phone, string view) => ((TextView)phone.Host.Find(view)).Text;
