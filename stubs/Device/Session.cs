@@ -14,9 +14,9 @@ namespace Device
     public static class Session
     {
         /// <summary>
-        /// Makes the database the app start makes, saves the session as login does and leaves it in
-        /// SharedConstants, where the service calls made after a login (the health questionnaire's
-        /// first) read it.
+        /// Makes the database the app start makes and saves the session as login does, which also
+        /// leaves the token in SharedConstants for the calls made before the home (the health
+        /// questionnaire's).
         /// </summary>
         public static void Save(string token, int staffId, string schoolCode, int schoolId, int yearId, string userName, DateTime expires)
         {
@@ -25,7 +25,7 @@ namespace Device
             data.SaveAuthTokenDetails(staffId, token, DateTime.Now.ToString(), expires.ToString(), schoolId, yearId);
             data.SaveSchoolCode(schoolCode);
             data.SaveUserEmailId(userName);
-            (SharedConstants.AccessToken, SharedConstants.StaffID, SharedConstants.SchoolCode, SharedConstants.TokenExpiryDate) = (token, staffId, schoolCode, data.GetExpiryDateTime());
+            SharedConstants.AccessToken = token;
         }
     }
 }

@@ -556,6 +556,7 @@ namespace Dralevik.GradeBook.Droid.Account
                                 localDataSource.SaveSchoolCode(schoolInfo.SchoolCode);
                                 localDataSource.SaveUserFirstName(accessTokenDetails.FirstName);
                                 localDataSource.SaveUserLastName(accessTokenDetails.LastName);
+                                SharedConstants.AccessToken = accessTokenDetails.AuthToken;
                                 // The username is URL-encoded because it is passed to the
                                 // questionnaire request. Only a non-empty questionnaire opens the
                                 // health screen, and it is passed along as JSON.
