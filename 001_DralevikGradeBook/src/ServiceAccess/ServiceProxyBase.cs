@@ -25,6 +25,9 @@ namespace Dralevik.GradeBook.ServiceAccess
         /// </summary>
         protected async Task<T> PostAsync<T>(object body, [CallerMemberName] string method = null)
         {
+            // The answer always comes back later on the caller's thread, as over a real network,
+            // never inside the caller (a loopback answer could otherwise complete at once).
+            await Task.Yield();
             string root = Environment.GetEnvironmentVariable("GRADEBOOK_SERVICE_URL");
             if (string.IsNullOrEmpty(root))
             {
