@@ -120,7 +120,7 @@ namespace Dralevik.GradeBook.Droid
         {
             try
             {
-                view = inflater.Inflate(Resource.Layout.demographics_activity, container, false);
+                view = inflater.Inflate(Resource.Layout.demographics_fragment, container, false);
                 txtSubjectName = view.FindViewById<TextView>(Resource.Id.txtSubjectName);
                 swipeRefresh = view.FindViewById<SwipeRefreshLayout>(Resource.Id.swipeRefresh);
                 // When the intent has no extras, the section ID stays 0 and the description stays
@@ -141,9 +141,9 @@ namespace Dralevik.GradeBook.Droid
                 Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
                 if (Utils.IsConnected(Activity))
                 {
-                    // The result arrives asynchronously through ShowDemographics, which needs
-                    // mAdapter. That adapter is created later in this method.
-                    presenter.DemographicsInformation(Activity, this.Activity.ApplicationContext, extra_section_id);
+                    // Posted, so the result reaches ShowDemographics only after mAdapter is
+                    // created later in this method.
+                    swipeRefresh.Post(() => presenter.DemographicsInformation(Activity, this.Activity.ApplicationContext, extra_section_id));
                 }
                 else
                 {

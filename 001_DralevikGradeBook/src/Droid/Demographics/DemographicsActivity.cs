@@ -131,10 +131,10 @@ namespace Dralevik.GradeBook.Droid.Demographics
                             if (demographicsFragment.studentData != null)
                             {
                                 // The query is lower-cased and stripped of anything but ASCII
-                                // letters and digits, then matched as a substring of "Last First".
-                                // For example, "smi, j" becomes "smij", which does not match
-                                // "smith john" because the space is removed from the query only.
-                                var res = demographicsFragment.studentData.Where(x => (x.LastName + " " + x.FirstName).ToLower().Contains(
+                                // letters and digits, then matched as a substring of "LastFirst".
+                                // For example, "Smith, Jo" becomes "smithjo", which matches
+                                // "smithjohn".
+                                var res = demographicsFragment.studentData.Where(x => (x.LastName + x.FirstName).ToLower().Contains(
                     Regex.Replace(e.NewText.Trim().ToLower(), "[^A-Za-z0-9]", ""))).ToList();
                                 demographicsFragment.mAdapter.SetLatestNames(res);
                                 demographicsFragment.mAdapter.NotifyDataSetChanged();

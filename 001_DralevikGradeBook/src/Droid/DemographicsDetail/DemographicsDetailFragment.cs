@@ -143,6 +143,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
         {
             try
             {
+                this.selectedStudentDetail = selectedStudentDetail;
                 img_Student_DemoDetail = (Activity).FindViewById<ImageView>(Resource.Id.img_Student_DemoDetail);
                 if (selectedStudentDetail.Photo != null && selectedStudentDetail.Photo.ToString() != "" && selectedStudentDetail.Photo.ToString() != " ")
                 {
