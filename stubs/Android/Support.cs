@@ -563,8 +563,14 @@ namespace Android.Support.V4.View
                 CurrentItem = 0;
                 adapter?.RegisterDataSetObserver(new DataSetObserver(RequestLayoutPass));
                 RequestLayoutPass();
+                AdapterChanged?.Invoke();
             }
         }
+
+        /// <summary>
+        /// Told when the pager gets another adapter (a TabLayout set up with it remakes its tabs).
+        /// </summary>
+        internal event Action AdapterChanged;
 
         /// <summary>
         /// The view of the page shown.
@@ -1273,19 +1279,25 @@ namespace Android.Support.Design.Widget
         public void SetOnTabSelectedListener(IOnTabSelectedListener listener) => selectedListener = listener;
 
         /// <summary>
-        /// Makes a tab per page of the pager's adapter, and keeps the selected tab and the page together.
+        /// Makes a tab per page of the pager's adapter, again when the pager gets another adapter, and
+        /// keeps the selected tab and the page together.
         /// </summary>
         public void SetupWithViewPager(V4.View.ViewPager viewPager)
         {
+            Populate(viewPager.Adapter);
+            viewPager.AdapterChanged += () => Populate(viewPager.Adapter);
+            viewPager.AddOnPageChangeListener(new TabLayoutOnPageChangeListener(this));
+            AddOnTabSelectedListener(new PagerTabListener(viewPager));
+        }
+
+        private void Populate(V4.View.PagerAdapter pager)
+        {
             tabs.Clear();
             SelectedTabPosition = -1;
-            var pager = viewPager.Adapter;
             for (int i = 0; i < (pager?.Count ?? 0); i++)
             {
                 AddTab(NewTab().SetText(pager.GetPageTitleFormatted(i)?.ToString()));
             }
-            viewPager.AddOnPageChangeListener(new TabLayoutOnPageChangeListener(this));
-            AddOnTabSelectedListener(new PagerTabListener(viewPager));
         }
 
         internal void Select(Tab tab)

@@ -224,8 +224,8 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
         }
 
         /// <summary>
-        /// Swaps in a new adapter for another student and scrolls back to the first tab. A null
-        /// argument is ignored.
+        /// Swaps in a new adapter for another student, scrolls back to the first tab and sets the
+        /// banner for it. A null argument is ignored.
         /// </summary>
         public void ResetViewPager(StudentContacts selectedStudentDetail)
         {
@@ -239,6 +239,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
                     // new data.
                     mDemoViewAdapter.NotifyDataSetChanged();
                     mDemoViewPager.SetCurrentItem(0, true);
+                    OnPageSelected(0);
                 }
             }
             catch (Exception ex)
