@@ -141,9 +141,9 @@ namespace Dralevik.GradeBook.Droid
                 Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
                 if (Utils.IsConnected(Activity))
                 {
-                    // Posted, so the result reaches ShowDemographics only after mAdapter is
-                    // created later in this method.
-                    swipeRefresh.Post(() => presenter.DemographicsInformation(Activity, this.Activity.ApplicationContext, extra_section_id));
+                    // The result arrives asynchronously through ShowDemographics, which needs
+                    // mAdapter. That adapter is created later in this method.
+                    presenter.DemographicsInformation(Activity, this.Activity.ApplicationContext, extra_section_id);
                 }
                 else
                 {

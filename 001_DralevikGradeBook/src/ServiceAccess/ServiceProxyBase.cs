@@ -25,6 +25,8 @@ namespace Dralevik.GradeBook.ServiceAccess
         /// </summary>
         protected async Task<T> PostAsync<T>(object body, [CallerMemberName] string method = null)
         {
+            // The answer comes back on a later turn of the caller's loop, as a phone's network call does.
+            await Task.Yield();
             string root = Environment.GetEnvironmentVariable("GRADEBOOK_SERVICE_URL");
             if (string.IsNullOrEmpty(root))
             {

@@ -1,0 +1,184 @@
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Support.Design.Widget;
+using Android.Views;
+using Android.Widget;
+using Dralevik.GradeBook.Droid;
+using Dralevik.GradeBook.Droid.Demographics;
+using Dralevik.GradeBook.Droid.DemographicsDetail;
+using GradeBookServer;
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Dralevik.GradeBook.Tests
+{
+    /// <summary>
+    /// The students of a section (issue 9), from the home's Students row of "Algebra I - Period 1"
+    /// (section 201: Martinez, Nguyen, Okafor, Patel; Schultz withdrawn).
+    /// </summary>
+    public class DemographicsScreenTests
+    {
+        private static TestPhone OpenStudents()
+        {
+            var phone = new TestPhone();
+            phone.StartSignedIn("Dralevik.GradeBook.Droid.GradeBook.GradeBookActivity");
+            phone.Host.Click("LV_students@0");
+            return phone;
+        }
+
+        private static View[] Rows(TestPhone phone)
+        {
+            var list = (ViewGroup)phone.Host.Find("recyclerView");
+            return Enumerable.Range(0, list.ChildCount).Select(list.GetChildAt).ToArray();
+        }
+
+        private static string[] Names(TestPhone phone) => Rows(phone).Select(x => x.FindViewById<TextView>(Resource.Id.StudentName).Text).ToArray();
+
+        private static int Icon(TestPhone phone, string view) => ((ResourceDrawable)((ImageView)phone.Host.Find(view)).Image).ResourceId;
+
+        private static string[] Tabs(TestPhone phone)
+        {
+            var tabs = (TabLayout)phone.Host.Find("tabs");
+            return Enumerable.Range(0, tabs.TabCount).Select(i => tabs.GetTabAt(i).Text).ToArray();
+        }
+
+        private static bool Banner(TestPhone phone) => phone.Host.Run(() => DemographicsDetailActivity.myLinear.Visibility == ViewStates.Visible);
+
+        [Fact]
+        public void StudentsRow_ListsTheSectionsStudents_WithPhotoAndIconsAsTheDataHas_RefreshReloads()
+        {
+            using TestPhone phone = OpenStudents();
+            Student liam = phone.Service.Store.Students.First(x => x.StudentID == 2);
+            string phoneNumber = liam.Phone;
+
+            Assert.IsType<DemographicsActivity>(phone.Host.Foreground);
+            Assert.Equal("Algebra I - Period 1", ((TextView)phone.Host.Find("txtSubjectName")).Text);
+            Assert.Equal(new[] { "Martinez, Ava", "Nguyen, Liam", "Okafor, Noah", "Patel, Sofia" }, Names(phone));
+            Assert.IsType<Bitmap>(((ImageView)phone.Host.Find("studentImage@0")).Image);
+            Assert.Equal(Resource.Mipmap.GenericMale, Icon(phone, "studentImage@2"));
+            Assert.Equal(Resource.Mipmap.Call, Icon(phone, "callImage@1"));
+            Assert.Equal(Resource.Mipmap.Alert1, Icon(phone, "alertImage@0"));
+            Assert.Equal(ViewStates.Invisible, Rows(phone)[0].FindViewById(Resource.Id.alertImage).Visibility);
+            try
+            {
+                liam.Phone = null;
+                phone.Host.Refresh("swipeRefresh");
+                Assert.Equal(Resource.Mipmap.Call_Grey, Icon(phone, "callImage@1"));
+            }
+            finally
+            {
+                liam.Phone = phoneNumber;
+            }
+            Assert.Empty(phone.Host.Crashes);
+        }
+
+        [Theory]
+        [InlineData("Nguyen Liam", "Nguyen, Liam")]
+        [InlineData("okafor, n", "Okafor, Noah")]
+        [InlineData("pat", "Patel, Sofia")]
+        public void Search_FiltersByName_SpacesAndCommasIgnored_ClearingRestoresAll(string query, string found)
+        {
+            using TestPhone phone = OpenStudents();
+            phone.Host.Menu("Search");
+
+            phone.Host.Type("search_src_text", query);
+            Assert.Equal(new[] { found }, Names(phone));
+
+            phone.Host.Type("search_src_text", "");
+            Assert.Equal(4, Names(phone).Length);
+        }
+
+        [Fact]
+        public void CallAndEmailIcons_SendTheDialAndSendIntents_AGreyIconSendsNothing()
+        {
+            using TestPhone phone = OpenStudents();
+            Student ava = phone.Service.Store.Students.First(x => x.StudentID == 1);
+
+            phone.Host.Click("callImage@0");
+            phone.Host.Click("emailImage@0");
+
+            Intent dial = phone.Host.SentIntents[0];
+            Assert.Equal((Intent.ActionDial, "tel:" + ava.Phone), (dial.Action, dial.Data.ToString()));
+            Assert.Contains("sent intent " + Intent.ActionSend + " type message/rfc822 " + Intent.ExtraEmail + "=" + ava.Email, phone.Host.Screen());
+
+            string email = ava.Email;
+            try
+            {
+                ava.Email = " ";
+                phone.Host.Refresh("swipeRefresh");
+                phone.Host.Click("emailImage@0");
+                Assert.Equal(2, phone.Host.SentIntents.Count);
+            }
+            finally
+            {
+                ava.Email = email;
+            }
+        }
+
+        [Fact]
+        public void AlertIcon_ShowsTheAlertFieldsInAPopup_CloseDismissesIt()
+        {
+            using TestPhone phone = OpenStudents();
+
+            phone.Host.Click("alertImage@0");
+
+            Assert.IsType<PopupWindow>(Assert.Single(phone.Host.OverlaysShown));
+            Assert.Equal(("Allergy", "Peanuts (carries EpiPen)"), (((TextView)phone.Host.Find("fieldName")).Text, ((TextView)phone.Host.Find("fieldValue")).Text));
+
+            phone.Host.Click("txt_close");
+            Assert.Empty(phone.Host.OverlaysShown);
+        }
+
+        [Fact]
+        public void StudentName_OpensDetails_TabPerRelation_PrimaryMarked_FieldSendsIntent_BannerFollowsTheTab()
+        {
+            using TestPhone phone = OpenStudents();
+
+            phone.Host.Click("StudentName@2");
+
+            Assert.IsType<DemographicsDetailActivity>(phone.Host.Foreground);
+            Assert.Equal("Noah Okafor", ((TextView)phone.Host.Find("tv_UserName")).Text);
+            Assert.Equal(new[] { "Demographics", "Father*", "Mother" }, Tabs(phone));
+            Assert.Equal(("Address", "152 Cedar Ln, Riverside, OR 97304"), (((TextView)phone.Host.Find("tv_StudentFieldName")).Text, ((TextView)phone.Host.Find("tv_StudentFieldValue")).Text));
+            phone.Host.Click("linearField@4");
+            Assert.Equal("tel:(555) 014-2228", phone.Host.SentIntents.Last().Data.ToString());
+
+            phone.Host.Page("tabs", 1);
+            Assert.Equal("Daniel Okafor", ((TextView)phone.Host.Find("tv_StudentFieldValue")).Text);
+            Assert.True(Banner(phone));
+            phone.Host.Page("demographicsDetailPager", 2);
+            Assert.False(Banner(phone));
+        }
+
+        [Fact]
+        public void SearchSuggestion_JumpsToAnotherStudent_DetailsTabsAndBannerAreThatStudents()
+        {
+            Relation mother = TestService.Start().Store.Students.First(x => x.StudentID == 2).Relations[0];
+            try
+            {
+                mother.PrimaryContact = false;
+                using TestPhone phone = OpenStudents();
+                phone.Host.Click("StudentName@2");
+                phone.Host.Page("tabs", 1);
+                Assert.True(Banner(phone));
+                phone.Host.Menu("Search");
+                phone.Host.Type("search_src_text", "ngu");
+                phone.Host.Row("search_src_text", 0);
+
+                Assert.Equal("Liam Nguyen", ((TextView)phone.Host.Find("tv_UserName")).Text);
+                Assert.Equal(new[] { "Demographics", "Mother", "Father" }, Tabs(phone));
+                Assert.False(Banner(phone));
+                phone.Host.Page("tabs", 1);
+                Assert.Equal("Grace Nguyen", ((TextView)phone.Host.Find("tv_StudentFieldValue")).Text);
+                Assert.False(Banner(phone));
+            }
+            finally
+            {
+                mother.PrimaryContact = true;
+            }
+        }
+    }
+}
