@@ -8,9 +8,13 @@ using Android.Widget;
 using Dralevik.GradeBook.Droid;
 using Dralevik.GradeBook.Droid.Demographics;
 using Dralevik.GradeBook.Droid.DemographicsDetail;
+using Dralevik.GradeBook.Entity.Common;
+using Dralevik.GradeBook.Entity.Demographics;
+using Dralevik.GradeBook.ServiceAccess;
 using GradeBookServer;
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Dralevik.GradeBook.Tests
@@ -179,6 +183,22 @@ namespace Dralevik.GradeBook.Tests
             {
                 mother.PrimaryContact = true;
             }
+        }
+
+        [Fact]
+        public async Task StudentContactDetails_FromTheStore_WithdrawnAsTheSectionShows_StudentRelationFirst_NoneForASectionNotTaught()
+        {
+            SharedConstants.AccessToken = TestService.Start().Store.AddSession(2, DateTime.UtcNow.AddHours(1)).Token;
+            var proxy = new DemographicsServiceProxy();
+
+            Assert.Null(await proxy.StudentContactDetails(201));
+            StudentContacts[] students = (await proxy.StudentContactDetails(203)).StudentContacts.ToArray();
+            Assert.Equal(new[] { 6, 10, 11, 1 }, students.Select(x => x.StudentID));
+            Assert.Equal(new[] { "Student", "Mother", "Father" }, students[3].RelationContactDetails.Select(x => x.Relation));
+            Assert.Equal((false, "Student Phone", "Phone"), (students[3].IsAlertFieldPresent, students[3].RelationContactDetails[0].RelationsDemographicDetails[4].FieldName, students[3].RelationContactDetails[0].RelationsDemographicDetails[4].FieldType));
+
+            SharedConstants.AccessToken = TestService.Start().Store.AddSession(1, DateTime.UtcNow.AddHours(1)).Token;
+            Assert.Contains(9, (await proxy.StudentContactDetails(202)).StudentContacts.Select(x => x.StudentID));
         }
     }
 }
