@@ -120,7 +120,7 @@ namespace Dralevik.GradeBook.Droid
         {
             try
             {
-                view = inflater.Inflate(Resource.Layout.demographics_activity, container, false);
+                view = inflater.Inflate(Resource.Layout.demographics_fragment, container, false);
                 txtSubjectName = view.FindViewById<TextView>(Resource.Id.txtSubjectName);
                 swipeRefresh = view.FindViewById<SwipeRefreshLayout>(Resource.Id.swipeRefresh);
                 // When the intent has no extras, the section ID stays 0 and the description stays
