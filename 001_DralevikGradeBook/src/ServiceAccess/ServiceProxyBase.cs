@@ -25,6 +25,8 @@ namespace Dralevik.GradeBook.ServiceAccess
         /// </summary>
         protected async Task<T> PostAsync<T>(object body, [CallerMemberName] string method = null)
         {
+            // The answer comes after the caller's work, as a network answer does.
+            await Task.Yield();
             string root = Environment.GetEnvironmentVariable("GRADEBOOK_SERVICE_URL");
             if (string.IsNullOrEmpty(root))
             {
