@@ -951,9 +951,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
 
                 SaveAndExitAsync();
-                // Discarding reloads the screen from the JSON kept in tempServieData. This
-                // replaces the edited in-memory values with that copy. The pending local rows are
-                // not touched here.
+                // Discarding drops the pending local rows and reloads the screen from the JSON
+                // kept in tempServieData, replacing the edited in-memory values with that copy.
+                gradeBookDBBL.DeleteAllStudentsScore();
                 temdataforExitWithoutSave = JsonConvert.DeserializeObject<IndividualColumnResponse>(tempServieData);
                 LoadColumnDetails(temdataforExitWithoutSave);
 
@@ -1744,6 +1744,11 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                         vh.mAnnotation.Click -= MAnnotation_Click;
                         vh.mAnnotation.Click += MAnnotation_Click;
 
+                        // A tap on the student opens the single-student score screens.
+                        vh.mItem.Tag = position;
+                        vh.mItem.Click -= MItem_Click;
+                        vh.mItem.Click += MItem_Click;
+
 
                         
 
@@ -2457,6 +2462,18 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 }
             }
 
+            private void MItem_Click(object sender, EventArgs e)
+            {
+                try
+                {
+                    presenter.EditScore(columnDetail, columnDetail.ScoreWithMPGrades.IndexOf(scores[(int)((View)sender).Tag]));
+                }
+                catch (System.Exception ex)
+                {
+                    UIHelper.LogException(ex, this.context);
+                }
+            }
+
             public decimal SetDecimalPlaceSettingForScore(decimal studentScore)
             {
                 decimal returnResult = new decimal();
@@ -2708,7 +2725,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
 
         /// <summary>
         /// Uploads every pending local score row in one batch. PrevScore is taken from the
-        /// in-memory list: the number if present, else the symbol code, else null. With no pending
+        /// loaded list: the number if present, else the symbol code, else null. With no pending
         /// rows nothing is sent.
         /// </summary>
         async Task FinalScoreUpdate()
@@ -2718,9 +2735,8 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 
 
                 var studentsScore = gradeBookDBBL.GetScore();
-                // The Newtonsoft round trip makes an independent list of the current values for
-                // the PrevScore lookup.
-                var responseString = Newtonsoft.Json.JsonConvert.SerializeObject(individualColumnResponse.ScoreWithMPGrades);
+                // PrevScore is looked up in the values the screen loaded with (tempScores).
+                var responseString = tempScores;
                 var response = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ScoreMPAvg>>(responseString);
 
 

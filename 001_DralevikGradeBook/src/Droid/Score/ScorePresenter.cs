@@ -116,6 +116,7 @@ namespace Dralevik.GradeBook.Droid.Score
                 if (updated)
                 {
                     Constants.isColumnDataModified = true;
+                    ColumnDetail.ColumnDetailFragment.countInAverageClick = true;
                 }
                 iView.UpdateFinalScore(updated, symbelCode);
             }
@@ -184,7 +185,7 @@ namespace Dralevik.GradeBook.Droid.Score
 
         /// <summary>
         /// Saves the shown student's annotation; a null code and note remove it. The view is told
-        /// only once the service accepts.
+        /// only once the service accepts, and the column reloads when shown again.
         /// </summary>
         private async void SaveAnnotation(int? noteId, string code, string note, Action onSaved)
         {
@@ -203,6 +204,7 @@ namespace Dralevik.GradeBook.Droid.Score
                 });
                 if (saved)
                 {
+                    ColumnDetail.ColumnDetailFragment.countInAverageClick = true;
                     onSaved();
                 }
                 else

@@ -63,6 +63,8 @@ namespace Dralevik.GradeBook.Droid.Score
             {
                 responseData = _response;
                 Response = JsonConvert.DeserializeObject<IndividualColumnResponse>(_response);
+                // The pages show and keep the column score in ManualGrade.
+                Response.ScoreWithMPGrades.ForEach(x => x.ManualGrade = x.AssignmentGradeValue?.ToString());
             }
 
             public IndividualColumnResponse Response { get; }
