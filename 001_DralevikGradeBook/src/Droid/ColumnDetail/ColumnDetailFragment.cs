@@ -2785,6 +2785,8 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                             Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
 
                             Constants.isColumnDataModified = true;
+                            // The column shows the stored scores and edits compare with them.
+                            CallingServiceMethod();
                         }
                         else
                         {
