@@ -270,6 +270,12 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                 // kept only for this section. The row adapter looks them up by StudentID.
                 allStudentsPhotoResponse = (gradeBookDBBL.GetAllStudentsPhoto(Convert.ToInt16(localDataSource.GetStaffId())).Where(x => x.SectionID == currentGradebookId)).ToList();
                 isWithdrawn = localDataSource.GetIncludeWithdrawnValue();
+                RecyclerView.LayoutManager layoutManager = new LinearLayoutManager(Activity);
+                recyclerView.SetLayoutManager(layoutManager);
+                // The adapter is created with this fragment's empty list and the still-null
+                // withdrawnColorCode. UpdateList fills it later.
+                adapter = new StudentsAttendanceDetailsAdapter(Activity, withdrawnColorCode, studentAttendance, presenter);
+                recyclerView.SetAdapter(adapter);
 
                 // The date listener is attached only when online, and it is attached before
                 // SelectedDates is set so that setting today fires it and loads the list. When
@@ -617,13 +623,6 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                 calendarView.AddDayCellStyle(selectedDayStyle);
 
 
-                RecyclerView.LayoutManager layoutManager = new LinearLayoutManager(Activity);
-                recyclerView.SetLayoutManager(layoutManager);
-                // The adapter is created with this fragment's empty list and the still-null
-                // withdrawnColorCode. UpdateList fills it later.
-                adapter = new StudentsAttendanceDetailsAdapter(Activity, withdrawnColorCode, studentAttendance, presenter);
-                recyclerView.SetAdapter(adapter);
-
                 return view;
             }
             catch (Exception ex)
@@ -654,19 +653,15 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                 presenter.GetStudentAttendanceDetails(attendanceActivity, attendanceActivity, currentGradebookId, DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), isWithdrawn);
         }
         /// <summary>
-        /// Moves the calendar view by one month and keeps the selected day. For example, 2024-01-31
-        /// plus one month becomes 2024-02-29, because AddMonths clamps to the last day of the
-        /// month. The list is not reloaded here. If formattedDateTime is null, Parse throws and the
-        /// catch logs it after the calendar has already moved.
+        /// Moves the calendar view by one month; the selected date and the list stay as they are
+        /// and the header shows the month now displayed.
         /// </summary>
         private  void myCalendarView_NextChange(object sender, EventArgs e)
         {
             try
             {
                 calendarView.AnimateToNext();
-                DateTime currentTime = System.DateTime.Parse(formattedDateTime);
-                var Date = currentTime.AddMonths(1);
-                formattedDateTime = String.Format("{0:yyyy-MM-dd}", Date);
+                var Date = DateTimeOffset.FromUnixTimeMilliseconds(calendarView.DisplayDate).LocalDateTime;
                 calendarHeaderPickedDate.Text = string.Format("{0:MMM yyyy}", (Date));
             }
             catch (Exception ex)
@@ -679,9 +674,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
             try
             {
                 calendarView.AnimateToPrevious();
-                DateTime currentTime = System.DateTime.Parse(formattedDateTime);
-                var Date = currentTime.AddMonths(-1);
-                formattedDateTime = String.Format("{0:yyyy-MM-dd}", Date);
+                var Date = DateTimeOffset.FromUnixTimeMilliseconds(calendarView.DisplayDate).LocalDateTime;
                 calendarHeaderPickedDate.Text = string.Format("{0:MMM yyyy}", (Date));
             }
             catch (Exception ex)
