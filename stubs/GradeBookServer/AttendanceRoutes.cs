@@ -38,7 +38,7 @@ namespace GradeBookServer
                     AttendanceCode code = CodeOf(store, store.Attendance.FirstOrDefault(y => y.SectionID == section.SectionID && y.StudentID == x.Student.StudentID && y.Date == day)?.Code);
                     return new StudentAttendance
                     {
-                        StudentID = x.Student.StudentID, StudentName = x.Student.LastName + ", " + x.Student.FirstName, FirstName = x.Student.FirstName, LastName = x.Student.LastName,
+                        StudentID = x.Student.StudentID, FirstName = x.Student.FirstName, LastName = x.Student.LastName,
                         AttCode = code?.Code, AttCodeDescription = code?.Description ?? "PRESENT", AttCodeID = code?.AttendancecodeID ?? 0,
                         AttendanceColorCode = code?.Color ?? "#98E2B0", WithdrawnStatus = x.Enrolment.Status
                     };

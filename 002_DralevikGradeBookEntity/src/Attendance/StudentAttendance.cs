@@ -6,7 +6,10 @@ namespace Dralevik.GradeBook.Entity.Attendance
     public class StudentAttendance
     {
         public int StudentID { get; set; }
-        public string StudentName { get; set; }
+        /// <summary>
+        /// "Last, First", from the name fields (a row restored from them keeps its name).
+        /// </summary>
+        public string StudentName => LastName + ", " + FirstName;
         public string FirstName { get; set; }
         public string LastName { get; set; }
         public string AttCode { get; set; }
