@@ -1013,6 +1013,7 @@ namespace Android.Support.V7.Widget
             this.adapter?.Observers.Remove(observer);
             this.adapter = adapter;
             adapter?.Observers.Add(observer);
+            holders.Clear();
             RequestLayoutPass();
         }
 
@@ -1020,7 +1021,7 @@ namespace Android.Support.V7.Widget
 
         /// <summary>
         /// Makes every row: the holder at a place is bound again when its view type still fits,
-        /// else the adapter makes a new one.
+        /// else the adapter makes a new one (a new adapter makes all its holders).
         /// </summary>
         internal override void OnLayoutPass()
         {
