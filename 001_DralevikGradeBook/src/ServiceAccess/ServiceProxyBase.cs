@@ -25,6 +25,9 @@ namespace Dralevik.GradeBook.ServiceAccess
         /// </summary>
         protected async Task<T> PostAsync<T>(object body, [CallerMemberName] string method = null)
         {
+            // The answer always comes after the caller's own work, as over the phone's network;
+            // a loopback answer can otherwise arrive at once, before a screen has made its list.
+            await Task.Yield();
             string root = Environment.GetEnvironmentVariable("GRADEBOOK_SERVICE_URL");
             if (string.IsNullOrEmpty(root))
             {
