@@ -1020,7 +1020,6 @@ namespace Android.Support.V7.Widget
             this.adapter = adapter;
             holders.Clear();
             adapter?.Observers.Add(observer);
-            holders.Clear();
             RequestLayoutPass();
         }
 
