@@ -594,8 +594,6 @@ namespace Dralevik.GradeBook.Droid.AllColumns
             try
             {
                 // Resets every tracked check image, then selects the one at the clicked position.
-                // That index assumes the image list lines up with popup positions, which is not
-                // guaranteed because the "None" row's image is never added.
                 img_Tick = img_Tick.Select(x =>
                                             {
                                                 x.SetImageResource(Resource.Drawable.radio_unselect); return x;
@@ -694,11 +692,9 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                         // Item rows are shifted by one for the header, so position 1 binds
                         // gbHeaders[0].
                         Gbheaders gbHeader = gbHeaders[position - 1];
-                        // Statistics are matched to columns by index. When the statistics list is
-                        // shorter than the headers, columnStatisticsDetails keeps the value from
-                        // an earlier bound row, and on the first bind it is still null.
-                        if (position - 1 < columnStatistics.Count)
-                            columnStatisticsDetails = columnStatistics[position - 1];
+                        // Statistics are matched to columns by assignment, so a filtered list of
+                        // headers still shows each column's own values.
+                        columnStatisticsDetails = columnStatistics.FirstOrDefault(x => x.AssignmentID == gbHeader.AssignmentID);
                         gradeBookDBBL = new GradeBookDBBL();
                         // The enabled statistic is read from the local database on every row bind,
                         // so a choice saved from the popup shows on the next NotifyDataSetChanged
@@ -1124,14 +1120,13 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                         {
                             mViewHolder.mChecked.SetImageResource(Resource.Drawable.radio_unselect);
                         }
-                        // Collects each row's check image into a list shared with the fragment so
-                        // a later selection can reset them all. The "None" row's image is never
-                        // added, and the list is never cleared, so a reopened popup can leave old
-                        // images in it.
-                        if (!imageObject.Contains(mViewHolder.mChecked))
-                        {
-                            imageObject.Add(mViewHolder.mChecked);
-                        }
+                    }
+                    // Collects each row's check image, "None" first, into a list shared with the
+                    // fragment so a later selection can reset them all. The list is never
+                    // cleared, so a reopened popup can leave old images in it.
+                    if (!imageObject.Contains(mViewHolder.mChecked))
+                    {
+                        imageObject.Add(mViewHolder.mChecked);
                     }
                 }
                 catch (Exception e)
