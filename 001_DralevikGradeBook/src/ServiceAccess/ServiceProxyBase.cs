@@ -25,6 +25,9 @@ namespace Dralevik.GradeBook.ServiceAccess
         /// </summary>
         protected async Task<T> PostAsync<T>(object body, [CallerMemberName] string method = null)
         {
+            // A loopback answer can be read within SendAsync; the caller gets it later, as over a
+            // phone's network, not before its own code has run on.
+            await Task.Yield();
             string root = Environment.GetEnvironmentVariable("GRADEBOOK_SERVICE_URL");
             if (string.IsNullOrEmpty(root))
             {

@@ -206,10 +206,10 @@ namespace Dralevik.GradeBook.Droid.AddColumn
               }
             }
 
-            if (catList != null && catList.Count > 0)
+            if (catList != null && catList.Count > 0 && selectedCategory == null)
             {
               // The first category is the default selection, so the save always has a category
-              // even if the user never opens the picker.
+              // even if the user never opens the picker; an edited column keeps its own.
               selectedCategory = catList[0];
               selectedCategory.CategoryStatus = true;
               Activity.FindViewById<TextView>(Resource.Id.category_tv).Text = selectedCategory.Category;
@@ -1170,9 +1170,8 @@ namespace Dralevik.GradeBook.Droid.AddColumn
           // The date string is shown as the server sends it, without reformatting to MM/dd/yyyy.
           dateEt.Text = response.ScoreColumnDetails.StringAssignmentDate;
 
-          // Only the label is set here; selectedCategory stays whatever GetCategoryList picked.
-          // Which category a save sends depends on which of the two responses arrives last, unless
-          // the user picks one again.
+          // The column's own category is selected, so a save keeps it unless the user picks another.
+          selectedCategory = new AssignmentCategory() { Category = response.ScoreColumnDetails.AssignmentCategory, CategoryID = response.ScoreColumnDetails.AssignmentCategoryID, CategoryStatus = true };
           Activity.FindViewById<TextView>(Resource.Id.category_tv).Text = response.ScoreColumnDetails.AssignmentCategory;
 
           if (response.ScoreColumnDetails.ColumnLock)
