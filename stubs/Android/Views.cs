@@ -766,7 +766,14 @@ namespace Android.Views
     {
         private readonly List<IOnGlobalLayoutListener> listeners = new List<IOnGlobalLayoutListener>();
 
-        public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener victim) => listeners.Add(victim);
+        /// <summary>
+        /// Adds a listener; the tree's next layout pass, on the UI loop, tells it.
+        /// </summary>
+        public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener victim)
+        {
+            listeners.Add(victim);
+            Looper.MainLooper.Post(DispatchOnGlobalLayout);
+        }
 
         /// <summary>
         /// Tells the listeners the tree was laid out.

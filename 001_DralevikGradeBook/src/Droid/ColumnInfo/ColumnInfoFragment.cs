@@ -141,9 +141,9 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
                     colDate.Text = gbHeaders.AssignmentDate.Date.ToString("dd", CultureInfo.InvariantCulture);
                     colMonth.Text = gbHeaders.AssignmentDate.ToString("MMM", CultureInfo.InvariantCulture);
                     colCatName.Text = gbHeaders.AssignmentCategory;
-                    // Upper-casing first makes ToTitleCase capitalise every word, so "first term"
+                    // Lower-casing first makes ToTitleCase capitalise every word, so "first term"
                     // and "FIRST TERM" both show as "First Term".
-                    colMarkingPeriod.Text = new CultureInfo("en-US").TextInfo.ToTitleCase(gbHeaders.CharName25.ToUpper());
+                    colMarkingPeriod.Text = new CultureInfo("en-US").TextInfo.ToTitleCase(gbHeaders.CharName25.ToLower());
                     SetCarouselColor(gbHeaders.ColorCode);
 
                     if (!String.IsNullOrWhiteSpace(gbHeaders.AssignmentDescription))
@@ -645,13 +645,15 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
         }
 
         /// <summary>
-        /// The icon pair depends on whether shared columns are enabled and on the marking-period
-        /// lock; under that lock the private icons are always used.
+        /// Keeps gbHeaders.PublicAssignment in line with the icon, as LockColumn does. The icon pair
+        /// depends on whether shared columns are enabled and on the marking-period lock; under that
+        /// lock the private icons are always used.
         /// </summary>
         public void MakeColumnPrivate(bool value)
         {
             try
             {
+                gbHeaders.PublicAssignment = value;
                 if (!marking_period_lock)
                 {
                     if (info.DefaultColumnSettings.SharedColumnIsEnabled)
