@@ -27,12 +27,6 @@ namespace Dralevik.GradeBook.Tests
         public TestPhone()
         {
             Service = TestService.Start();
-            // The school as shipped: what an earlier test changed in the shared service is put back.
-            SchoolStore school = SchoolStore.Load(Path.Combine(AppContext.BaseDirectory, "school.json"));
-            lock (Service.Store)
-            {
-                typeof(SchoolStore).GetProperties().ToList().ForEach(p => p.SetValue(Service.Store, p.GetValue(school)));
-            }
             // A new process would hold no LocalDataSource and no SQLite connection to another folder.
             typeof(LocalDataSource).GetField("INSTANCE", Hidden).SetValue(null, null);
             object dal = typeof(GradeBookDAL).GetField("instance", Hidden).GetValue(null);
@@ -76,6 +70,12 @@ namespace Dralevik.GradeBook.Tests
         public void Dispose()
         {
             Host.Dispose();
+            // The school as shipped again: what this test changed in the shared service is put back.
+            SchoolStore school = SchoolStore.Load(Path.Combine(AppContext.BaseDirectory, "school.json"));
+            lock (Service.Store)
+            {
+                typeof(SchoolStore).GetProperties().ToList().ForEach(p => p.SetValue(Service.Store, p.GetValue(school)));
+            }
             Directory.Delete(folder, true);
         }
     }
