@@ -4,9 +4,7 @@ using Dralevik.GradeBook.Droid.ColumnInfo;
 using Dralevik.GradeBook.Droid.Score;
 using Dralevik.GradeBook.Utility.DataAccess;
 using GradeBookServer;
-using Newtonsoft.Json;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -15,28 +13,20 @@ namespace Dralevik.GradeBook.Tests
     /// <summary>
     /// A gradebook's latest column (Bonus Puzzle, 5 points, Algebra I - Period 1) opened from the
     /// home: scores, the keypad, saving, withdrawn students, the header toggles, annotations and the
-    /// single-student score screens. The service's scores, columns and sections are put back after.
+    /// single-student score screens.
     /// </summary>
     public class ColumnDetailScreenTests : IDisposable
     {
         private const int Column = 508;
         private readonly TestPhone phone = new TestPhone();
-        private readonly string[] saved;
-        private readonly int warn;
 
         public ColumnDetailScreenTests()
         {
-            saved = new[] { Json(Store.Scores), Json(Store.Assignments), Json(Store.Sections) };
-            warn = Store.ScoreExceedWarn;
             phone.StartSignedIn("Dralevik.GradeBook.Droid.GradeBook.GradeBookActivity");
             phone.Host.Click("GV_Ll@0");
         }
 
         private SchoolStore Store => phone.Service.Store;
-
-        private static string Json(object data) => JsonConvert.SerializeObject(data);
-
-        private static T Back<T>(string json) => JsonConvert.DeserializeObject<T>(json);
 
         private string Text(string view) => phone.Host.Run(() => ((TextView)phone.Host.Find(view)).Text);
 
@@ -228,7 +218,6 @@ namespace Dralevik.GradeBook.Tests
         public void Dispose()
         {
             phone.Dispose();
-            (Store.Scores, Store.Assignments, Store.Sections, Store.ScoreExceedWarn) = (Back<List<ScoreRow>>(saved[0]), Back<List<Assignment>>(saved[1]), Back<List<Section>>(saved[2]), warn);
         }
     }
 }

@@ -6,7 +6,6 @@ using Android.Support.V7.Widget;
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Text.Json;
 using System.Threading.Tasks;
 using Dralevik.GradeBook.Entity.Common;
 using Dralevik.GradeBook.Entity.GradeBook;
@@ -18,16 +17,14 @@ namespace Dralevik.GradeBook.Tests
 {
     /// <summary>
     /// The grades screen (from the home's Grades row) and marking-period submission, behind the
-    /// licence; the store's grades, submissions and chosen period are put back after each test.
+    /// licence.
     /// </summary>
     public class GradesScreenTests : IDisposable
     {
         private readonly TestPhone phone = new TestPhone();
-        private readonly string saved;
 
         public GradesScreenTests()
         {
-            saved = JsonSerializer.Serialize(Store);
             Store.Staff.First(x => x.StaffId == 1).Preferences["STMP"] = "302";
         }
 
@@ -167,12 +164,6 @@ namespace Dralevik.GradeBook.Tests
         public void Dispose()
         {
             phone.Dispose();
-            SchoolStore before = JsonSerializer.Deserialize<SchoolStore>(saved);
-            lock (Store)
-            {
-                (Store.Overrides, Store.PeriodStatuses, Store.MarkingPeriods) = (before.Overrides, before.PeriodStatuses, before.MarkingPeriods);
-                Store.Staff.First(x => x.StaffId == 1).Preferences = before.Staff.First(x => x.StaffId == 1).Preferences;
-            }
         }
     }
 
