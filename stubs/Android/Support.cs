@@ -528,7 +528,7 @@ namespace Android.Support.V4.View
     }
 
     /// <summary>
-    /// Shows one page of its adapter at a time; the host swipes with SetCurrentItem.
+    /// Shows one page of its adapter at a time; a swipe (a touch) or SetCurrentItem turns it.
     /// </summary>
     public class ViewPager : ViewGroup
     {

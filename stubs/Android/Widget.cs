@@ -787,7 +787,8 @@ namespace Android.Widget
         }
 
         /// <summary>
-        /// The adapter; a new one, or a change it reports, makes the list bind its rows again.
+        /// The adapter; a new one (which drops the old one's rows), or a change it reports, makes the
+        /// list bind its rows again.
         /// </summary>
         public override IListAdapter Adapter
         {
@@ -795,6 +796,7 @@ namespace Android.Widget
             set
             {
                 adapter?.UnregisterDataSetObserver(observer);
+                RemoveAllViews();
                 adapter = value;
                 adapter?.RegisterDataSetObserver(observer);
                 OnDataSetChanged();
@@ -936,6 +938,7 @@ namespace Android.Widget
         {
             Anchor = parent;
             IsShowing = true;
+            Host.AppHost.Shown(ContentView).OfType<AbsListView>().ToList().ForEach(list => list.RequestLayoutPass());
             Host.Overlays.Shown(this);
         }
 

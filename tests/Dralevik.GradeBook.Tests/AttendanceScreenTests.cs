@@ -2,6 +2,7 @@ using Android.App;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Support.V7.Widget;
+using Android.Views;
 using Android.Widget;
 using Dralevik.GradeBook.Droid;
 using Dralevik.GradeBook.Entity.Attendance;
@@ -82,6 +83,19 @@ namespace Dralevik.GradeBook.Tests
             Assert.Equal(new[] { "Martinez, Ava T", "Nguyen, Liam ✓" }, Rows(phone).Take(2));
             Assert.Equal("0", Text(phone, "attendance_1st_absent"));
         }
+
+        [Fact]
+        public void CodePopup_TicksTheTappedStudentsCode()
+        {
+            using var phone = Open(0, Today, null, (1, "A"), (3, "T"));
+            phone.Host.Row("attendance_cardview", 0);
+            Assert.Equal("A", Ticked(phone));
+            phone.Host.Back();
+            phone.Host.Row("attendance_cardview", 3);
+            Assert.Equal("T", Ticked(phone));
+        }
+
+        private static string Ticked(TestPhone phone) => phone.Host.Run(() => ((TextView)((View)phone.Host.Find("attendance_code_select").Parent).FindViewById(Resource.Id.attendance_code)).Text);
 
         [Fact]
         public void Submit_UnSubmit_ReSubmit_StatusAndButtonFollow()

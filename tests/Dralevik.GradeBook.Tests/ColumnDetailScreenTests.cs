@@ -183,6 +183,19 @@ namespace Dralevik.GradeBook.Tests
         }
 
         [Fact]
+        public void StudentScreen_UnsavedScore_HoldsThePageUntilSaved()
+        {
+            phone.Host.Click("textview_studentname@1");
+            phone.Host.Type("studentScoreValue", "3");
+            phone.Host.Page("viewpager_container", 2);
+            Assert.Equal("Nguyen, Liam", Text("studentName"));
+
+            phone.Host.KeyAction("studentScoreValue", "done");
+            phone.Host.Page("viewpager_container", 2);
+            Assert.Equal("Okafor, Noah", Text("studentName"));
+        }
+
+        [Fact]
         public void StudentScreens_PageEnterScoreSymbolAndAnnotations()
         {
             phone.Host.Click("textview_studentname@1");

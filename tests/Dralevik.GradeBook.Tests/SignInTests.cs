@@ -86,6 +86,16 @@ namespace Dralevik.GradeBook.Tests
         }
 
         [Fact]
+        public void RemoveSchool_RemovedRowPressed_IsRestoredWithItsName()
+        {
+            using TestPhone phone = PickerOfTwoSchools();
+            phone.Host.Swipe("datalist", 0, "Delete");
+            phone.Host.Row("datalist", 0);
+
+            Assert.Equal("Riverside High School", Text(phone, "check@0"));
+        }
+
+        [Fact]
         public void AddSchool_OpensRegistrationOverLogin_BackAndCancelReturn()
         {
             using var phone = new TestPhone();

@@ -212,22 +212,37 @@ namespace Android.Host
         });
 
         /// <summary>
-        /// Swipes a ViewPager to the page, or selects the tab of a TabLayout.
+        /// Swipes a ViewPager a page at a time towards the page, each swipe a touch that the pager
+        /// may refuse (then it stays); or selects the tab of a TabLayout.
         /// </summary>
-        public void Page(string view, int index) => Act(() =>
+        public void Page(string view, int index)
         {
-            switch (Find(view))
+            for (bool moved = true; moved;)
             {
-                case ViewPager pager:
-                    pager.SetCurrentItem(index, true);
-                    break;
-                case TabLayout tabs:
-                    (tabs.GetTabAt(index) ?? throw new InvalidOperationException(view + " has no tab " + index + ".")).Select();
-                    break;
-                default:
-                    throw new InvalidOperationException(view + " has no pages.");
+                moved = false;
+                Act(() =>
+                {
+                    switch (Find(view))
+                    {
+                        case ViewPager pager:
+                            int from = pager.CurrentItem;
+                            if (from != index)
+                            {
+                                Usable(pager);
+                                pager.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 200, 0, 0));
+                                pager.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, index > from ? 0 : 400, 0, 0));
+                                moved = pager.CurrentItem != from;
+                            }
+                            break;
+                        case TabLayout tabs:
+                            (tabs.GetTabAt(index) ?? throw new InvalidOperationException(view + " has no tab " + index + ".")).Select();
+                            break;
+                        default:
+                            throw new InvalidOperationException(view + " has no pages.");
+                    }
+                });
             }
-        });
+        }
 
         private Activity Top() => stack.LastOrDefault() ?? throw new InvalidOperationException("The app is closed.");
 
@@ -306,7 +321,7 @@ namespace Android.Host
         /// The view and the views under it that show: not gone or invisible, and of a pager only the
         /// page shown.
         /// </summary>
-        private static IEnumerable<View> Shown(View view)
+        internal static IEnumerable<View> Shown(View view)
         {
             if (view == null || view.Visibility != ViewStates.Visible)
             {
