@@ -1,5 +1,6 @@
 using Android.Widget;
 using Dralevik.GradeBook.Droid.AddColumn;
+using Dralevik.GradeBook.Droid.ColumnDetail;
 using Dralevik.GradeBook.Droid.ColumnInfo;
 using Dralevik.GradeBook.Droid.Score;
 using Dralevik.GradeBook.Utility.DataAccess;
@@ -126,6 +127,44 @@ namespace Dralevik.GradeBook.Tests
             Assert.Equal("The column is locked; its scores cannot change.", phone.Host.Run(() => ((Android.App.AlertDialog)phone.Host.OverlaysShown.Single()).Message));
             Assert.Null(Row("Ava"));
             Assert.Equal(1, Pending());
+            phone.Host.Button("OK");
+            phone.Host.Click("edittext_studentscore@1");
+            Assert.DoesNotContain("progressbar_columndetail", phone.Host.Screen());
+        }
+
+        [Fact]
+        public void Done_AfterAScoreTypedBackToTheStoredOne_LeavesTheScreenUsable()
+        {
+            phone.Host.Click("edittext_studentscore@1");
+            phone.Host.Click("selection_button_3");
+            phone.Host.Click("edittext_studentscore@2");
+            phone.Host.Click("edittext_studentscore@1");
+            phone.Host.Click("selection_button_4");
+            phone.Host.Click("edittext_studentscore@2");
+            phone.Host.Click("doneImageView");
+
+            phone.Host.Click("edittext_studentscore@0");
+            Assert.DoesNotContain("progressbar_columndetail", phone.Host.Screen());
+        }
+
+        [Fact]
+        public void Done_SendsOnlyThisColumnsScores_NotThoseLeftInAColumnClosedWithoutDone()
+        {
+            phone.Host.Click("edittext_studentscore@0");
+            phone.Host.Click("selection_button_3");
+            phone.Host.Click("edittext_studentscore@1");
+            phone.Host.Back();
+            phone.Host.Back();
+            phone.Host.Click("LV_column@0");
+            phone.Host.Row("recyclerviewHomeScreen", 1);
+            decimal? ava = Store.Scores.Single(x => x.AssignmentID == 504 && x.StudentID == Store.Students.First(y => y.FirstName == "Ava").StudentID).Score;
+            phone.Host.Click("edittext_studentscore@1");
+            phone.Host.Click("selection_button_7");
+            phone.Host.Click("edittext_studentscore@2");
+            phone.Host.Click("doneImageView");
+
+            Assert.Equal(ava, Store.Scores.Single(x => x.AssignmentID == 504 && x.StudentID == Store.Students.First(y => y.FirstName == "Ava").StudentID).Score);
+            Assert.Null(Row("Ava"));
         }
 
         [Fact]
@@ -159,6 +198,21 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Back();
             phone.Host.Menu("Delete Column");
             Assert.Equal("Are you sure you want to delete column \"Bonus Puzzle\" ?", phone.Host.Run(() => ((Android.App.AlertDialog)phone.Host.OverlaysShown.Single()).Message));
+        }
+
+        [Fact]
+        public void Annotations_StoredNotePickedAgainClosesTheScreen_RefusedNoteShowsTheAlert()
+        {
+            phone.Host.Click("txtAnnotation@0");
+            phone.Host.Click("tv_AnnotationText@1");
+            phone.Host.Click("txtAnnotation@0");
+            phone.Host.Click("tv_AnnotationText@1");
+            Assert.Equal((typeof(ColumnDetailActivity), 0), (phone.Host.Foreground.GetType(), phone.Host.OverlaysShown.Count));
+
+            phone.Host.Click("txtAnnotation@1");
+            Store.Assignments.First(x => x.AssignmentID == Column).ColumnLock = true;
+            phone.Host.Click("tv_AnnotationText@1");
+            Assert.Equal("The annotation could not be updated. Please try again.", phone.Host.Run(() => ((Android.App.AlertDialog)phone.Host.OverlaysShown.Single()).Message));
         }
 
         [Fact]

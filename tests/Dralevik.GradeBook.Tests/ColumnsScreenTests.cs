@@ -258,5 +258,21 @@ namespace Dralevik.GradeBook.Tests
             Assert.Equal((typeof(ColumnDetailActivity), "Test 2"), (phone.Host.Foreground.GetType(), phone.Host.Foreground.Title));
             Assert.Empty(phone.Host.Crashes);
         }
+
+        [Fact]
+        public void Info_ToggledPageRebuiltBySwipes_ShowsAndSendsTheStoredState()
+        {
+            using var phone = OpenInfo();
+            var column = phone.Service.Store.Assignments.Single(x => x.AssignmentID == 504);
+            phone.Host.Click("publicPrivate");
+            phone.Host.Button("OK");
+            phone.Host.Click("lockColumn");
+
+            phone.Host.Page("viewpager_container", 2);
+            phone.Host.Page("viewpager_container", 0);
+            Assert.Contains("lockColumn ImageView image mipmap/unlockcolumn", phone.Host.Screen());
+            phone.Host.Click("lockColumn");
+            Assert.Equal((false, false), (column.PublicAssignment, column.ColumnLock));
+        }
     }
 }

@@ -286,9 +286,9 @@ namespace Dralevik.GradeBook.Droid.Annotation
                             progress.Hide();
                             AlertDialog.Builder dialog = new AlertDialog.Builder(activity);
                             AlertDialog alert = dialog.Create();
-                            alert.SetTitle(GetString(Resource.String.DraleVikAlert));
-                            alert.SetMessage(GetString(Resource.String.AnnotationClearNoResponse));
-                            alert.SetButton(GetString(Resource.String.Ok), (c, ev) =>
+                            alert.SetTitle(activity.GetString(Resource.String.DraleVikAlert));
+                            alert.SetMessage(activity.GetString(Resource.String.AnnotationClearNoResponse));
+                            alert.SetButton(activity.GetString(Resource.String.Ok), (c, ev) =>
                             {
                                 alert.Dismiss();
                             });
@@ -298,10 +298,10 @@ namespace Dralevik.GradeBook.Droid.Annotation
 
                     }
 
-                    else if (Activity != null)
+                    else
                     {
                         progress.Hide();
-                        Activity.Finish();
+                        activity.Finish();
                     }
                 }
                 else
@@ -313,9 +313,7 @@ namespace Dralevik.GradeBook.Droid.Annotation
             }
             catch (CustomServiceException CustomEx)
             {
-                // Activity is null on the instances the adapter creates, so this passes null to
-                // the alert helper.
-                UIHelper.UnauthorizedAlertShow(Activity, CustomEx.Message);
+                UIHelper.UnauthorizedAlertShow(activity, CustomEx.Message);
             }
             catch (Exception ex)
             {

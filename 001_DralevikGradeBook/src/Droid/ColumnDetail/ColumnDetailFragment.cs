@@ -325,6 +325,8 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 }
 
                 gradeBookDBBL = new GradeBookDBBL();
+                // Scores left pending by a column closed without Done are not sent with this one.
+                gradeBookDBBL.DeleteAllStudentsScore();
                 gbUpdateTogglesPresenter = new GBUpdateAssignmentHeaderTogglesPresenter(this);
 
                 gradebookDetail = gradeBookDBBL.GetGradebook();
@@ -846,6 +848,8 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     SaveAndExitAsync();
 
                     await FinalScoreUpdate();
+                    progressBar.Visibility = ViewStates.Gone;
+                    Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
                     swipeRefresh.Enabled = true;
                 }
                 else

@@ -669,6 +669,7 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
                 {
                     publicPrivate.SetImageResource(value ? Resource.Mipmap.makingitprivatepressed : Resource.Mipmap.makeitprivate);
                 }
+                UpdateEditableLockUI();
             }
             catch (Exception exc)
             {
@@ -702,6 +703,7 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
                     lockColumn.SetImageResource(Resource.Mipmap.lockmarkingperiod);
                     gbHeaders.ColumnLock = true;
                 }
+                UpdateEditableLockUI();
             }
             catch (Exception exc)
             {

@@ -161,8 +161,8 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
             { }
 
             /// <summary>
-            /// Changes only this adapter's parsed copy, not the JSON string that GetItem hands to
-            /// pages; a bad position is swallowed silently.
+            /// Changes this adapter's parsed copy and the JSON string that GetItem hands to pages;
+            /// a bad position is swallowed silently.
             /// </summary>
             public void Update(int position, bool publicvalue, bool lockvalue)
             {
@@ -170,6 +170,7 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
                 {
                     responseDataModel.GBheaders[position].PublicAssignment = publicvalue;
                     responseDataModel.GBheaders[position].ColumnLock = lockvalue;
+                    responseData = JsonConvert.SerializeObject(responseDataModel);
                 }
                 catch (Exception)
                 {
