@@ -56,8 +56,8 @@ namespace GradeBookServer
 
         /// <summary>
         /// Sets (or, with no code, clears) a student's code for the day and answers the new
-        /// totals; null when the section, student, date or code is unknown. A submitted day
-        /// becomes changed.
+        /// totals; null when the section, student, date or code is unknown. The day's status stays
+        /// as it is ("changed since submitted" is the office's, shipped in school.json).
         /// </summary>
         private static SubmitAttendanceCodeResponse InsertOrUpdateStudentAttendance(SchoolStore store, Session session, InsertOrUpdateStudentsAttendanceModelRequest request)
         {
@@ -72,11 +72,6 @@ namespace GradeBookServer
             if (code != null)
             {
                 store.Attendance.Add(new AttendanceRecord { SectionID = section.SectionID, StudentID = request.StudentId, Date = day, Code = code.Code, Remarks = request.Remarks });
-            }
-            AttendanceDay status = store.DayOf(section.SectionID, day);
-            if (status.Status == "S")
-            {
-                status.Status = "M";
             }
             (int absent, int tardy) = Totals(store, section, day);
             return new SubmitAttendanceCodeResponse { absentTotalCount = absent, tardyTotalCount = tardy };

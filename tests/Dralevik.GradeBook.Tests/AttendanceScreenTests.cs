@@ -98,25 +98,25 @@ namespace Dralevik.GradeBook.Tests
         private static string Ticked(TestPhone phone) => phone.Host.Run(() => ((TextView)((View)phone.Host.Find("attendance_code_select").Parent).FindViewById(Resource.Id.attendance_code)).Text);
 
         [Fact]
-        public void Submit_UnSubmit_ReSubmit_StatusAndButtonFollow()
+        public void Submit_CodeChangeLeavesItSubmitted_UnSubmit_AChangedDayReSubmits()
         {
             using var phone = Open(2, Today, null);
             string today = Today.ToString("yyyy-MM-dd");
 
             Press(phone, "attendance_submit_layout");
             Assert.Equal("S", Status(phone, 203, today));
-            Assert.NotNull(phone.Host.Find("attendance_unsubmit_layout"));
-
             phone.Host.Row("attendance_cardview", 0);
             phone.Host.Row("attendance_codeListView", 0);
-            phone.Host.Refresh("swipe_refresh_attendance");
-            Assert.StartsWith("Changed since it was submitted", Text(phone, "resubmit_text"));
-
-            Press(phone, "attendance_resubmit_layout");
             Assert.Equal("S", Status(phone, 203, today));
             Press(phone, "attendance_unsubmit_layout");
             Assert.Equal("N", Status(phone, 203, today));
             Assert.NotNull(phone.Host.Find("attendance_submit_layout"));
+
+            Day(phone.Service.Store, 203, Today, "M");
+            phone.Host.Refresh("swipe_refresh_attendance");
+            Assert.StartsWith("Changed since it was submitted", Text(phone, "resubmit_text"));
+            Press(phone, "attendance_resubmit_layout");
+            Assert.Equal("S", Status(phone, 203, today));
         }
 
         [Fact]

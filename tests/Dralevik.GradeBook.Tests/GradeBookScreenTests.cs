@@ -162,9 +162,10 @@ namespace Dralevik.GradeBook.Tests
         }
 
         [Fact]
-        public void Menu_ChangePasswordOpensItsScreen_SignOutClearsTheSessionAndReturnsToSignIn()
+        public void Menu_ChangePasswordOpensItsScreen_SignOutClearsTheTablesAndReturnsToSignInWithTheRegisteredSchool()
         {
             using var phone = new TestPhone();
+            phone.StoreSchool("RHS");
             phone.StartSignedIn(Home);
 
             phone.Host.Menu("Change Password");
@@ -173,7 +174,7 @@ namespace Dralevik.GradeBook.Tests
 
             phone.Host.Menu("Sign Out");
             Assert.IsType<AuthActivity>(Assert.Single(phone.Host.Activities));
-            Assert.True(string.IsNullOrEmpty(LocalDataSource.GetInstance().GetAuthToken()));
+            Assert.Equal("Riverside High School", Text(phone, "login_schoolname_spinner"));
             Assert.Empty(new GradeBookDBBL().GetMarkingPeriod());
         }
     }
