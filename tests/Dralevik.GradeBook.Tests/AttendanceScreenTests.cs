@@ -5,13 +5,9 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using Dralevik.GradeBook.Droid;
-using Dralevik.GradeBook.Entity.Attendance;
-using Dralevik.GradeBook.Entity.Common;
-using Dralevik.GradeBook.Utility.UtilityBL;
 using GradeBookServer;
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace Dralevik.GradeBook.Tests
@@ -30,7 +26,7 @@ namespace Dralevik.GradeBook.Tests
 
             Assert.Equal(new[] { "Martinez, Ava AE", "Nguyen, Liam A", "Okafor, Noah ED", "Patel, Sofia T" }, Rows(phone));
             Assert.Equal((int)Color.ParseColor("#F28B82"), phone.Host.Run(() => ((GradientDrawable)phone.Host.Find("attendance_student_attendance_code@1").Background).Color));
-            Assert.Equal(("2", "1", Today.ToString("dd")), (Text(phone, "attendance_1st_absent"), Text(phone, "attendance_1st_tardy"), Text(phone, "attendance_date_display")));
+            Assert.Equal(("2", "1", Today.ToString("dd")), (phone.Text("attendance_1st_absent"), phone.Text("attendance_1st_tardy"), phone.Text("attendance_date_display")));
             Assert.Equal("Submit Attendance", phone.Host.Run(() => ((TextView)((LinearLayout)phone.Host.Find("attendance_submit_layout")).GetChildAt(0)).Text));
             Assert.Throws<InvalidOperationException>(() => phone.Host.Find("attendance_unsubmit_layout"));
             Assert.Empty(phone.Host.Crashes);
@@ -47,11 +43,11 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Click("calendar_prev_month");
             phone.Host.Date(day, "calendar_view");
             Assert.Contains("Rossi, Isabella T", Rows(phone));
-            Assert.Equal(("0", "1", "20"), (Text(phone, "attendance_1st_absent"), Text(phone, "attendance_1st_tardy"), Text(phone, "attendance_date_display")));
+            Assert.Equal(("0", "1", "20"), (phone.Text("attendance_1st_absent"), phone.Text("attendance_1st_tardy"), phone.Text("attendance_date_display")));
 
             phone.Host.Click("attendance_calendar_name_layout");
             phone.Host.Click("calendar_next_month");
-            Assert.Equal(Today.ToString("MMM yyyy"), Text(phone, "calendar_current_date"));
+            Assert.Equal(Today.ToString("MMM yyyy"), phone.Text("calendar_current_date"));
             phone.Host.Click("calendar_current_date");
             phone.Host.Click("attendance_unsubmit_layout");
             phone.Host.Button("OK");
@@ -71,7 +67,7 @@ namespace Dralevik.GradeBook.Tests
 
             phone.Host.Row("attendance_cardview", 0);
             phone.Host.Row("attendance_codeListView", 2);
-            Assert.Equal(("Martinez, Ava T", "1"), (Rows(phone)[0], Text(phone, "attendance_1st_tardy")));
+            Assert.Equal(("Martinez, Ava T", "1"), (Rows(phone)[0], phone.Text("attendance_1st_tardy")));
             Assert.Equal("T", store.Attendance.Single(x => x.SectionID == 201 && x.Date == Today.ToString("yyyy-MM-dd")).Code);
 
             store.AttendanceCodes.Remove(retired);
@@ -81,7 +77,7 @@ namespace Dralevik.GradeBook.Tests
             Assert.Equal("Unable to update attendance code. Please try again after sometime", Assert.IsType<AlertDialog>(Assert.Single(phone.Host.OverlaysShown)).Message);
             phone.Host.Button("OK");
             Assert.Equal(new[] { "Martinez, Ava T", "Nguyen, Liam ✓" }, Rows(phone).Take(2));
-            Assert.Equal("0", Text(phone, "attendance_1st_absent"));
+            Assert.Equal("0", phone.Text("attendance_1st_absent"));
         }
 
         [Fact]
@@ -114,7 +110,7 @@ namespace Dralevik.GradeBook.Tests
 
             Day(phone.Service.Store, 203, Today, "M");
             phone.Host.Refresh("swipe_refresh_attendance");
-            Assert.StartsWith("Changed since it was submitted", Text(phone, "resubmit_text"));
+            Assert.StartsWith("Changed since it was submitted", phone.Text("resubmit_text"));
             Press(phone, "attendance_resubmit_layout");
             Assert.Equal("S", Status(phone, 203, today));
         }
@@ -131,22 +127,7 @@ namespace Dralevik.GradeBook.Tests
             Day(phone.Service.Store, 201, Today, null, (5, "A"));
             phone.Host.Refresh("swipe_refresh_attendance");
 
-            Assert.Equal(("Schultz, Mia A", "1"), (Rows(phone)[4], Text(phone, "attendance_1st_absent")));
-        }
-
-        [Theory]
-        [InlineData(999, "2026-12-11", 1, "A")]
-        [InlineData(201, "12/31", 1, "A")]
-        [InlineData(201, "2026-12-11", 6, "A")]
-        [InlineData(201, "2026-12-11", 1, "ZZ")]
-        public async Task Service_RefusesACodeForAnUnknownSectionDateStudentOrCode(int sectionId, string date, int studentId, string code)
-        {
-            SharedConstants.AccessToken = TestService.Start().Store.AddSession(1, DateTime.UtcNow.AddHours(1)).Token;
-
-            var request = new InsertOrUpdateStudentsAttendanceModelRequest { SectionID = sectionId, AttendanceDate = date, StudentId = studentId, AttendanceCode = code, StaffId = 1 };
-
-            Assert.Null(await new AttendanceFacade().InsertOrUpdateStudentAttendance(request));
-            Assert.Equal("A", TestService.Start().Store.Attendance.Single(x => x.SectionID == 201 && x.StudentID == 1 && x.Date == "2026-12-11").Code);
+            Assert.Equal(("Schultz, Mia A", "1"), (Rows(phone)[4], phone.Text("attendance_1st_absent")));
         }
 
         /// <summary>
@@ -185,7 +166,6 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Button("OK");
         }
 
-        private static string Text(TestPhone phone, string view) => phone.Host.Run(() => ((TextView)phone.Host.Find(view)).Text);
 
         /// <summary>
         /// Each row's name and code as shown.

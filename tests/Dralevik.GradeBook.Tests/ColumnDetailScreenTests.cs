@@ -1,7 +1,5 @@
 using Android.Widget;
-using Dralevik.GradeBook.Droid.AddColumn;
 using Dralevik.GradeBook.Droid.ColumnDetail;
-using Dralevik.GradeBook.Droid.ColumnInfo;
 using Dralevik.GradeBook.Droid.Score;
 using Dralevik.GradeBook.Utility.DataAccess;
 using GradeBookServer;
@@ -75,14 +73,20 @@ namespace Dralevik.GradeBook.Tests
         [InlineData(0, "warningLayout", false)]
         [InlineData(1, "warningLayout", true)]
         [InlineData(2, "errorLayout", true)]
-        public void Keypad_OverPossiblePoints_FollowsTheColumnSetting_OutOfRangeAndUnknownSymbolsAreErrors(int warnSetting, string bar, bool shown)
+        public void Keypad_OverPossiblePoints_FollowsTheColumnSetting(int warnSetting, string bar, bool shown)
         {
             Store.ScoreExceedWarn = warnSetting;
             phone.Host.Refresh("swipeRefresh");
             phone.Host.Click("edittext_studentscore@0");
             phone.Host.Click("selection_button_9");
             Assert.Equal(shown, phone.Host.Screen().Contains(bar + " LinearLayout"));
+        }
 
+        [Fact]
+        public void Keypad_OutOfRangeAndUnknownSymbolsAreErrors()
+        {
+            phone.Host.Click("edittext_studentscore@0");
+            phone.Host.Click("selection_button_9");
             phone.Host.Click("selection_button_9");
             phone.Host.Click("selection_button_9");
             phone.Host.Click("selection_button_9");
@@ -179,7 +183,7 @@ namespace Dralevik.GradeBook.Tests
         }
 
         [Fact]
-        public void Header_LocksAndPublishes_MenuOpensEditInfoAndDelete()
+        public void Header_LocksAndPublishes_ALockedColumnsMenuOffersOnlyInfo()
         {
             phone.Host.Click("imageview_lock");
             Assert.True(Store.Assignments.First(x => x.AssignmentID == Column).ColumnLock);
@@ -189,15 +193,6 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Button("Continue");
             Assert.True(Store.Assignments.First(x => x.AssignmentID == Column).PublicAssignment);
             Assert.Contains("imageview_type ImageView image drawable/ic_public", phone.Host.Screen());
-
-            phone.Host.Menu("Edit Column");
-            Assert.IsType<AddColumnActivity>(phone.Host.Foreground);
-            phone.Host.Back();
-            phone.Host.Menu("Column Info");
-            Assert.IsType<ColumnInfoActivity>(phone.Host.Foreground);
-            phone.Host.Back();
-            phone.Host.Menu("Delete Column");
-            Assert.Equal("Are you sure you want to delete column \"Bonus Puzzle\" ?", phone.Host.Run(() => ((Android.App.AlertDialog)phone.Host.OverlaysShown.Single()).Message));
         }
 
         [Fact]

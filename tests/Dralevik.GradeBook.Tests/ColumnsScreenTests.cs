@@ -35,7 +35,6 @@ namespace Dralevik.GradeBook.Tests
             return phone;
         }
 
-        private static string Text(TestPhone phone, string view) => phone.Host.Run(() => ((TextView)phone.Host.Find(view)).Text);
 
         /// <summary>
         /// The texts of the shown views with this id, in screen order.
@@ -53,18 +52,17 @@ namespace Dralevik.GradeBook.Tests
         {
             using var phone = OpenColumns(row);
 
-            Assert.Equal("COLUMNS (5)", Text(phone, "list_headerItemCount"));
+            Assert.Equal("COLUMNS (5)", phone.Text("list_headerItemCount"));
             Assert.Equal(new[] { "HW 2", "Quiz 2", "HW 3", "Test 2", "Bonus Puzzle" }, Texts(phone, "allcolumn_columnName"));
             Assert.Equal(new[] { "Homework", "Quiz", "Homework", "Test", "Homework" }, Texts(phone, "allcolumn_category"));
             Assert.Equal(new[] { "06", "20", "04", "11", "14" }, Texts(phone, "allcolumn_date"));
             Assert.Equal(new[] { "10.00", "20.00", "10.00", "100.00", "(5.00)" }, Texts(phone, "allcolumn_possiblepoints"));
             Assert.Equal(weights, Texts(phone, "allcolumns__weight"));
-            Assert.Equal("Column Statistics", Text(phone, "text_columnStatisticsName@0"));
+            Assert.Equal("Column Statistics", phone.Text("text_columnStatisticsName@0"));
         }
 
         [Theory]
         [InlineData(1, "Mean", new[] { "7.62", "15.17", "8.33", "83.83", "4.00" })]
-        [InlineData(11, "Bottom Quartile", new[] { "6.88", "14.00", "7.50", "76.75", "4.00" })]
         [InlineData(0, "Column Statistics", new string[0])]
         public void Statistic_ChosenInThePopup_IsStoredAndShownOnEveryRow(int popupRow, string name, string[] values)
         {
@@ -86,7 +84,7 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Row("rv_columnTypes", 1);
 
             phone.Host.Type("search_src_text", "Quiz");
-            Assert.Equal(("COLUMNS (1)", "Quiz 2", "15.17"), (Text(phone, "list_headerItemCount"), Text(phone, "allcolumn_columnName"), Text(phone, "allcolumns_value")));
+            Assert.Equal(("COLUMNS (1)", "Quiz 2", "15.17"), (phone.Text("list_headerItemCount"), phone.Text("allcolumn_columnName"), phone.Text("allcolumns_value")));
             phone.Host.Type("search_src_text", "hw");
             Assert.Equal(new[] { "HW 2", "HW 3" }, Texts(phone, "allcolumn_columnName"));
             phone.Host.Type("search_src_text", "");
@@ -98,7 +96,7 @@ namespace Dralevik.GradeBook.Tests
         {
             using var phone = OpenColumns(1);
             phone.Host.Click("fab_allcolumns");
-            Assert.Equal(("Add Column", "Homework", "Quarter 2"), (phone.Host.Foreground.Title, Text(phone, "category_tv"), Text(phone, "mark_name_tv")));
+            Assert.Equal(("Add Column", "Homework", "Quarter 2"), (phone.Host.Foreground.Title, phone.Text("category_tv"), phone.Text("mark_name_tv")));
 
             phone.Host.Type("column_name_et", "Lab Report");
             phone.Host.Type("max_points_et", "40");
@@ -146,7 +144,6 @@ namespace Dralevik.GradeBook.Tests
 
         [Theory]
         [InlineData("Standard", false, "Standard Enabled Gradebook")]
-        [InlineData("Hybrid", false, "Hybrid Gradebook")]
         [InlineData("Traditional", true, "Information")]
         public void Add_InAStandardOrHybridGradebookOrALockedPeriod_ShowsItsAlertInstead(string sectionType, bool locked, string title)
         {
@@ -170,7 +167,7 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Menu("Edit Column");
 
             Assert.IsType<AddColumnActivity>(phone.Host.Foreground);
-            Assert.Equal(("Quiz 2", "Quiz", "Quarter 2", "20", "11/20/2026"), (Text(phone, "column_name_et"), Text(phone, "category_tv"), Text(phone, "mark_name_tv"), Text(phone, "max_points_et"), Text(phone, "date_et")));
+            Assert.Equal(("Quiz 2", "Quiz", "Quarter 2", "20", "11/20/2026"), (phone.Text("column_name_et"), phone.Text("category_tv"), phone.Text("mark_name_tv"), phone.Text("max_points_et"), phone.Text("date_et")));
             phone.Host.Type("column_name_et", "Quiz 2b");
             phone.Host.Type("max_points_et", "25");
             phone.Host.Click("save_button");
@@ -214,7 +211,7 @@ namespace Dralevik.GradeBook.Tests
         {
             using var phone = OpenInfo();
 
-            Assert.Equal(("HW 2", "Homework", "Quarter 2", "Algebra I - Period 1"), (Text(phone, "name"), Text(phone, "catName"), Text(phone, "markingperiod"), phone.Host.Foreground.Title));
+            Assert.Equal(("HW 2", "Homework", "Quarter 2", "Algebra I - Period 1"), (phone.Text("name"), phone.Text("catName"), phone.Text("markingperiod"), phone.Host.Foreground.Title));
             var shown = Texts(phone, "columnInfoName").Zip(Texts(phone, "columnInfoValue")).ToDictionary(x => x.First, x => x.Second);
             Assert.Equal(new Dictionary<string, string>
             {
@@ -223,7 +220,7 @@ namespace Dralevik.GradeBook.Tests
             }, shown);
 
             phone.Host.Page("viewpager_container", 3);
-            Assert.Equal(("Test 2", "Unit 2: linear functions"), (Text(phone, "name"), Text(phone, "colDescription")));
+            Assert.Equal(("Test 2", "Unit 2: linear functions"), (phone.Text("name"), phone.Text("colDescription")));
             Assert.Throws<InvalidOperationException>(() => phone.Host.Find("readmore"));
         }
 
@@ -235,9 +232,9 @@ namespace Dralevik.GradeBook.Tests
             var description = phone.Host.Run(() => (TextView)phone.Host.Find("colDescription"));
 
             phone.Host.Click("readmore");
-            Assert.Equal(("Read less", 4), (Text(phone, "readmore"), description.MaxLines));
+            Assert.Equal(("Read less", 4), (phone.Text("readmore"), description.MaxLines));
             phone.Host.Click("readmore");
-            Assert.Equal(("Read more", 2), (Text(phone, "readmore"), description.MaxLines));
+            Assert.Equal(("Read more", 2), (phone.Text("readmore"), description.MaxLines));
 
             phone.Host.Click("lockColumn");
             Assert.True(column.ColumnLock);

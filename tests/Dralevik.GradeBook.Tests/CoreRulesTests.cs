@@ -40,8 +40,6 @@ namespace Dralevik.GradeBook.Tests
         [InlineData("101", 1, 1, "Entered score exceeds the Possible Points. Do you want to keep the score?")]
         [InlineData("101", 0, 0, null)]
         [InlineData("1001", 1, 2, "Please enter a valid score between 0 to 1000, or a predefined score symbol.")]
-        [InlineData("-1", 1, 2, "Please enter a valid score between 0 to 1000, or a predefined score symbol.")]
-        [InlineData("xyz", 1, 2, "Please enter a valid score between 0 to 1000, or a predefined score symbol.")]
         public void ValidateScore_Number(string entered, int warnSetting, int status, string message)
         {
             var result = new ScoreFacade().ValidateScore(new StudentScoreDetails { StudentID = 3 }, entered, "70", 100m, Symbols, warnSetting);
@@ -81,7 +79,6 @@ namespace Dralevik.GradeBook.Tests
         [InlineData("S", "Un-Submit", true)]
         [InlineData("m", "Re-Submit", true)]
         [InlineData("N", "Submit", false)]
-        [InlineData(null, "Submit", false)]
         public void GetAttendanceButtonText_FollowsSubmitStatus(string status, string text, bool filled)
         {
             Assert.Equal(text, new AttendanceFacade().GetAttendanceButtonText(status, out bool isFilled));

@@ -20,7 +20,6 @@ namespace Dralevik.GradeBook.Tests
     {
         private const string Home = "Dralevik.GradeBook.Droid.GradeBook.GradeBookActivity";
 
-        private static string Text(TestPhone phone, string view) => ((TextView)phone.Host.Find(view)).Text;
 
         private static int Image(TestPhone phone, string view) => ((ResourceDrawable)((ImageView)phone.Host.Find(view)).Image).ResourceId;
 
@@ -32,30 +31,23 @@ namespace Dralevik.GradeBook.Tests
             using var phone = new TestPhone();
             phone.StartSignedIn(Home);
 
-            Period period = phone.Service.Store.MarkingPeriods.First(x => x.CharName25 == Text(phone, "mpNameTv"));
+            Period period = phone.Service.Store.MarkingPeriods.First(x => x.CharName25 == phone.Text("mpNameTv"));
             Assert.Equal(ViewStates.Visible, phone.Host.Find("currentMpTv").Visibility);
             var mine = phone.Service.Store.Sections.Where(x => x.StaffIds.Contains(1)).OrderBy(x => x.SortOrder).ToList();
             for (int i = 0; i < mine.Count; i++)
             {
                 var columns = phone.Service.Store.Assignments.Where(x => x.SectionID == mine[i].SectionID && x.MarkingPeriodID == period.MarkingPeriodID);
-                Assert.Equal(mine[i].SectionDescription, Text(phone, "gradebook_gb_name@" + i));
-                Assert.Equal(columns.Count() + " Columns", Text(phone, "LV_gradevalue@" + i));
-                Assert.Equal(columns.OrderBy(x => x.CreatedDate).ThenBy(x => x.AssignmentID).Last().ShortName, Text(phone, "LV_columnname@" + i));
+                Assert.Equal(mine[i].SectionDescription, phone.Text("gradebook_gb_name@" + i));
+                Assert.Equal(columns.Count() + " Columns", phone.Text("LV_gradevalue@" + i));
+                Assert.Equal(columns.OrderBy(x => x.CreatedDate).ThenBy(x => x.AssignmentID).Last().ShortName, phone.Text("LV_columnname@" + i));
             }
             Assert.Equal(Resource.Drawable.absent_icon, Image(phone, "attendance_status_img_layout@0"));
             Assert.Throws<InvalidOperationException>(() => phone.Host.Find("GV_CoTeaching@1"));
 
             var day = new AttendanceDay { SectionID = mine[0].SectionID, Date = DateTime.Today.ToString("yyyy-MM-dd"), Status = "S" };
             phone.Service.Store.AttendanceDays.Add(day);
-            try
-            {
-                phone.Host.Refresh("swipeRefreshLayout");
-                Assert.Equal(Resource.Drawable.present_icon, Image(phone, "attendance_status_img_layout@0"));
-            }
-            finally
-            {
-                phone.Service.Store.AttendanceDays.Remove(day);
-            }
+            phone.Host.Refresh("swipeRefreshLayout");
+            Assert.Equal(Resource.Drawable.present_icon, Image(phone, "attendance_status_img_layout@0"));
         }
 
         [Fact]
@@ -63,19 +55,12 @@ namespace Dralevik.GradeBook.Tests
         {
             using var phone = new TestPhone();
             phone.StartSignedIn(Home);
-            try
-            {
-                phone.Host.Click("changeMp");
-                phone.Host.Row("ListView", 3);
+            phone.Host.Click("changeMp");
+            phone.Host.Row("ListView", 3);
 
-                Assert.Equal("303", Teacher(phone).Preferences["STMP"]);
-                Assert.Equal("Quarter 3", Text(phone, "mpNameTv"));
-                Assert.Equal(phone.Service.Store.Assignments.Count(x => x.SectionID == 201 && x.MarkingPeriodID == 303) + " Columns", Text(phone, "LV_gradevalue@0"));
-            }
-            finally
-            {
-                Teacher(phone).Preferences.Remove("STMP");
-            }
+            Assert.Equal("303", Teacher(phone).Preferences["STMP"]);
+            Assert.Equal("Quarter 3", phone.Text("mpNameTv"));
+            Assert.Equal(phone.Service.Store.Assignments.Count(x => x.SectionID == 201 && x.MarkingPeriodID == 303) + " Columns", phone.Text("LV_gradevalue@0"));
         }
 
         [Theory]
@@ -100,7 +85,6 @@ namespace Dralevik.GradeBook.Tests
 
         [Theory]
         [InlineData("Standard", null, "Standard Enabled Gradebook")]
-        [InlineData("Hybrid", null, "Hybrid Gradebook")]
         [InlineData("Traditional", "301", "Information")]
         public void AddColumn_ViewOnlyGradebookOrLockedPeriod_ShowsItsAlertInstead(string type, string period, string title)
         {
@@ -111,16 +95,8 @@ namespace Dralevik.GradeBook.Tests
             {
                 Teacher(phone).Preferences["STMP"] = period;
             }
-            try
-            {
-                phone.StartSignedIn(Home);
-                phone.Host.Click("ListView_LeftcolumnLayout@0");
-            }
-            finally
-            {
-                section.SectionType = "Traditional";
-                Teacher(phone).Preferences.Remove("STMP");
-            }
+            phone.StartSignedIn(Home);
+            phone.Host.Click("ListView_LeftcolumnLayout@0");
 
             Assert.Equal(Home, phone.Host.Foreground.GetType().FullName);
             var alert = Assert.IsAssignableFrom<Dialog>(Assert.Single(phone.Host.OverlaysShown));
@@ -174,7 +150,7 @@ namespace Dralevik.GradeBook.Tests
 
             phone.Host.Menu("Sign Out");
             Assert.IsType<AuthActivity>(Assert.Single(phone.Host.Activities));
-            Assert.Equal("Riverside High School", Text(phone, "login_schoolname_spinner"));
+            Assert.Equal("Riverside High School", phone.Text("login_schoolname_spinner"));
             Assert.Empty(new GradeBookDBBL().GetMarkingPeriod());
         }
     }

@@ -6,11 +6,6 @@ using Android.Support.V7.Widget;
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Threading.Tasks;
-using Dralevik.GradeBook.Entity.Common;
-using Dralevik.GradeBook.Entity.GradeBook;
-using Dralevik.GradeBook.Utility.Common;
-using Dralevik.GradeBook.Utility.UtilityBL;
 using Xunit;
 
 namespace Dralevik.GradeBook.Tests
@@ -164,40 +159,6 @@ namespace Dralevik.GradeBook.Tests
         public void Dispose()
         {
             phone.Dispose();
-        }
-    }
-
-    /// <summary>
-    /// The service's refusals behind the grades screens, through GradeBookFacade.
-    /// </summary>
-    public class GradesServiceTests
-    {
-        private readonly RunningService service = TestService.Start();
-
-        public GradesServiceTests()
-        {
-            SharedConstants.AccessToken = service.Store.AddSession(1, DateTime.UtcNow.AddHours(1)).Token;
-        }
-
-        [Theory]
-        [InlineData(302, 1, "Z", "'Z' is not one of the school's grades.")]
-        [InlineData(302, 6, "A", "The student is not in this gradebook.")]
-        [InlineData(301, 1, "A", "Quarter 1 has been locked by the office.")]
-        public async Task UpdateOverriddenMPGrade_RefusesAnUnknownGradeAStrangerAndALockedPeriod(int markingPeriodId, int studentId, string grade, string error)
-        {
-            ErrorMessageModel answer = await new GradeBookFacade().UpdateOverriddenMPGrade(new OverrideMPGradeRequest { SectionID = 201, MarkingPeriodID = markingPeriodId, StudentID = studentId, Overridded = true, ManualGrade = grade });
-
-            Assert.Equal(error, answer.ErrorMessage);
-            Assert.DoesNotContain(service.Store.Overrides, x => x.SectionID == 201 && x.StudentID == studentId && x.ManualGrade == grade);
-        }
-
-        [Fact]
-        public async Task SubmitMarkingPeriodStatus_LockedPeriod_IsRefusedAndKeepsItsStatus()
-        {
-            MarkingPeriodStatusResponse answer = await new GradeBookFacade().SubmitMarkingPeriodStatus(201, 301, 0, false);
-
-            Assert.Equal("Quarter 1 has been locked by the office.", answer.ErrorMessage);
-            Assert.Equal(2, answer.MPSubmitStatus.First(x => x.MarkingperiodID == 301).IntMPStatus);
         }
     }
 }

@@ -67,14 +67,9 @@ namespace Dralevik.GradeBook.Tests
         public void ChangePassword_Valid_ServiceStoresItAndSignInOpens()
         {
             using var phone = new TestPhone();
-
-            string before = StaffPassword(phone);
-
             TypePasswords(phone, "Teach3r!", "Newpass12", "Newpass12");
 
-            string stored = StaffPassword(phone);
-            phone.Service.Store.Staff.First(x => x.StaffId == 1).Password = before;
-            Assert.Equal(CipherUtility.Encrypt("Newpass12"), stored);
+            Assert.Equal(CipherUtility.Encrypt("Newpass12"), StaffPassword(phone));
             Assert.IsType<AuthActivity>(phone.Host.Foreground);
         }
 

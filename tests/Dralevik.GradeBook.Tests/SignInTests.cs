@@ -26,14 +26,14 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Click("add_school_area");
             phone.Host.Type("schoolunEdit", "mjohnson");
             phone.Host.KeyAction("schoolunEdit", "search");
-            Assert.Equal("Results for 'mjohnson'", Text(phone, "schoolresult"));
+            Assert.Equal("Results for 'mjohnson'", phone.Text("schoolresult"));
             phone.Host.Row("schoolRecyclerView", 0);
             phone.Host.Row("schoolRecyclerView", 1);
             phone.Host.Click("done1");
 
             Assert.Equal(new[] { "RHS", "RMS" }, phone.Host.Run(() => new GradeBookDBBL().GetAllSchoolDetails().Select(x => x.SchoolCode).OrderBy(x => x).ToArray()));
             Assert.IsType<LoginFragment>(Shown(phone));
-            Assert.Equal(("Riverside High School", "mjohnson"), (Text(phone, "login_schoolname_spinner"), Text(phone, "login_username_et")));
+            Assert.Equal(("Riverside High School", "mjohnson"), (phone.Text("login_schoolname_spinner"), phone.Text("login_username_et")));
         }
 
         [Fact]
@@ -42,12 +42,12 @@ namespace Dralevik.GradeBook.Tests
             using var phone = new TestPhone();
             phone.StoreSchool("RHS");
             phone.Host.Start();
-            Assert.Equal("Riverside High School", Text(phone, "login_schoolname_spinner"));
+            Assert.Equal("Riverside High School", phone.Text("login_schoolname_spinner"));
 
             phone.Host.Type("login_username_et", "mjohnson");
             phone.Host.Type("login_password_edittext", "Teach3r!");
             phone.Host.Click("passowrdshowhide_tv");
-            Assert.Equal((InputTypes.ClassText, "Hide"), (((EditText)phone.Host.Find("login_password_edittext")).InputType, Text(phone, "passowrdshowhide_tv")));
+            Assert.Equal((InputTypes.ClassText, "Hide"), (((EditText)phone.Host.Find("login_password_edittext")).InputType, phone.Text("passowrdshowhide_tv")));
             phone.Host.Click("passowrdshowhide_tv");
             Assert.Equal(InputTypes.ClassText | InputTypes.TextVariationPassword, ((EditText)phone.Host.Find("login_password_edittext")).InputType);
             phone.Host.Click("login_button");
@@ -67,7 +67,7 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Row("datalist", 0);
 
             Assert.Empty(phone.Host.OverlaysShown);
-            Assert.Equal("Riverside High School", Text(phone, "login_schoolname_spinner"));
+            Assert.Equal("Riverside High School", phone.Text("login_schoolname_spinner"));
             Assert.Contains("\"RHS\"", LocalDataSource.GetInstance().GetSelectedSchools(Application.Context.GetString(Resource.String.myKey1)));
         }
 
@@ -82,7 +82,7 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Button("Close");
 
             Assert.Equal(new[] { "RMS" }, phone.Host.Run(() => new GradeBookDBBL().GetAllSchoolDetails().Select(x => x.SchoolCode).ToArray()));
-            Assert.Equal("Riverside Middle School", Text(phone, "login_schoolname_spinner"));
+            Assert.Equal("Riverside Middle School", phone.Text("login_schoolname_spinner"));
         }
 
         [Fact]
@@ -92,7 +92,7 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Swipe("datalist", 0, "Delete");
             phone.Host.Row("datalist", 0);
 
-            Assert.Equal("Riverside High School", Text(phone, "check@0"));
+            Assert.Equal("Riverside High School", phone.Text("check@0"));
         }
 
         [Fact]
@@ -127,7 +127,7 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Button("OK");
             phone.Host.Type("schoolunEdit", "");
             phone.Host.Click("searchicon");
-            Assert.Equal("Enter your user name to find your schools.", Text(phone, "addschooldesc"));
+            Assert.Equal("Enter your user name to find your schools.", phone.Text("addschooldesc"));
 
             phone.Host.Type("schoolunEdit", "mjohnson");
             phone.Host.Click("searchicon");
@@ -147,10 +147,10 @@ namespace Dralevik.GradeBook.Tests
 
             phone.Host.Type("login_username_et", "");
             phone.Host.Click("login_button");
-            Assert.Equal("Please enter your user name.", Text(phone, "enterusername"));
+            Assert.Equal("Please enter your user name.", phone.Text("enterusername"));
             phone.Host.Type("login_username_et", "mjohnson");
             phone.Host.Click("login_button");
-            Assert.Equal("Please enter your password.", Text(phone, "enterpassword"));
+            Assert.Equal("Please enter your password.", phone.Text("enterpassword"));
             Assert.Empty(phone.Host.OverlaysShown);
         }
 
@@ -164,7 +164,6 @@ namespace Dralevik.GradeBook.Tests
             return phone;
         }
 
-        private static string Text(TestPhone phone, string view) => ((TextView)phone.Host.Find(view)).Text;
 
         private static Fragment Shown(TestPhone phone) => phone.Host.Run(() => ((FragmentActivity)phone.Host.Foreground).SupportFragmentManager.FindFragmentById(Resource.Id.frame_layout));
     }

@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Host;
+using Android.Widget;
 using Dralevik.GradeBook.Droid;
 using Dralevik.GradeBook.Droid.LocalData;
 using Dralevik.GradeBook.Entity.Account;
@@ -64,6 +65,11 @@ namespace Dralevik.GradeBook.Tests
             global::Device.Session.Save(session.Token, staffId, school.SchoolCode, school.SchoolId, school.YearId, Service.Store.Staff.First(x => x.StaffId == staffId).UserName, session.Expires.ToLocalTime());
             Host.Start(activityClass, extras);
         }
+
+        /// <summary>
+        /// The text of a text view on the screen (as the host names views).
+        /// </summary>
+        public string Text(string view) => Host.Run(() => ((TextView)Host.Find(view)).Text);
 
         private static LocalDataSource Data => LocalDataSource.InitializeInstance(Application.Context);
 
