@@ -31,7 +31,7 @@ namespace Dralevik.GradeBook.Tests
 
         private string[] Scores() => Enumerable.Range(0, 4).Select(i => Text("edittext_studentscore@" + i)).ToArray();
 
-        private ScoreRow Row(string firstName) => Store.Scores.FirstOrDefault(x => x.AssignmentID == Column && x.StudentID == Store.Students.First(y => y.FirstName == firstName).StudentID);
+        private ScoreRow Row(string firstName, int column = Column) => Store.Scores.FirstOrDefault(x => x.AssignmentID == column && x.StudentID == Store.Students.First(y => y.FirstName == firstName).StudentID);
 
         private int Pending() => phone.Host.Run(() => new GradeBookDBBL().GetScore().Count());
 
@@ -161,13 +161,13 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Back();
             phone.Host.Click("LV_column@0");
             phone.Host.Row("recyclerviewHomeScreen", 1);
-            decimal? ava = Store.Scores.Single(x => x.AssignmentID == 504 && x.StudentID == Store.Students.First(y => y.FirstName == "Ava").StudentID).Score;
+            decimal? ava = Row("Ava", 504).Score;
             phone.Host.Click("edittext_studentscore@1");
             phone.Host.Click("selection_button_7");
             phone.Host.Click("edittext_studentscore@2");
             phone.Host.Click("doneImageView");
 
-            Assert.Equal(ava, Store.Scores.Single(x => x.AssignmentID == 504 && x.StudentID == Store.Students.First(y => y.FirstName == "Ava").StudentID).Score);
+            Assert.Equal(ava, Row("Ava", 504).Score);
             Assert.Null(Row("Ava"));
         }
 

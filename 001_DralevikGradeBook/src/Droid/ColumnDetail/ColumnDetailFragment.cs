@@ -2785,8 +2785,6 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                         if (errorMessageModel.ErrorMessage == null)
                         {
                             gradeBookDBBL.DeleteAllStudentsScore();
-                            progressBar.Visibility = ViewStates.Gone;
-                            Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
 
                             Constants.isColumnDataModified = true;
                             // The column shows the stored scores and edits compare with them.
