@@ -115,6 +115,9 @@ namespace Device
                 case "tab":
                     host.Page(view, Number(2));
                     break;
+                case "network":
+                    host.Run(() => Android.Net.ConnectivityManager.Online = view == "on");
+                    break;
                 case "back":
                     host.Back();
                     break;

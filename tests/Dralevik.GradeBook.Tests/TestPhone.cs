@@ -76,6 +76,7 @@ namespace Dralevik.GradeBook.Tests
         public void Dispose()
         {
             Host.Dispose();
+            Android.Net.ConnectivityManager.Online = true;
             // The school as shipped again: what this test changed in the shared service is put back.
             SchoolStore school = SchoolStore.Load(Path.Combine(AppContext.BaseDirectory, "school.json"));
             lock (Service.Store)
