@@ -18,7 +18,7 @@ namespace Dralevik.GradeBook.Tests
         [Theory]
         [InlineData(false, typeof(RegistrationFragment))]
         [InlineData(true, typeof(LoginFragment))]
-        public void Start_SplashOpensSignIn_RegistrationOrLoginAsASchoolIsStored(bool schoolStored, Type shown)
+        public void Start_SplashOpensSignInAndCloses_RegistrationOrLoginAsASchoolIsStored(bool schoolStored, Type shown)
         {
             using var phone = new TestPhone();
             if (schoolStored)
@@ -28,7 +28,7 @@ namespace Dralevik.GradeBook.Tests
 
             phone.Host.Start();
 
-            Assert.Equal(new[] { typeof(SplashActivity), typeof(AuthActivity) }, phone.Host.Activities.Select(a => a.GetType()));
+            Assert.Equal(new[] { typeof(AuthActivity) }, phone.Host.Activities.Select(a => a.GetType()));
             var auth = (FragmentActivity)phone.Host.Foreground;
             Assert.IsType(shown, phone.Host.Run(() => auth.SupportFragmentManager.FindFragmentById(Resource.Id.frame_layout)));
             Assert.Empty(phone.Host.Crashes);
@@ -52,6 +52,18 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Button("Yes");
             Assert.Null(phone.Host.Foreground);
             Assert.Empty(phone.Host.Activities);
+        }
+
+        [Fact]
+        public void SessionRefused_OkOpensSignInAlone_TheSignedOutScreensAreClosed()
+        {
+            using var phone = new TestPhone();
+            phone.StartSignedIn("Dralevik.GradeBook.Droid.GradeBook.GradeBookActivity");
+            phone.Service.Store.Sessions.Clear();
+            phone.Host.Refresh("swipeRefreshLayout");
+            phone.Host.Button("OK");
+
+            Assert.Equal(new[] { typeof(AuthActivity) }, phone.Host.Activities.Select(a => a.GetType()));
         }
     }
 }

@@ -298,6 +298,8 @@ namespace Dralevik.GradeBook.Droid
                             // the next user does not see the previous user's data.
                             helper.DeleteTablesOnLogout();
                             Intent intent = new Intent(activity, typeof(Account.AuthActivity));
+                            // A new task, so Back cannot return to the signed-out screens.
+                            intent.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
                             activity.StartActivity(intent);
                         }
                         else

@@ -45,9 +45,10 @@ namespace Dralevik.GradeBook.Droid.Account
             {
                 // Simulating a load process
                 await Task.Delay(2000);
-                // Starts the next screen after 2000 ms but does not finish the splash, so Back can
+                // Starts the next screen after 2000 ms and finishes the splash, so Back cannot
                 // return to it.
                 StartActivity(new Android.Content.Intent(Application.Context, typeof(AuthActivity)));
+                Finish();
             }
             catch (Exception ex)
             {
