@@ -1,5 +1,7 @@
 using Android.App;
+using Android.Graphics.Drawables;
 using Android.Support.V4.App;
+using Android.Support.V7.Widget;
 using Android.Text;
 using Android.Widget;
 using Dralevik.GradeBook.Droid;
@@ -34,6 +36,46 @@ namespace Dralevik.GradeBook.Tests
             Assert.Equal(new[] { "RHS", "RMS" }, phone.Host.Run(() => new GradeBookDBBL().GetAllSchoolDetails().Select(x => x.SchoolCode).OrderBy(x => x).ToArray()));
             Assert.IsType<LoginFragment>(Shown(phone));
             Assert.Equal(("Riverside High School", "mjohnson"), (phone.Text("login_schoolname_spinner"), phone.Text("login_username_et")));
+        }
+
+        [Fact]
+        public void Register_RowsBoundAgain_ATapTogglesItsOwnSchoolOnce_TheBoxShowsItsCheck()
+        {
+            using var phone = new TestPhone();
+            phone.StoreSchool("RHS");
+            phone.Host.Start();
+            phone.Host.Click("ll_addnewsch");
+            phone.Host.Type("schoolunEdit", "mjohnson");
+            phone.Host.KeyAction("schoolunEdit", "search");
+            // As a scroll does, the rows' holders are bound again.
+            phone.Host.Run(() => ((RecyclerView)phone.Host.Find("schoolRecyclerView")).GetAdapter().NotifyDataSetChanged());
+            phone.Host.WaitIdle();
+
+            phone.Host.Row("schoolRecyclerView", 1);
+            phone.Host.Check("Schoolscheck@0", false);
+            Assert.Equal(new[] { Resource.Drawable.UnChecked, Resource.Drawable.Checked }, new[] { 0, 1 }.Select(i => ((ResourceDrawable)((ImageView)phone.Host.Find("Schoolscheckimg@" + i)).Image).ResourceId));
+            phone.Host.Click("done1");
+            Assert.Equal(new[] { "RMS" }, phone.Host.Run(() => new GradeBookDBBL().GetAllSchoolDetails().Select(x => x.SchoolCode).ToArray()));
+        }
+
+        [Theory]
+        [InlineData(new[] { "RHS", "RMS" }, new[] { 0 }, new[] { 0, 0 })]
+        [InlineData(new[] { "RHS" }, new[] { 1 }, new[] { 1 })]
+        public void Register_ASchoolToggledInOneSearchAndAgainInTheNext_IsStoredAsLastTicked(string[] stored, int[] firstTaps, int[] nextTaps)
+        {
+            using var phone = new TestPhone();
+            stored.ToList().ForEach(phone.StoreSchool);
+            phone.Host.Start();
+            phone.Host.Click("ll_addnewsch");
+            phone.Host.Type("schoolunEdit", "mjohnson");
+            foreach (int[] taps in new[] { firstTaps, nextTaps })
+            {
+                phone.Host.KeyAction("schoolunEdit", "search");
+                taps.ToList().ForEach(row => phone.Host.Row("schoolRecyclerView", row));
+            }
+            phone.Host.Click("done1");
+
+            Assert.Equal(new[] { "RHS", "RMS" }, phone.Host.Run(() => new GradeBookDBBL().GetAllSchoolDetails().Select(x => x.SchoolCode).OrderBy(x => x).ToArray()));
         }
 
         [Fact]

@@ -80,21 +80,29 @@ namespace Dralevik.GradeBook.Droid.Account
                     vh.Schoolscheck.Checked = false;
                 }
 
-                // A new handler is added on every bind and never removed, so a recycled checkbox
-                // reports each click once per bind it has had.
+                // The handlers read the holder's position at click time, so those added at its
+                // first bind serve every later bind; adding more would report one click each time.
+                if (vh.ClickHandlersSet)
+                {
+                    return;
+                }
+                vh.ClickHandlersSet = true;
                 vh.Schoolscheck.Click += delegate
                 {
                     try
                     {
                         // Runs after the checkbox has toggled itself, so Checked is already the
-                        // new state: true sends "1", false sends "0".
+                        // new state: true shows the check image and sends "1", false clears it
+                        // and sends "0".
                         if (vh.Schoolscheck.Checked == true)
                         {
+                            vh.Schoolscheckimg.SetImageDrawable(ContextCompat.GetDrawable(context, Resource.Drawable.Checked));
                             var schoolCode = mSchoolListData[vh.AdapterPosition].School;
                             mfragment.RowSelectedSchool("1", schoolCode, vh.AdapterPosition);
                         }
                         else
                         {
+                            vh.Schoolscheckimg.SetImageDrawable(ContextCompat.GetDrawable(context, Resource.Drawable.UnChecked));
                             var schoolCode = mSchoolListData[vh.AdapterPosition].School;
                             mfragment.RowSelectedSchool("0", schoolCode, vh.AdapterPosition);
                         }
@@ -104,9 +112,8 @@ namespace Dralevik.GradeBook.Droid.Account
                         UIHelper.LogException(ex, context);
                     }
                 };
-                // Attaches to the last inflated row, not to holder.ItemView, so the handler may
-                // land on a different row than the one being bound.
-                itemView.Click += delegate
+                // Attaches to the bound holder's own row.
+                vh.ItemView.Click += delegate
                 {
                     try
                     {
@@ -154,6 +161,7 @@ namespace Dralevik.GradeBook.Droid.Account
         public CheckBox Schoolscheck { get; set; }
         public ImageView Schoolscheckimg { get; set; }
         public ImageView devider { get; set; }
+        public bool ClickHandlersSet { get; set; }
         public RegisterAdapterViewHolder(View itemView, Action<int> listener) : base(itemView)
         {
             SchoolName = itemView.FindViewById<TextView>(Resource.Id.tvSchoolListItem);

@@ -521,22 +521,24 @@ namespace Dralevik.GradeBook.Droid.Account
                 if (v == "0")
                 {
                     // A school moves between the two pending lists, so one toggle undoes the
-                    // opposite pending change.
+                    // opposite pending change. Each list holds a school code once, whichever
+                    // search result it came from.
+                    schoolsToBeDeleted.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode);
                     schoolsToBeDeleted.Add(schoolDetailsResponse.SchoolInfoOnLogin[h]);
                     if (schoolsToBeAdded.Any(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode))
                     {
-                        // Remove compares by reference. It only removes the entry when the same
-                        // response instance was added earlier, which holds while both come from
-                        // the same response list.
-                        schoolsToBeAdded.Remove(schoolDetailsResponse.SchoolInfoOnLogin[h]);
+                        // Matched by SchoolCode, as an earlier search's result is another
+                        // instance of the same school.
+                        schoolsToBeAdded.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode);
                     }
                 }
                 else
                 {
+                    schoolsToBeAdded.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode);
                     schoolsToBeAdded.Add(schoolDetailsResponse.SchoolInfoOnLogin[h]);
                     if (schoolsToBeDeleted.Any(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode))
                     {
-                        schoolsToBeDeleted.Remove(schoolDetailsResponse.SchoolInfoOnLogin[h]);
+                        schoolsToBeDeleted.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode);
                     }
                 }
 
