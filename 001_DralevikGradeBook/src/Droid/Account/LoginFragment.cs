@@ -284,7 +284,7 @@ namespace Dralevik.GradeBook.Droid.Account
                             progress.SetProgressStyle(ProgressDialogStyle.Spinner);
                             progress.SetMessage("Please wait...");
                             // The progress dialog cannot be cancelled. Login dismisses it once it
-                            // finishes, unless an exception is thrown first.
+                            // finishes or fails.
                             progress.SetCancelable(false);
                             progress.Show();
                             usernameValTv.Visibility = ViewStates.Gone;
@@ -419,7 +419,7 @@ namespace Dralevik.GradeBook.Droid.Account
                             }
                         }
 
-                        if (schoolInfoResponseList.Count < 1)
+                        if (schoolInfoResponseList.Count == 1)
                         {
                             addnewsch.Visibility = ViewStates.Visible;
                             schoolnameSpinner.Text = schoolInfoResponseList[0].SchoolName;
@@ -613,6 +613,9 @@ namespace Dralevik.GradeBook.Droid.Account
             }
             catch (Exception exc)
             {
+                // The screen is freed as the end of a sign-in does.
+                progress.Dismiss();
+                loginBtn.Enabled = true;
                 UIHelper.LogException(exc, Activity);
             }
         }
