@@ -894,6 +894,7 @@ namespace Android.Support.V7.Widget
         {
             queryText = new AutoCompleteTextView(context) { Id = Resources.GetIdentifier("search_src_text", "id", null) };
             queryText.TextChanged += (sender, e) => QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(false, queryText.Text));
+            queryText.EditorAction += (sender, e) => QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(false, queryText.Text));
             AddView(queryText);
             Suggestions = new ListView(context);
             Suggestions.ItemClick += (sender, e) => PerformSuggestionClick(e.Position);

@@ -87,8 +87,31 @@ namespace Dralevik.GradeBook.Tests
             Assert.Equal(("COLUMNS (1)", "Quiz 2", "15.17"), (phone.Text("list_headerItemCount"), phone.Text("allcolumn_columnName"), phone.Text("allcolumns_value")));
             phone.Host.Type("search_src_text", "hw");
             Assert.Equal(new[] { "HW 2", "HW 3" }, Texts(phone, "allcolumn_columnName"));
+            phone.Host.Type("search_src_text", "HW 3");
+            Assert.Equal(new[] { "HW 3" }, Texts(phone, "allcolumn_columnName"));
+            phone.Host.KeyAction("search_src_text", "search");
+            Assert.Equal(new[] { "HW 3" }, Texts(phone, "allcolumn_columnName"));
             phone.Host.Type("search_src_text", "");
             Assert.Equal(5, Texts(phone, "allcolumn_columnName").Length);
+        }
+
+        [Fact]
+        public void Offline_AddColumnOpened_AndTheColumnsStarted_TakeTouches()
+        {
+            using (var phone = OpenColumns())
+            {
+                Android.Net.ConnectivityManager.Online = false;
+                phone.Host.Click("fab_allcolumns");
+                phone.Host.Type("column_name_et", "Lab Report");
+                Assert.Equal(("Add Column", "Lab Report"), (phone.Host.Foreground.Title, phone.Text("column_name_et")));
+            }
+            using (var phone = new TestPhone())
+            {
+                Android.Net.ConnectivityManager.Online = false;
+                phone.StartSignedIn("Dralevik.GradeBook.Droid.AllColumns.AllColumnsActivity");
+                phone.Host.Click("profileLayout");
+                Dialog(phone);
+            }
         }
 
         [Fact]

@@ -398,10 +398,13 @@ namespace Dralevik.GradeBook.Droid.AddColumn
         else
         {
           // In add mode the screen is locked without starting a request of its own. It depends on
-          // the category list request above to unlock it, and if the device is offline that
-          // request was never sent.
-          progressBar.Visibility = ViewStates.Visible;
-          Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
+          // the category list request above to unlock it, so it is locked only when that request
+          // was sent.
+          if (Utils.IsConnected(Activity))
+          {
+            progressBar.Visibility = ViewStates.Visible;
+            Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
+          }
 
           view1.Visibility = ViewStates.Visible;
           visibilityTitle.Visibility = ViewStates.Visible;

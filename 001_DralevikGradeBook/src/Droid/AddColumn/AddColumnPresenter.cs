@@ -22,13 +22,13 @@ namespace Dralevik.GradeBook.Droid.AddColumn
         }
 
         /// <summary>
-        /// The load is started before the activity is stored, so an early failure may report
-        /// against the previous or a null activity.
+        /// The activity is stored first so the catch handlers of the async load can show alerts
+        /// against it.
         /// </summary>
         public void CategoryList(Activity _activity, Context context, int sectionId)
         {
-            GetCategoryList(context, sectionId);
             activity = _activity;
+            GetCategoryList(context, sectionId);
 
         }
 

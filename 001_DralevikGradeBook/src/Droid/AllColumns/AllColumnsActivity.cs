@@ -101,9 +101,8 @@ namespace Dralevik.GradeBook.Droid.AllColumns
         {
             try
             {
-                // Every string contains the empty string, so submitting always shows all columns,
-                // whatever was typed. Filtering happens in QueryTextChange.
-                List<Gbheaders> filteredGBHeaders = allColumnsFragment.gbHeaders.Where(x => x.ShortName.ToLower().Contains("")).ToList();
+                // Submitting filters by the typed query as QueryTextChange does.
+                List<Gbheaders> filteredGBHeaders = allColumnsFragment.gbHeaders.Where(x => System.Text.RegularExpressions.Regex.Replace(x.ShortName.ToLower(), @"[^A-Za-z0-9]", "").Contains(System.Text.RegularExpressions.Regex.Replace(e.Query.Trim().ToLower(), @"[^A-Za-z0-9]", ""))).ToList();
                 allColumnsFragment.mAdapter.updateList(filteredGBHeaders, allColumnsFragment.columnStatistics);
                 allColumnsFragment.DisableSoftKeyboard();
                 allColumnsFragment.mAdapter.NotifyDataSetChanged();
@@ -150,12 +149,10 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                 else
                 {
                     searchCount++;
-                    // The query is lowercased and stripped of everything except ASCII letters and
-                    // digits, then matched as a substring of the lowercased ShortName. For example
-                    // "HW-1 " becomes "hw1", which matches "hw1 quiz" but not "hw-1". The
-                    // ShortName itself is not stripped, so names containing punctuation may not
-                    // match.
-                    List<Gbheaders> filteredGBHeaders = allColumnsFragment.gbHeaders.Where(x => x.ShortName.ToLower().Contains(System.Text.RegularExpressions.Regex.Replace(e.NewText.Trim().ToLower(), @"[^A-Za-z0-9]", ""))).ToList();
+                    // The query and the ShortName are both lowercased and stripped of everything
+                    // except ASCII letters and digits, then the query is matched as a substring.
+                    // For example "HW-1 " becomes "hw1", which matches "hw1 quiz" and "HW 1".
+                    List<Gbheaders> filteredGBHeaders = allColumnsFragment.gbHeaders.Where(x => System.Text.RegularExpressions.Regex.Replace(x.ShortName.ToLower(), @"[^A-Za-z0-9]", "").Contains(System.Text.RegularExpressions.Regex.Replace(e.NewText.Trim().ToLower(), @"[^A-Za-z0-9]", ""))).ToList();
                     allColumnsFragment.mAdapter.updateList(filteredGBHeaders, allColumnsFragment.columnStatistics);
                     allColumnsFragment.mAdapter.NotifyDataSetChanged();
 

@@ -191,9 +191,10 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                 {
                     UIHelper.ShowSnackBar(Activity, view, GetString(Resource.String.No_network_connection));
                 }
-                // Adds the not-touchable flag again even on the offline path, and nothing here
-                // clears it until a load callback runs.
-                Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
+                // Adds the not-touchable flag again only when the load was sent, as its callbacks
+                // clear it.
+                if (presenter != null && Utils.IsConnected(Activity))
+                    Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
                 gbNameTv = view.FindViewById<TextView>(Resource.Id.header_text);
                 markingPeriodTv = view.FindViewById<TextView>(Resource.Id.gb_tv);
                 noresultsTv = (LinearLayout)view.FindViewById(Resource.Id.noresults_tv);
@@ -403,9 +404,8 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                         GBLockStatus = response.MPLockStatus;
                         mainPresenter.GetCurrentMarkingPeriod(Activity);
                     }
-                    // If GBheaders is null this throws, and the catch logs it, so the progress bar
-                    // and touch block stay in place.
-                    if (response.GBheaders.Count == 0)
+                    // A response without headers shows no result, like an empty list.
+                    if (response.GBheaders == null || response.GBheaders.Count == 0)
                     {
                         ShowNoResult();
                     }

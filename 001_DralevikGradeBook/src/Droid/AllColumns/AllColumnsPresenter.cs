@@ -84,7 +84,7 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                 }
                 else
                 {
-                    iView.OnErrorLoadingAllColumns(allColumnDetailsResponse.ErrorMessage);
+                    iView.OnErrorLoadingAllColumns(allColumnDetailsResponse?.ErrorMessage);
                 }
             }
             catch (CustomServiceException unAuthorized)
