@@ -1,4 +1,6 @@
+using Android.Support.V7.Widget;
 using Android.Widget;
+using Dralevik.GradeBook.Droid.Annotation;
 using Dralevik.GradeBook.Droid.ColumnDetail;
 using Dralevik.GradeBook.Droid.Score;
 using Dralevik.GradeBook.Utility.DataAccess;
@@ -208,6 +210,51 @@ namespace Dralevik.GradeBook.Tests
             Store.Assignments.First(x => x.AssignmentID == Column).ColumnLock = true;
             phone.Host.Click("tv_AnnotationText@1");
             Assert.Equal("The annotation could not be updated. Please try again.", phone.Host.Run(() => ((Android.App.AlertDialog)phone.Host.OverlaysShown.Single()).Message));
+        }
+
+        [Fact]
+        public void Annotations_ListRowsBoundAgain_ATapSendsOneUpdate()
+        {
+            phone.Host.Click("txtAnnotation@1");
+            phone.Host.Run(() => ((RecyclerView)phone.Host.Find("recyclerview_Annotation")).GetAdapter().NotifyDataSetChanged());
+            Store.Assignments.First(x => x.AssignmentID == Column).ColumnLock = true;
+            phone.Host.Click("cb_Annotation@1");
+            Assert.Single(phone.Host.OverlaysShown);
+        }
+
+        [Fact]
+        public void Annotations_OpenedAsTheNetworkDrops_NoSpinnerIsLeft()
+        {
+            phone.Host.Run(() =>
+            {
+                phone.Host.Find("txtAnnotation@1").PerformClick();
+                Android.Net.ConnectivityManager.Online = false;
+            });
+            phone.Host.WaitIdle();
+            Assert.IsType<AnnotationActivity>(phone.Host.Foreground);
+            Assert.DoesNotContain(phone.Host.OverlaysShown, x => x is Android.App.ProgressDialog);
+        }
+
+        [Theory]
+        [InlineData("Next")]
+        [InlineData("tv_ClearAnnotation")]
+        public void Annotations_FreeFormRequestWhenSignedOut_ShowsOnlyTheSignOutAlert(string action)
+        {
+            phone.Host.Click("txtAnnotation@0");
+            phone.Host.Click("tv_AnnotationText@1");
+            phone.Host.Click("txtAnnotation@0");
+            phone.Host.Page("tabs", 1);
+            phone.Host.Type("et_FreeAnnotation", "Good effort");
+            Store.Sessions.Clear();
+            if (action == "Next")
+            {
+                phone.Host.Menu(action);
+            }
+            else
+            {
+                phone.Host.Click(action);
+            }
+            Assert.IsType<Android.App.AlertDialog>(Assert.Single(phone.Host.OverlaysShown));
         }
 
         [Fact]

@@ -182,10 +182,12 @@ namespace Dralevik.GradeBook.Droid.Annotation
             }
             catch (CustomServiceException CustomEx)
             {
+                progress?.Hide();
                 UIHelper.UnauthorizedAlertShow(Activity, CustomEx.Message);
             }
             catch (Exception ex)
             {
+                progress?.Hide();
                 UIHelper.LogException(ex, Activity);
             }
         }
@@ -284,10 +286,12 @@ namespace Dralevik.GradeBook.Droid.Annotation
                 }
                 catch (CustomServiceException CustomEx)
                 {
+                    progress?.Hide();
                     UIHelper.UnauthorizedAlertShow(Activity, CustomEx.Message);
                 }
                 catch (Exception ex)
                 {
+                    progress?.Hide();
                     UIHelper.LogException(ex, Activity);
                 }
             }

@@ -63,7 +63,9 @@ namespace Dralevik.GradeBook.Droid.Annotation
                 }
                 else
                 {
-                    // When offline the spinner shown in OnCreateView is never hidden here.
+                    // When offline no list is asked for, so the spinner shown in OnCreateView is
+                    // hidden here.
+                    progress.Hide();
                     UIHelper.ShowSnackBar(Activity, view1, Resources.GetString(Resource.String.internetConnection));
                 }
             }
@@ -170,10 +172,12 @@ namespace Dralevik.GradeBook.Droid.Annotation
             }
             catch (CustomServiceException CustomEx)
             {
+                progress?.Hide();
                 UIHelper.UnauthorizedAlertShow(Activity, CustomEx.Message);
             }
             catch (Exception ex)
             {
+                progress?.Hide();
                 UIHelper.LogException(ex, Activity);
             }
         }
@@ -202,6 +206,7 @@ namespace Dralevik.GradeBook.Droid.Annotation
         {
             try
             {
+                progress.Hide();
                 UIHelper.Alert(Activity, "Error !", errorMessage);
             }
             catch (Exception ex)
@@ -313,10 +318,12 @@ namespace Dralevik.GradeBook.Droid.Annotation
             }
             catch (CustomServiceException CustomEx)
             {
+                progress?.Hide();
                 UIHelper.UnauthorizedAlertShow(activity, CustomEx.Message);
             }
             catch (Exception ex)
             {
+                progress?.Hide();
                 UIHelper.LogException(ex, Activity);
             }
         }
@@ -409,9 +416,11 @@ namespace Dralevik.GradeBook.Droid.Annotation
                         viewholder.mCBAnnotation.Checked = false;
                     }
 
-                    // Handlers are added on every bind, so a recycled row gains another handler
-                    // each time and one tap can send more than one request.
-                    viewholder.mCBAnnotation.Click += async (sender, args) =>
+                    // A rebound row swaps the handlers of its last bind for these, so one tap
+                    // sends one request.
+                    viewholder.mCBAnnotation.Click -= viewholder.radioClick;
+                    viewholder.mAnnotationText.Click -= viewholder.textClick;
+                    viewholder.radioClick = async (sender, args) =>
                     {
                         if (lastCheckedRB != null)
                             lastCheckedRB.Checked = false;
@@ -422,8 +431,9 @@ namespace Dralevik.GradeBook.Droid.Annotation
                         // current place and not the position at bind time.
                         fm.AnnotationListDataUpdate(context, annotationList[viewholder.AdapterPosition].NoteID, annotationList[viewholder.AdapterPosition].Code, annotationList[viewholder.AdapterPosition].Note);
                     };
+                    viewholder.mCBAnnotation.Click += viewholder.radioClick;
 
-                    viewholder.mAnnotationText.Click += async (sender, args) =>
+                    viewholder.textClick = async (sender, args) =>
                     {
                         if (lastCheckedRB != null)
                             lastCheckedRB.Checked = false;
@@ -435,6 +445,7 @@ namespace Dralevik.GradeBook.Droid.Annotation
                         var fm = new AnnotationListFragment();
                         fm.AnnotationListDataUpdate(context, annotationList[viewholder.AdapterPosition].NoteID, annotationList[viewholder.AdapterPosition].Code, annotationList[viewholder.AdapterPosition].Note);
                     };
+                    viewholder.mAnnotationText.Click += viewholder.textClick;
 
                 }
                 catch (Exception ex)
@@ -465,6 +476,8 @@ namespace Dralevik.GradeBook.Droid.Annotation
             {
                 public TextView mAnnotationText { get; private set; }
                 public RadioButton mCBAnnotation { get; private set; }
+                public EventHandler radioClick { get; set; }
+                public EventHandler textClick { get; set; }
 
                 public AnnotationHolder(View itemView, Action<int> listener) : base(itemView)
                 {
