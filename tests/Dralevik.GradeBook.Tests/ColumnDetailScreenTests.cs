@@ -138,8 +138,10 @@ namespace Dralevik.GradeBook.Tests
             Assert.DoesNotContain("progressbar_columndetail", phone.Host.Screen());
         }
 
-        [Fact]
-        public void Done_AfterAScoreTypedBackToTheStoredOne_LeavesTheScreenUsable()
+        [Theory]
+        [InlineData("doneImageView")]
+        [InlineData("txt_WithSaveAndExit")]
+        public void Save_AfterAScoreTypedBackToTheStoredOne_LeavesTheScreenUsable(string save)
         {
             phone.Host.Click("edittext_studentscore@1");
             phone.Host.Click("selection_button_3");
@@ -147,7 +149,11 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Click("edittext_studentscore@1");
             phone.Host.Click("selection_button_4");
             phone.Host.Click("edittext_studentscore@2");
-            phone.Host.Click("doneImageView");
+            if (save == "txt_WithSaveAndExit")
+            {
+                phone.Host.Click("cancelImageView");
+            }
+            phone.Host.Click(save);
 
             phone.Host.Click("edittext_studentscore@0");
             Assert.DoesNotContain("progressbar_columndetail", phone.Host.Screen());

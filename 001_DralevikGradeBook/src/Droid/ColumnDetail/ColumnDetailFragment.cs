@@ -930,6 +930,8 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     SaveAndExitAsync();
 
                     await FinalScoreUpdate();
+                    progressBar.Visibility = ViewStates.Gone;
+                    Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
                 }
                 else
                 {
@@ -1248,6 +1250,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     // Sorting and the rounding above happen before tempScores is written, so the
                     // snapshot holds the same values that are displayed.
                     individualColumnResponse.ScoreWithMPGrades = individualColumnResponse.ScoreWithMPGrades.OrderBy(x => x.StudentName).ToList();
+                    adapter.UpdateColumnValues(individualColumnResponse);
                     tempScores = JsonConvert.SerializeObject(individualColumnResponse.ScoreWithMPGrades);
 
                     Activity.Title = response.ScoreColumnDetails.ShortName;
@@ -1763,8 +1766,10 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                         // This runs on every text change of a score field, including text set by
                         // code. allowWarning is cleared at the start and again at the end, so an
                         // Ignore press covers at most one pass. EnteredScoreStatus 0 means OK, 1
-                        // means warning and 2 means error.
-                        vh.mStudentScore.TextChanged += async (sender, args) =>
+                        // means warning and 2 means error. A rebound row swaps the handler of its
+                        // last bind for this one, so the field keeps one.
+                        vh.mStudentScore.TextChanged -= vh.scoreTextChanged;
+                        vh.scoreTextChanged = async (sender, args) =>
                         {
                             allowWarning = false;
 
@@ -2069,9 +2074,12 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
 
                             allowWarning = false;
                         };
+                        vh.mStudentScore.TextChanged += vh.scoreTextChanged;
 
                         // The focus handler is attached only while the field has no click
-                        // listeners. No click listener is added in this file.
+                        // listeners. No click listener is added in this file. The handler of the
+                        // row's last bind is removed first.
+                        vh.mStudentScore.FocusChange -= vh.scoreFocusChange;
                         if (!vh.mStudentScore.HasOnClickListeners)
                         {
                             // When the column or marking period is locked (handlingLockChange),
@@ -2085,7 +2093,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                             }
                             else
                             {
-                                vh.mStudentScore.FocusChange += async (sender, args) =>
+                                vh.scoreFocusChange = async (sender, args) =>
                                 {
                                     // Standard and Hybrid gradebooks are view-only on this screen.
                                     // Focus is dropped at once and an explanation is shown.
@@ -2424,6 +2432,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                         
                                     }
                                 };
+                                vh.mStudentScore.FocusChange += vh.scoreFocusChange;
                             }
                         }
 
@@ -2694,6 +2703,8 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 public TextView mAnnotation { get; private set; }
                 public RelativeLayout mItem { get; private set; }
                 public Button ignoreButton { get; private set; }
+                public EventHandler<TextChangedEventArgs> scoreTextChanged { get; set; }
+                public EventHandler<View.FocusChangeEventArgs> scoreFocusChange { get; set; }
 
                 public ColumnHolder(View itemView) : base(itemView)
                 {

@@ -110,9 +110,8 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 else
                 {
                     // Reached when the service returns no result or returns one with an error
-                    // message. A null result is handled by the general catch below, which logs it
-                    // without telling the view.
-                    iView.OnErrorColumnDetails(context, result.ErrorMessage);
+                    // message; a null result gives the view a null message.
+                    iView.OnErrorColumnDetails(context, result?.ErrorMessage);
                 }
 
             }

@@ -93,7 +93,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     }
 
 
-                    viewholder.mCBName.Click += (object o, EventArgs e) =>
+                    // A rebound row swaps the handler of its last bind for this one.
+                    viewholder.mCBName.Click -= viewholder.checkClick;
+                    viewholder.checkClick = (object o, EventArgs e) =>
                     {
                         // Acts only when the click left the box ticked; unticking a row does
                         // nothing further.
@@ -113,6 +115,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                             }
                         }
                     };
+                    viewholder.mCBName.Click += viewholder.checkClick;
                 }
                 catch (Exception ex)
                 {
@@ -159,6 +162,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 public CheckBox mCBName { get; private set; }
                 public TextView mCancel { get; private set; }
                 public LinearLayout ll_SpecialScore { get; private set; }
+                public EventHandler checkClick { get; set; }
 
                 List<ScoreSymbol> scoreSymbol = new List<ScoreSymbol>();
                 public MyKeyboardHolder(View itemView) : base(itemView)
@@ -357,7 +361,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     // With no selection this deletes the one character before the cursor. With a
                     // selection it commits "" in its place. Each panel has its own delete key with
                     // the same behaviour.
-                    if (TextUtils.IsEmpty(new Java.Lang.String(inputConnection.GetSelectedText(GetTextFlags.None))))
+                    if (string.IsNullOrEmpty(inputConnection.GetSelectedText(GetTextFlags.None)))
                         inputConnection.DeleteSurroundingText(1, 0);
                     else
                         inputConnection.CommitText("", 1);
@@ -365,7 +369,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 }
                 else if (v.Id == Resource.Id.imageButtonChar)
                 {
-                    if (TextUtils.IsEmpty(new Java.Lang.String(inputConnection.GetSelectedText(GetTextFlags.None))))
+                    if (string.IsNullOrEmpty(inputConnection.GetSelectedText(GetTextFlags.None)))
                         inputConnection.DeleteSurroundingText(1, 0);
                     else
                         inputConnection.CommitText("", 1);
@@ -373,7 +377,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 }
                 else if (v.Id == Resource.Id.imageButtonSpecial)
                 {
-                    if (TextUtils.IsEmpty(new Java.Lang.String(inputConnection.GetSelectedText(GetTextFlags.None))))
+                    if (string.IsNullOrEmpty(inputConnection.GetSelectedText(GetTextFlags.None)))
                         inputConnection.DeleteSurroundingText(1, 0);
                     else
                         inputConnection.CommitText("", 1);
