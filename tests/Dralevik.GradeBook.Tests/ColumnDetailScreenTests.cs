@@ -298,6 +298,29 @@ namespace Dralevik.GradeBook.Tests
         }
 
         [Fact]
+        public void StudentScreen_NoteWithoutACode_TheScoreIsStillSaved()
+        {
+            Row("Liam").Note = "Left early";
+            phone.Host.Refresh("swipeRefresh");
+            phone.Host.Click("textview_studentname@1");
+            phone.Host.Type("studentScoreValue", "3");
+            phone.Host.KeyAction("studentScoreValue", "done");
+            Assert.Equal((" - Left early", 3m), (Text("annotationValue"), Row("Liam").Score));
+        }
+
+        [Fact]
+        public void StudentScreen_SymbolRowClosedThenAnotherOpened_OpensAgain()
+        {
+            phone.Host.Click("textview_studentname@1");
+            phone.Host.Click("specialScore");
+            foreach (string row in new[] { "dropdown@0", "dropdown@0", "dropdown@1", "dropdown@0" })
+            {
+                phone.Host.Click(row);
+            }
+            Assert.Contains("indicatorIv ImageView image drawable/ic_up", phone.Host.Screen());
+        }
+
+        [Fact]
         public void StudentScreens_PageEnterScoreSymbolAndAnnotations()
         {
             phone.Host.Click("textview_studentname@1");

@@ -118,9 +118,9 @@ namespace Dralevik.GradeBook.Droid.Score
         void ISelectionView.LoadAnnotations(List<SingleSelectionExpandableListModel> listValue)
         {
             adapter = new SelectionAdapter(Activity, listValue, presenter, EXTRA_SELECTION_TYPE);
-            // A fresh layout manager replaces the one from OnCreateView, so the layoutManager
-            // field no longer drives this list. onExpand still scrolls through the field.
-            recyclerView.SetLayoutManager(new LinearLayoutManager(Activity));
+            // A fresh layout manager replaces the one from OnCreateView and is kept in the
+            // layoutManager field, through which onExpand scrolls.
+            recyclerView.SetLayoutManager(layoutManager = new LinearLayoutManager(Activity));
             recyclerView.SetAdapter(adapter);
         }
 
@@ -137,7 +137,7 @@ namespace Dralevik.GradeBook.Droid.Score
         void ISelectionView.LoadSpecialScores(List<SingleSelectionExpandableListModel> listValue)
         {
             adapter = new SelectionAdapter(Activity, listValue, presenter, EXTRA_SELECTION_TYPE);
-            recyclerView.SetLayoutManager(new LinearLayoutManager(Activity));
+            recyclerView.SetLayoutManager(layoutManager = new LinearLayoutManager(Activity));
             recyclerView.SetAdapter(adapter);
         }
 
@@ -373,9 +373,9 @@ namespace Dralevik.GradeBook.Droid.Score
                                     // LayoutPosition makes a recycled holder act on the row it
                                     // shows now.
                                     position = thisholder.LayoutPosition;
-                                    // Opening rules match selection: clicking the open row toggles
-                                    // it, and clicking another row toggles the old and new rows.
-                                    // With -1, nothing has been opened yet.
+                                    // Clicking the recorded row toggles it, and clicking another
+                                    // row closes the recorded one and toggles the new one. With -1,
+                                    // nothing has been opened yet.
                                     if (previousExpandPosition != -1)
                                     {
                                         if (previousExpandPosition == position)
@@ -387,7 +387,7 @@ namespace Dralevik.GradeBook.Droid.Score
                                         else
                                         {
 
-                                            list[previousExpandPosition].isExpandable = !list[previousExpandPosition].isExpandable;
+                                            list[previousExpandPosition].isExpandable = true;
                                             NotifyItemChanged(previousExpandPosition);
 
                                             list[position].isExpandable = !list[position].isExpandable;

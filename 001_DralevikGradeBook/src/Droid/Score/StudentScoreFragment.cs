@@ -52,8 +52,7 @@ namespace Dralevik.GradeBook.Droid.Score
 
         /// <summary>
         /// The student list is handed over through SetResult rather than the bundle, so it is not
-        /// restored with Arguments; a recreated fragment has responseData null and OnCreateView
-        /// fails on indexing it.
+        /// restored with Arguments; a recreated fragment takes the pager's rows in OnCreateView.
         /// </summary>
         public static StudentScoreFragment NewInstance(int index, List<ScoreMPAvg> individualColumnResponse, string _fullData)
         {
@@ -84,7 +83,7 @@ namespace Dralevik.GradeBook.Droid.Score
                 base.OnCreate(savedInstanceState);
                 this.presenter = new ScorePresenter(this);
                 // The symbol list arrives later through UpdateGradeList; until then gradeList is
-                // null and pressing Done throws inside the editor handler.
+                // null and Done checks the typed text without the symbols.
                 presenter.GetGBScoreGradeList(Activity, Activity);
                 HasOptionsMenu = true;
             }
@@ -125,6 +124,7 @@ namespace Dralevik.GradeBook.Droid.Score
                 string _fullData = Arguments.GetString("response");
 
                 this.fullData = JsonConvert.DeserializeObject<IndividualColumnResponse>(_fullData);
+                responseData = responseData ?? ScoreViewPagerFragment.mAdapter.Response.ScoreWithMPGrades;
                 this.studentScoreModel = responseData[position];
 
                 this.studentName.Text = string.IsNullOrEmpty(studentScoreModel.StudentName) ? string.Empty : studentScoreModel.StudentName;
@@ -159,7 +159,7 @@ namespace Dralevik.GradeBook.Droid.Score
                     this.annotationId.Text = studentScoreModel.DetachedCode;
                     // A ">>" code marks a free-form note, shown without the " - " separator that
                     // list annotations get.
-                    if (studentScoreModel.DetachedCode.Equals(">>"))
+                    if (">>".Equals(studentScoreModel.DetachedCode))
                         this.annotationValue.Text = studentScoreModel.DetachedNote;
                     else
                         this.annotationValue.Text = " - " + studentScoreModel.DetachedNote;
@@ -197,7 +197,7 @@ namespace Dralevik.GradeBook.Droid.Score
                         // Input matches a symbol by code, name or shortcut, ignoring case; on a
                         // match the box is rewritten to the symbol code, for example a typed
                         // shortcut becomes its code.
-                        if (gradeList.AddScoreSymbols.Any(x => x.SymbolCode.ToLower().Equals(studentScoreValue.Text.ToLower())
+                        if (gradeList != null && gradeList.AddScoreSymbols.Any(x => x.SymbolCode.ToLower().Equals(studentScoreValue.Text.ToLower())
                         || x.SymbolName.ToLower().Equals(studentScoreValue.Text.ToLower())
                         || x.Shortcut.ToLower().Equals(studentScoreValue.Text.ToLower())))
                         {                               

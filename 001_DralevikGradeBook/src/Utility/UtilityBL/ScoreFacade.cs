@@ -68,9 +68,12 @@ namespace Dralevik.GradeBook.Utility.UtilityBL
                 scoreServiceProxy = new ScoreServiceProxy();
                 var result = await scoreServiceProxy.GBQuickNoteServicesList();
                 responseData = result;
-                // Unlike the symbol path, the result is stored with no null or empty check, so a
-                // null response throws here.
-                gradeBookDBBL.InsertQuickNote(responseData.Annotations);
+                // Unlike the symbol path, the result is stored with no empty check; a null
+                // response is returned as it is.
+                if (responseData != null)
+                {
+                    gradeBookDBBL.InsertQuickNote(responseData.Annotations);
+                }
                
             }
             else
