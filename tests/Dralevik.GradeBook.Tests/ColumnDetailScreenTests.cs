@@ -242,15 +242,20 @@ namespace Dralevik.GradeBook.Tests
         }
 
         [Theory]
-        [InlineData("Next")]
-        [InlineData("tv_ClearAnnotation")]
-        public void Annotations_FreeFormRequestWhenSignedOut_ShowsOnlyTheSignOutAlert(string action)
+        [InlineData(1, "Next")]
+        [InlineData(1, "tv_ClearAnnotation")]
+        [InlineData(0, "tv_ClearAnnotation_List")]
+        [InlineData(0, "tv_AnnotationText@0")]
+        public void Annotations_NoteRequestWhenSignedOut_ShowsOnlyTheSignOutAlert(int tab, string action)
         {
             phone.Host.Click("txtAnnotation@0");
             phone.Host.Click("tv_AnnotationText@1");
             phone.Host.Click("txtAnnotation@0");
-            phone.Host.Page("tabs", 1);
-            phone.Host.Type("et_FreeAnnotation", "Good effort");
+            if (tab == 1)
+            {
+                phone.Host.Page("tabs", 1);
+                phone.Host.Type("et_FreeAnnotation", "Good effort");
+            }
             Store.Sessions.Clear();
             if (action == "Next")
             {
