@@ -1,4 +1,6 @@
+using Android.Support.V7.Widget;
 using Android.Widget;
+using Dralevik.GradeBook.Droid.Annotation;
 using Dralevik.GradeBook.Droid.ColumnDetail;
 using Dralevik.GradeBook.Droid.Score;
 using Dralevik.GradeBook.Utility.DataAccess;
@@ -136,8 +138,10 @@ namespace Dralevik.GradeBook.Tests
             Assert.DoesNotContain("progressbar_columndetail", phone.Host.Screen());
         }
 
-        [Fact]
-        public void Done_AfterAScoreTypedBackToTheStoredOne_LeavesTheScreenUsable()
+        [Theory]
+        [InlineData("doneImageView")]
+        [InlineData("txt_WithSaveAndExit")]
+        public void Save_AfterAScoreTypedBackToTheStoredOne_LeavesTheScreenUsable(string save)
         {
             phone.Host.Click("edittext_studentscore@1");
             phone.Host.Click("selection_button_3");
@@ -145,7 +149,11 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Click("edittext_studentscore@1");
             phone.Host.Click("selection_button_4");
             phone.Host.Click("edittext_studentscore@2");
-            phone.Host.Click("doneImageView");
+            if (save == "txt_WithSaveAndExit")
+            {
+                phone.Host.Click("cancelImageView");
+            }
+            phone.Host.Click(save);
 
             phone.Host.Click("edittext_studentscore@0");
             Assert.DoesNotContain("progressbar_columndetail", phone.Host.Screen());
@@ -211,6 +219,56 @@ namespace Dralevik.GradeBook.Tests
         }
 
         [Fact]
+        public void Annotations_ListRowsBoundAgain_ATapSendsOneUpdate()
+        {
+            phone.Host.Click("txtAnnotation@1");
+            phone.Host.Run(() => ((RecyclerView)phone.Host.Find("recyclerview_Annotation")).GetAdapter().NotifyDataSetChanged());
+            Store.Assignments.First(x => x.AssignmentID == Column).ColumnLock = true;
+            phone.Host.Click("cb_Annotation@1");
+            Assert.Single(phone.Host.OverlaysShown);
+        }
+
+        [Fact]
+        public void Annotations_OpenedAsTheNetworkDrops_NoSpinnerIsLeft()
+        {
+            phone.Host.Run(() =>
+            {
+                phone.Host.Find("txtAnnotation@1").PerformClick();
+                Android.Net.ConnectivityManager.Online = false;
+            });
+            phone.Host.WaitIdle();
+            Assert.IsType<AnnotationActivity>(phone.Host.Foreground);
+            Assert.DoesNotContain(phone.Host.OverlaysShown, x => x is Android.App.ProgressDialog);
+        }
+
+        [Theory]
+        [InlineData(1, "Next")]
+        [InlineData(1, "tv_ClearAnnotation")]
+        [InlineData(0, "tv_ClearAnnotation_List")]
+        [InlineData(0, "tv_AnnotationText@0")]
+        public void Annotations_NoteRequestWhenSignedOut_ShowsOnlyTheSignOutAlert(int tab, string action)
+        {
+            phone.Host.Click("txtAnnotation@0");
+            phone.Host.Click("tv_AnnotationText@1");
+            phone.Host.Click("txtAnnotation@0");
+            if (tab == 1)
+            {
+                phone.Host.Page("tabs", 1);
+                phone.Host.Type("et_FreeAnnotation", "Good effort");
+            }
+            Store.Sessions.Clear();
+            if (action == "Next")
+            {
+                phone.Host.Menu(action);
+            }
+            else
+            {
+                phone.Host.Click(action);
+            }
+            Assert.IsType<Android.App.AlertDialog>(Assert.Single(phone.Host.OverlaysShown));
+        }
+
+        [Fact]
         public void Annotations_QuickNoteFreeFormAndClear_AreSavedAndShown()
         {
             phone.Host.Click("txtAnnotation@0");
@@ -242,6 +300,29 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.KeyAction("studentScoreValue", "done");
             phone.Host.Page("viewpager_container", 2);
             Assert.Equal("Okafor, Noah", Text("studentName"));
+        }
+
+        [Fact]
+        public void StudentScreen_NoteWithoutACode_TheScoreIsStillSaved()
+        {
+            Row("Liam").Note = "Left early";
+            phone.Host.Refresh("swipeRefresh");
+            phone.Host.Click("textview_studentname@1");
+            phone.Host.Type("studentScoreValue", "3");
+            phone.Host.KeyAction("studentScoreValue", "done");
+            Assert.Equal((" - Left early", 3m), (Text("annotationValue"), Row("Liam").Score));
+        }
+
+        [Fact]
+        public void StudentScreen_SymbolRowClosedThenAnotherOpened_OpensAgain()
+        {
+            phone.Host.Click("textview_studentname@1");
+            phone.Host.Click("specialScore");
+            foreach (string row in new[] { "dropdown@0", "dropdown@0", "dropdown@1", "dropdown@0" })
+            {
+                phone.Host.Click(row);
+            }
+            Assert.Contains("indicatorIv ImageView image drawable/ic_up", phone.Host.Screen());
         }
 
         [Fact]
