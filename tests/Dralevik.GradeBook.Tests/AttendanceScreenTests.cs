@@ -130,6 +130,43 @@ namespace Dralevik.GradeBook.Tests
             Assert.Equal(("Schultz, Mia A", "1"), (Rows(phone)[4], phone.Text("attendance_1st_absent")));
         }
 
+        [Fact]
+        public void ServiceUnreachable_ACodeIsPutBack_ALoadOrSubmitFreesTheScreen()
+        {
+            using var phone = Open(0, Today, null);
+            string url = Environment.GetEnvironmentVariable("GRADEBOOK_SERVICE_URL");
+            Environment.SetEnvironmentVariable("GRADEBOOK_SERVICE_URL", "http://127.0.0.1:9/");
+            try
+            {
+                phone.Host.Row("attendance_cardview", 1);
+                phone.Host.Row("attendance_codeListView", 2);
+                Assert.Contains("Unable to update attendance code. Please try again after sometime", Alerts(phone));
+                Assert.Equal("Nguyen, Liam ✓", Rows(phone)[1]);
+
+                phone.Host.Check("attendance_include_withdrawn", true);
+                Alerts(phone);
+                Assert.Throws<InvalidOperationException>(() => phone.Host.Find("attendance_progressbar"));
+
+                Press(phone, "attendance_submit_layout");
+                Assert.Equal(new[] { "Unable to update the attendance status. Please try again after sometime" }, Alerts(phone));
+                Assert.Throws<InvalidOperationException>(() => phone.Host.Find("attendance_progressbar"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GRADEBOOK_SERVICE_URL", url);
+            }
+        }
+
+        /// <summary>
+        /// The messages of the alerts shown, each then closed with OK.
+        /// </summary>
+        private static string[] Alerts(TestPhone phone)
+        {
+            string[] shown = phone.Host.OverlaysShown.OfType<AlertDialog>().Select(x => x.Message).ToArray();
+            Array.ForEach(shown, x => phone.Host.Button("OK"));
+            return shown;
+        }
+
         /// <summary>
         /// The day's records and status of a section in the store replaced by these.
         /// </summary>

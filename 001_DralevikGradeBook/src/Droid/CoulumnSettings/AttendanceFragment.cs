@@ -441,9 +441,8 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                 };
 
 
-                // Saves the choice only when online. When offline the switch is flipped back,
-                // which fires this handler again with the opposite value. That second pass is also
-                // offline, so it flips back once more and shows the snackbar again.
+                // Saves the choice only when online. When offline the switch is flipped back; the
+                // switch raises no CheckedChange from inside its own handler, so this runs once.
                 withdrawn.CheckedChange += (object sender, CompoundButton.CheckedChangeEventArgs e) =>
                 {
                     try
@@ -1167,11 +1166,10 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                         vh._mAttStudentImg.SetImageResource(Resource.Drawable.grd_nophoto);
 
 
-                    // Attaches to itemView, which is the view most recently created in
-                    // OnCreateViewHolder, not necessarily this holder's view. Handlers also build
-                    // up across rebinds. The position is read from vh when clicked, so recycling
-                    // does not point the click at an old index.
-                    itemView.Click += (sender, args) =>
+                    // Attaches to this holder's own view. Handlers build up across rebinds, all
+                    // for the same holder. The position is read from vh when clicked, so
+                    // recycling does not point the click at an old index.
+                    vh.ItemView.Click += (sender, args) =>
                     {
                         // AdapterPosition is -1 when the row is no longer bound, and
                         // listViewItemClick checks for that value before using the index.
@@ -1194,8 +1192,6 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
             {
                 try
                 {
-                    // Kept in a field so OnBindViewHolder can attach its click handler to this
-                    // view.
                     itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.student_attendance_card, parent, false);
                     AttendanceHolder vh = new AttendanceHolder(itemView);
                     return vh;
@@ -1384,7 +1380,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
         /// <summary>
         /// Handles a pick in the code popup for the student at studentPosition. The row is changed
         /// locally first and redrawn, then sent to the server; SubmitAttendanceCode restores the
-        /// previous values from attendanceCache if the server returns no response. studentPosition
+        /// previous values from attendanceCache if the save fails or returns no response. studentPosition
         /// is set by the row click handler and is -1 when the tapped row has no adapter position.
         /// </summary>
         public async void listViewItemClick(object sender, ItemClickEventArgs e)
@@ -1456,8 +1452,8 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
         /// <summary>
         /// Sends one student's code for the selected date to the server in online mode. On success
         /// the class absent and late totals come from the response; on a null response the cached
-        /// snapshot replaces the row and the teacher is alerted. An exception from the call leaves
-        /// the snapshot in attendanceCache, where the next pick for the same student replaces it.
+        /// snapshot replaces the row and the teacher is alerted, as on a call that fails; only a
+        /// CustomServiceException reaches the caller, which shows the unauthorized alert.
         /// </summary>
         public async Task SubmitAttendanceCode(int studentId, string attendanceCode)
         {
@@ -1479,8 +1475,15 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                 Remarks = "Android Phone"
             };
 
-            var result = await iAttendance.InsertOrUpdateStudentAttendance(request);
-            response = result;
+            try
+            {
+                var result = await iAttendance.InsertOrUpdateStudentAttendance(request);
+                response = result;
+            }
+            catch (Exception ex) when (!(ex is CustomServiceException))
+            {
+                UIHelper.LogException(ex, Activity);
+            }
 
             if (response != null)
             {
@@ -1525,8 +1528,9 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
 
         /// <summary>
         /// Presenter callback after a submit, unsubmit or resubmit. On success the list is reloaded
-        /// so the buttons and totals follow the new server state. The include-withdrawn value is
-        /// read from local storage here rather than from isWithdrawn.
+        /// so the buttons and totals follow the new server state; on failure the progress bar is
+        /// hidden and the teacher is alerted. The include-withdrawn value is read from local
+        /// storage here rather than from isWithdrawn.
         /// </summary>
         public void Submitted(bool isSubmitted)
         {
@@ -1570,6 +1574,12 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                         Activity.Window.AddFlags(WindowManagerFlags.KeepScreenOn);
                         presenter.GetStudentAttendanceDetails(attendanceActivity, attendanceActivity, currentGradebookId, DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), localDataSource.GetIncludeWithdrawnValue());
                     }
+                }
+                else
+                {
+                    progressBar.Visibility = ViewStates.Gone;
+                    Activity.Window.ClearFlags(WindowManagerFlags.KeepScreenOn);
+                    UIHelper.Alert(Activity, "Alert", "Unable to update the attendance status. Please try again after sometime");
                 }
 
             }

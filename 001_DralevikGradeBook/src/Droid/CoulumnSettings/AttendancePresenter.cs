@@ -93,6 +93,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
             catch (Exception ex)
             {
                 UIHelper.LogException(ex, context);
+                iView.Submitted(false);
             }
         }
 
@@ -161,6 +162,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
             catch (Exception ex)
             {
                 UIHelper.LogException(ex, context);
+                iView.OnErrorLoadingStudentsAttendance(ex.Message);
             }
         }
     }
