@@ -60,10 +60,11 @@ namespace Dralevik.GradeBook.Utility.UtilityBL
             catch (Exception ex)
             {
                 Helper.LogException(ex);
+                gbAttendanceCodeListResponse = null;
             }
 
-            // Reached only after an exception, returning whatever the field held at that point: a
-            // fresh list, the stored list, or the seeded one.
+            // Reached only after an exception: null, so the caller does not take a failed read
+            // for an empty list.
             return gbAttendanceCodeListResponse;
         }
 
