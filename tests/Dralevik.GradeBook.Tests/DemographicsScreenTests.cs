@@ -45,6 +45,8 @@ namespace Dralevik.GradeBook.Tests
             return Enumerable.Range(0, tabs.TabCount).Select(i => tabs.GetTabAt(i).Text).ToArray();
         }
 
+        private static bool Untouchable(TestPhone phone) => phone.Host.Run(() => phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
+
         private static bool Banner(TestPhone phone) => phone.Host.Run(() => DemographicsDetailActivity.myLinear.Visibility == ViewStates.Visible);
 
         [Fact]
@@ -65,6 +67,46 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Refresh("swipeRefresh");
             Assert.Equal(Resource.Mipmap.Call_Grey, Icon(phone, "callImage@1"));
             Assert.Empty(phone.Host.Crashes);
+        }
+
+        [Fact]
+        public void StaffIdAbove32767_ListsTheStudents()
+        {
+            SchoolStore store = TestService.Start().Store;
+            store.Staff.First(x => x.StaffId == 1).StaffId = 40000;
+            store.Sections.ForEach(x => x.StaffIds = x.StaffIds.Select(y => y == 1 ? 40000 : y).ToList());
+            using var phone = new TestPhone();
+            phone.StartSignedIn("Dralevik.GradeBook.Droid.GradeBook.GradeBookActivity", 40000);
+            phone.Host.Click("LV_students@0");
+
+            Assert.Equal(4, Names(phone).Length);
+            Assert.False(Untouchable(phone));
+        }
+
+        [Fact]
+        public void ALoadThatCannotRunOrFails_FreesTheScreen_OfflineOrServiceUnreachable()
+        {
+            using var phone = new TestPhone();
+            Android.Net.ConnectivityManager.Online = false;
+            phone.StartSignedIn("Dralevik.GradeBook.Droid.Demographics.DemographicsActivity");
+            string screen = phone.Host.Screen();
+            Assert.Contains("No internet connection", screen);
+            Assert.DoesNotContain("progressBar", screen);
+            Assert.False(Untouchable(phone));
+
+            Android.Net.ConnectivityManager.Online = true;
+            string url = Environment.GetEnvironmentVariable("GRADEBOOK_SERVICE_URL");
+            try
+            {
+                Environment.SetEnvironmentVariable("GRADEBOOK_SERVICE_URL", "http://127.0.0.1:1/");
+                phone.Host.Start("Dralevik.GradeBook.Droid.Demographics.DemographicsActivity");
+                Assert.False(Untouchable(phone));
+                Assert.DoesNotContain("progressBar", phone.Host.Screen());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GRADEBOOK_SERVICE_URL", url);
+            }
         }
 
         [Fact]

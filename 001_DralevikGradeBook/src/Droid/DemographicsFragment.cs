@@ -136,8 +136,7 @@ namespace Dralevik.GradeBook.Droid
                 progressBar = view.FindViewById<ProgressBar>(Resource.Id.progressBar);
                 progressBar.Visibility = ViewStates.Visible;
                 // Touches on the window are blocked while loading and allowed again in
-                // ShowDemographics or OnErrorLoadingAllGradeBooks. With no network neither runs,
-                // so the window stays untouchable.
+                // ShowDemographics or OnErrorLoadingAllGradeBooks, or at once with no network.
                 Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
                 if (Utils.IsConnected(Activity))
                 {
@@ -148,6 +147,8 @@ namespace Dralevik.GradeBook.Droid
                 else
                 {
                     UIHelper.ShowSnackBar(Activity, view, GetString(Resource.String.networkerr));
+                    progressBar.Visibility = ViewStates.Gone;
+                    Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
                 }
                 swipeRefresh.Post(() =>
                 {
@@ -172,9 +173,8 @@ namespace Dralevik.GradeBook.Droid
                 }
                 gradebookDetail = gradeBookDBBL.GetGradebook();
                 txtSubjectName.Text = extra_section_desc;
-                // Photos are kept only for this section. The staff ID is converted to a 16-bit
-                // integer, so an ID above 32767 throws OverflowException.
-                allStudentsPhotoResponse = (gradeBookDBBL.GetAllStudentsPhoto(Convert.ToInt16(localDataSource.GetStaffId()))).Where(x => x.SectionID == extra_section_id).ToList();
+                // Photos are kept only for this section.
+                allStudentsPhotoResponse = (gradeBookDBBL.GetAllStudentsPhoto(localDataSource.GetStaffId())).Where(x => x.SectionID == extra_section_id).ToList();
 
                 mRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.recyclerView);
                 mLayoutManager = new LinearLayoutManager(Activity);

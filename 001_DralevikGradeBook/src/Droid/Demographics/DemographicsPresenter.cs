@@ -83,6 +83,7 @@ namespace Dralevik.GradeBook.Droid.Demographics
             catch (Exception ex)
             {
                 UIHelper.LogException(ex, context);
+                iView.OnErrorLoadingAllGradeBooks();
             }
         }
         #endregion
