@@ -51,13 +51,13 @@ namespace Dralevik.GradeBook.Droid
         {
             try
             {
-                // Indexing by AdapterPosition throws while it is -1 (layout pending); the
-                // exception is caught and logged, and the row is left unbound.
+                // Read by the bound position: AdapterPosition can be -1 or differ while updates
+                // are pending.
                 var vh = holder as PopupStudentDetailsAdapterViewHolder;
 
-                vh.fieldName.Text = alertFieldDetails[vh.AdapterPosition].FieldName;
+                vh.fieldName.Text = alertFieldDetails[position].FieldName;
                 vh.fieldName.Tag = position;
-                vh.fieldValue.Text = alertFieldDetails[vh.AdapterPosition].FieldValue;
+                vh.fieldValue.Text = alertFieldDetails[position].FieldValue;
                 vh.fieldValue.Tag = position;
 
             }

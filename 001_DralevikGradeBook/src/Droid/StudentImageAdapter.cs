@@ -94,9 +94,8 @@ namespace Dralevik.GradeBook.Droid
                 }
                 else
                 {
-                    // The list is emptied here with no NotifyDataSetChanged call, so the
-                    // RecyclerView keeps showing old rows until something else refreshes it.
                     mDemographicsModelAlbum.Clear();
+                    this.NotifyDataSetChanged();
                 }
             }
             catch (System.Exception Ex)
@@ -142,14 +141,13 @@ namespace Dralevik.GradeBook.Droid
 
                 var vh = holder as StudentImageAdapterViewHolder;
 
-                // Data is read by AdapterPosition while tags use position; both match during a
-                // normal bind, but AdapterPosition can be -1 while layout is pending, which would
-                // throw and be logged.
-                if (mDemographicsModelAlbum[vh.AdapterPosition].Photo != null)
+                // Data is read by the bound position, as the tags are; AdapterPosition can be -1
+                // while layout is pending.
+                if (mDemographicsModelAlbum[position].Photo != null && mDemographicsModelAlbum[position].Photo.Length > 0)
                 {
                     try
                     {
-                        byte[] imageSource = mDemographicsModelAlbum[vh.AdapterPosition].Photo;
+                        byte[] imageSource = mDemographicsModelAlbum[position].Photo;
                         // DecodeByteArray returns null for bytes it cannot decode, which clears
                         // the image rather than showing the generic one.
                         Bitmap imgbitmap = BitmapFactory.DecodeByteArray(imageSource, 0, imageSource.Length);
@@ -168,12 +166,12 @@ namespace Dralevik.GradeBook.Droid
                 // Every tappable view carries its row index so the shared click handlers can find
                 // the student.
                 vh.studentImage.Tag = position;
-                vh.StudentName.Text = mDemographicsModelAlbum[vh.AdapterPosition].StudentName;
+                vh.StudentName.Text = mDemographicsModelAlbum[position].StudentName;
                 vh.StudentName.Tag = position;
 
                 // A phone made of whitespace only counts as missing, giving the grey icon;
                 // CallImage_Click applies the same test.
-                if (mDemographicsModelAlbum[vh.AdapterPosition].Phone != null && mDemographicsModelAlbum[vh.AdapterPosition].Phone.Trim().Length > 0)
+                if (mDemographicsModelAlbum[position].Phone != null && mDemographicsModelAlbum[position].Phone.Trim().Length > 0)
                 {
                     vh.callImage.SetImageResource(Resource.Mipmap.Call);
                 }
@@ -183,7 +181,7 @@ namespace Dralevik.GradeBook.Droid
                 }
                 vh.callImage.Tag = position;
 
-                if (mDemographicsModelAlbum[vh.AdapterPosition].IsAlertFieldPresent)
+                if (mDemographicsModelAlbum[position].IsAlertFieldPresent)
                 {
                     vh.alertImage.SetImageResource(Resource.Mipmap.Alert1);
                     vh.alertImage.Visibility = ViewStates.Visible;
@@ -196,7 +194,7 @@ namespace Dralevik.GradeBook.Droid
                 }
                 vh.alertImage.Tag = position;
 
-                if (mDemographicsModelAlbum[vh.AdapterPosition].Email != null && mDemographicsModelAlbum[vh.AdapterPosition].Email.Trim().Length > 0)
+                if (mDemographicsModelAlbum[position].Email != null && mDemographicsModelAlbum[position].Email.Trim().Length > 0)
                 {
                     vh.emailImage.SetImageResource(Resource.Mipmap.Email);
                 }

@@ -184,11 +184,13 @@ namespace Dralevik.GradeBook.Droid.Demographics
                 base.OnPause();
                 if (searchViewDemographics != null)
                 {
-                    // An open search box with zero results resets the counter, and the toolbar is
-                    // set again.
+                    // An open search box with zero results resets the counter, restoring the full
+                    // list, and the toolbar is set again.
                     if (!searchViewDemographics.Iconified && searchedCount == 0)
                     {
                         searchCount = 1;
+                        demographicsFragment.mAdapter.SetLatestNames(demographicsFragment.studentData);
+                        demographicsFragment.mAdapter.NotifyDataSetChanged();
                         SetSupportActionBar(toolbar);
                     }
                 }

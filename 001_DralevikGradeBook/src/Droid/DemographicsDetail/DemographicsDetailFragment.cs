@@ -145,7 +145,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
             {
                 this.selectedStudentDetail = selectedStudentDetail;
                 img_Student_DemoDetail = (Activity).FindViewById<ImageView>(Resource.Id.img_Student_DemoDetail);
-                if (selectedStudentDetail.Photo != null && selectedStudentDetail.Photo.ToString() != "" && selectedStudentDetail.Photo.ToString() != " ")
+                if (selectedStudentDetail.Photo != null && selectedStudentDetail.Photo.Length > 0 && selectedStudentDetail.Photo.ToString() != "" && selectedStudentDetail.Photo.ToString() != " ")
                 {
                     try
                     {
@@ -233,7 +233,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
             {
                 if (selectedStudentDetail != null)
                 {
-                    mDemoViewAdapter = new DemoViewAdapter(FragmentManager, view, selectedStudentDetail);
+                    mDemoViewAdapter = new DemoViewAdapter(ChildFragmentManager, view, selectedStudentDetail);
                     mDemoViewPager.Adapter = mDemoViewAdapter;
                     // Notifies the adapter so the pager rebuilds its pages and tab titles from the
                     // new data.

@@ -77,7 +77,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
             }
             catch (Exception ex)
             {
-                UIHelper.LogException(ex, activity);
+                UIHelper.LogException(ex, Activity);
             }
             return view;
         }
@@ -129,6 +129,9 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
                     // nothing on tap.
                     string fieldValue = !string.IsNullOrEmpty(StudentFieldData[position].FieldValue) ? StudentFieldData[position].FieldValue : " -- ";
 
+                    // A rebound row may have shown a phone or e-mail field; it starts plain.
+                    vh.imageview_call.SetImageDrawable(null);
+                    vh.studentFieldValue.SetTextColor(Color.Black);
                     if (fieldValue != " -- ")
                     {
                         if (StudentFieldData[position].FieldType == "Phone")
