@@ -7,6 +7,10 @@ using Dralevik.GradeBook.Droid.Account;
 using Dralevik.GradeBook.Droid.LocalData;
 using Dralevik.GradeBook.Utility.DataAccess;
 using GradeBookServer;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
 using System;
 using System.Linq;
 using Xunit;
@@ -61,6 +65,51 @@ namespace Dralevik.GradeBook.Tests
             Assert.Equal("303", Teacher(phone).Preferences["STMP"]);
             Assert.Equal("Quarter 3", phone.Text("mpNameTv"));
             Assert.Equal(phone.Service.Store.Assignments.Count(x => x.SectionID == 201 && x.MarkingPeriodID == 303) + " Columns", phone.Text("LV_gradevalue@0"));
+        }
+
+        [Fact]
+        public void MarkingPeriod_RefusedByTheService_AlertsAndPutsTheLabelBack()
+        {
+            using var phone = new TestPhone();
+            phone.StartSignedIn(Home);
+            phone.Service.Store.MarkingPeriods.RemoveAll(x => x.MarkingPeriodID == 304);
+            phone.Host.Click("changeMp");
+            phone.Host.Row("ListView", 4);
+
+            var alert = Assert.IsAssignableFrom<AlertDialog>(Assert.Single(phone.Host.OverlaysShown));
+            Assert.Equal(("Error !", "The marking period was not found."), (alert.Title, alert.Message));
+            phone.Host.Button("OK");
+            Assert.Equal("Quarter 2", phone.Text("mpNameTv"));
+            Assert.Throws<InvalidOperationException>(() => phone.Host.Find("gradebook_progressbar"));
+            phone.Host.Click("LV_column@0");
+            Assert.Equal("302", phone.Host.Foreground.Intent.GetStringExtra("MPid"));
+        }
+
+        [Fact]
+        public void Offline_TheScreenOpensTouchableWithoutTheProgressBar()
+        {
+            using var phone = new TestPhone();
+            Android.Net.ConnectivityManager.Online = false;
+            phone.StartSignedIn(Home);
+
+            Assert.Throws<InvalidOperationException>(() => phone.Host.Find("gradebook_progressbar"));
+            phone.Host.Click("changeMp");
+            Assert.Single(phone.Host.OverlaysShown.OfType<Dialog>());
+        }
+
+        [Theory]
+        [InlineData(200, "null")]
+        [InlineData(500, "")]
+        public void Load_NoAnswerOrAFailingService_AlertsAndFreesTheScreen(int status, string body)
+        {
+            using var phone = new TestPhone();
+            using var service = new AnsweringService(status, body);
+            phone.StartSignedIn(Home);
+
+            var alert = Assert.IsAssignableFrom<AlertDialog>(Assert.Single(phone.Host.OverlaysShown));
+            Assert.Equal(("Error !", "Unable to reach server. Please try again after sometime."), (alert.Title, alert.Message));
+            Assert.Throws<InvalidOperationException>(() => phone.Host.Find("gradebook_progressbar"));
+            Assert.False(phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
         }
 
         [Theory]
@@ -152,6 +201,33 @@ namespace Dralevik.GradeBook.Tests
             Assert.IsType<AuthActivity>(Assert.Single(phone.Host.Activities));
             Assert.Equal("Riverside High School", phone.Text("login_schoolname_spinner"));
             Assert.Empty(new GradeBookDBBL().GetMarkingPeriod());
+        }
+    }
+
+    /// <summary>
+    /// A service that answers every call with the status and body given: the app's proxies go to
+    /// it until it is disposed, then back to the school's service.
+    /// </summary>
+    internal sealed class AnsweringService : IDisposable
+    {
+        private readonly string school = Environment.GetEnvironmentVariable("GRADEBOOK_SERVICE_URL");
+        private readonly WebApplication app;
+
+        public AnsweringService(int status, string body)
+        {
+            WebApplicationBuilder builder = WebApplication.CreateSlimBuilder();
+            builder.WebHost.UseUrls("http://127.0.0.1:0");
+            builder.Logging.SetMinimumLevel(LogLevel.Warning);
+            app = builder.Build();
+            app.MapPost("/api/{area}/{method}", () => Results.Text(body, "application/json", null, status));
+            app.StartAsync().GetAwaiter().GetResult();
+            Environment.SetEnvironmentVariable("GRADEBOOK_SERVICE_URL", app.Urls.First() + "/");
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("GRADEBOOK_SERVICE_URL", school);
+            app.StopAsync().GetAwaiter().GetResult();
         }
     }
 }

@@ -198,10 +198,15 @@ namespace Dralevik.GradeBook.Droid.GradeBook
                 }
                 else
                 {
+                    progressBar.Visibility = ViewStates.Gone;
                     UIHelper.ShowSnackBar(Activity, rootView, GetString(Resource.String.no_network_msg));
                 }
-                // Touch is blocked here even when offline. Only the load callbacks clear the flag.
-                Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
+                // Touch is blocked only while a load runs, since only the load callbacks clear the
+                // flag. Offline no load starts, so the screen stays touchable.
+                if (presenter != null && Utils.IsConnected(Activity))
+                {
+                    Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
+                }
 
                 RecyclerView.LayoutManager staggerdGridLayoutManager = new LinearLayoutManager(Activity);
                 recyclerViewGradebook.SetLayoutManager(staggerdGridLayoutManager);
@@ -494,10 +499,26 @@ namespace Dralevik.GradeBook.Droid.GradeBook
         }
 
         /// <summary>
-        /// Intentionally empty: no UI change happens when the period switch fails.
+        /// Clears the progress bar and touch block set before the period switch, puts the label
+        /// back to the period the list was loaded for, and shows the server's message.
         /// </summary>
         public void ErrorOnChangingMarkingPeriod(ErrorMessageModel error)
         {
+            try
+            {
+                progressBar.Visibility = ViewStates.Gone;
+                Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
+                if (extra_mp_name != null)
+                {
+                    mpNameTv.Text = System.Threading.Thread.CurrentThread.CurrentCulture.TextInfo.ToTitleCase(extra_mp_name.ToLower());
+                    extra_mp_id = columnsDetails[0].MPID;
+                }
+                UIHelper.Alert(Activity, "Error !", error.ErrorMessage);
+            }
+            catch (Exception e)
+            {
+                UIHelper.LogException(e, Activity);
+            }
         }
 
         public void SuccessfullyUpdatedMarkingPeriod()
@@ -514,6 +535,9 @@ namespace Dralevik.GradeBook.Droid.GradeBook
                 }
                 else
                 {
+                    // OnMarkingPeriodSelection blocked the screen; no reload will clear it.
+                    progressBar.Visibility = ViewStates.Gone;
+                    Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
                     UIHelper.ShowSnackBar(Activity, rootView, GetString(Resource.String.no_network_msg));
                 }
             }

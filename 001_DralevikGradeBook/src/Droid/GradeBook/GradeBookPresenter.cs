@@ -25,6 +25,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
     /// </summary>
     class GradeBookPresenter : IGradeBookPresenter
     {
+        private const string UnreachableMessage = "Unable to reach server. Please try again after sometime.";
         IGradeBookView iView;
         GradeBookDBBL gradeBookDBBL;
         LocalDataSource localDataSource;
@@ -53,8 +54,8 @@ namespace Dralevik.GradeBook.Droid.GradeBook
         }
 
         /// <summary>
-        /// This is async void, so the caller cannot await it. Every failure is caught here and
-        /// either logged or shown as an alert.
+        /// This is async void, so the caller cannot await it. Every failure is caught here: a
+        /// rejected session shows its alert, and the view is told of any other failure.
         /// </summary>
         public async void AsyncGetAllGradeBooks(Context context)
         {
@@ -88,8 +89,8 @@ namespace Dralevik.GradeBook.Droid.GradeBook
 
                 GradeBookDetailResponse gradeBookData = await AllGradebooks(localDataSource.GetStaffId(),
                     DateFormatter.GetCurrentDateInFormat("yyyy-MM-dd"), markingPeriodID);
-                // A null response falls into the else branch, where reading ErrorMessage throws.
-                // The outer catch then logs that exception instead of showing the error.
+                // A null response falls into the else branch and is reported as an unreachable
+                // server.
                 if (gradeBookData != null && gradeBookData.ErrorMessage == null)
                 {
                     // The stored marking period is reset to 0 only after a successful load, so the
@@ -100,7 +101,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
                 }
                 else
                 {
-                    iView.OnErrorLoadingAllGradeBooks(gradeBookData.ErrorMessage);
+                    iView.OnErrorLoadingAllGradeBooks(gradeBookData?.ErrorMessage ?? UnreachableMessage);
                 }
             }
             catch (CustomServiceException ex)
@@ -112,6 +113,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
             catch (Exception ex)
             {
                 UIHelper.LogException(ex, context);
+                iView.OnErrorLoadingAllGradeBooks(UnreachableMessage);
             }
         }
 
