@@ -1,5 +1,7 @@
 using Android.App;
+using Android.Content;
 using Android.Graphics;
+using Android.Views;
 using Android.Widget;
 using GradeBookServer;
 using Android.Support.V7.Widget;
@@ -97,6 +99,55 @@ namespace Dralevik.GradeBook.Tests
         }
 
         [Fact]
+        public void OverrideGrade_DeleteKey_RemovesOneCharacterAPress()
+        {
+            OpenGrades(0);
+            phone.Host.Click("grade_linner_layout@0");
+            phone.Host.Type("enternumber", "B+");
+            var field = phone.Host.Find("enternumber");
+            phone.Host.Run(() =>
+            {
+                field.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Del));
+                field.DispatchKeyEvent(new KeyEvent(KeyEventActions.Up, Keycode.Del));
+            });
+
+            Assert.Equal("B", View("enternumber").Text);
+            Assert.Equal(new[] { "B+", "B", "B-" }, Symbols());
+        }
+
+        [Fact]
+        public void RemoveOverride_RefusedByTheService_AlertsAndKeepsTheOverride()
+        {
+            Store.Overrides.Add(new GradeOverride { SectionID = 201, MarkingPeriodID = 302, StudentID = 1, ManualGrade = "A" });
+            OpenGrades(0);
+            Store.MarkingPeriods.First(x => x.MarkingPeriodID == 302).LockStatus = true;
+            phone.Host.Click("grade_linner_layout@0");
+            phone.Host.Click("override_triks_text");
+
+            Assert.Equal(("Error !", "Unable to reach server. Please try again after sometime."), Alert());
+            phone.Host.Button("OK");
+            Assert.Equal("Martinez, Ava 78.93 A", Rows()[0]);
+        }
+
+        [Fact]
+        public void OlderGradesScreen_EndedAfterANewerOneOpened_LeavesTheNewerOneWorking()
+        {
+            OpenGrades(0);
+            Activity older = phone.Host.Foreground;
+            phone.Host.Run(() =>
+            {
+                older.StartActivity(new Intent(older, older.GetType()).PutExtra("section_id", 201).PutExtra("MPid", "302").PutExtra("MPname", "Quarter 2"));
+                older.Finish();
+            });
+            phone.Host.WaitIdle();
+            Assert.NotSame(older, phone.Host.Foreground);
+
+            Store.Overrides.Add(new GradeOverride { SectionID = 201, MarkingPeriodID = 302, StudentID = 1, ManualGrade = "A" });
+            phone.Host.Refresh("grade_refresher");
+            Assert.Equal("Martinez, Ava 78.93 A", Rows()[0]);
+        }
+
+        [Fact]
         public void RemoveOverride_AsteriskSendsTheComputedGradeBack()
         {
             Store.Overrides.Add(new GradeOverride { SectionID = 201, MarkingPeriodID = 302, StudentID = 1, ManualGrade = "A" });
@@ -120,6 +171,20 @@ namespace Dralevik.GradeBook.Tests
             Assert.Equal("301", Store.Staff.First(x => x.StaffId == 1).Preferences["STMP"]);
             Assert.Equal(("Quarter 1", "Received (10-28-2026) (Locked)"), (View("mp_name").Text, View("mp_status").Text));
             Assert.Equal(new[] { "Martinez, Ava 83.08 B", "Nguyen, Liam 61.92 D-", "Okafor, Noah 68.85 D+", "Patel, Sofia 81.92 A-" }, Rows());
+        }
+
+        [Fact]
+        public void SwitchMarkingPeriod_RefusedByTheService_AlertsAndFreesTheScreen()
+        {
+            OpenGrades(0);
+            Store.MarkingPeriods.RemoveAll(x => x.MarkingPeriodID == 304);
+            phone.Host.Click("mark_spinner");
+            phone.Host.Row("ListView", 4);
+
+            Assert.Equal(("Error !", "The marking period was not found."), Alert());
+            phone.Host.Button("OK");
+            Assert.False(phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
+            Assert.Throws<InvalidOperationException>(() => phone.Host.Find("timeline_progress_bar"));
         }
 
         [Fact]
@@ -154,6 +219,31 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Click("submit_mp_reqButton@0");
             Assert.Equal("Information", Alert().Item1);
             Assert.Equal(2, StatusOf(301));
+        }
+
+        [Fact]
+        public void MarkingPeriodSubmission_ReceivedUnlockedPeriod_OffersUnSubmit()
+        {
+            Store.PeriodStatuses.Add(new PeriodStatus { SectionID = 201, MarkingPeriodID = 302, IntMPStatus = 2, SubmittedDate = DateTime.Now, ReceivedDate = DateTime.Now });
+            OpenGrades(0);
+            phone.Host.Menu("Marking Period Submission");
+
+            Assert.Equal("Un-Submit", View("submit_mp_reqButton@1").Text);
+            phone.Host.Click("submit_mp_reqButton@1");
+            Assert.Equal((0, "Submit"), (StatusOf(302), View("submit_mp_reqButton@1").Text));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void MarkingPeriodSubmission_OpenedOfflineOrGivenNoAnswer_FreesTheScreen(bool offline)
+        {
+            Android.Net.ConnectivityManager.Online = !offline;
+            using var service = offline ? null : new AnsweringService(200, "null");
+            phone.StartSignedIn("Dralevik.GradeBook.Droid.MarkingPeriodSubmission.MarkingPeriodActivity");
+
+            Assert.False(phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
+            Assert.Throws<InvalidOperationException>(() => phone.Host.Find("progressbar"));
         }
 
         public void Dispose()

@@ -50,6 +50,7 @@ namespace Dralevik.GradeBook.Droid.Grades
         string extra_marking_period_status;
 
         private static GradesPresenter presenter;
+        private GradesPresenter ownPresenter;
 
         Color withdrawnColor;
 
@@ -88,11 +89,11 @@ namespace Dralevik.GradeBook.Droid.Grades
         public override void OnDestroy()
         {
             base.OnDestroy();
-            if (presenter != null)
+            if (presenter != null && presenter == ownPresenter)
             {
                 // Clearing the shared presenter makes callbacks that check for null skip their
                 // loads once this fragment is gone. The click paths in the adapters call it
-                // without a check.
+                // without a check. A newer fragment's presenter is left to that fragment.
                 presenter = null;
             }
         }
@@ -103,7 +104,7 @@ namespace Dralevik.GradeBook.Droid.Grades
             {
                 base.OnCreate(savedInstanceState);
                 mainPresenter = new MainPresenter(this);
-                presenter = new GradesPresenter(this);
+                presenter = ownPresenter = new GradesPresenter(this);
                 GBLockStatus = false;
                 Bundle extras = Activity.Intent.Extras;
                 if (extras != null)
@@ -404,8 +405,8 @@ namespace Dralevik.GradeBook.Droid.Grades
                     Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
                     // The name and id are updated right away, before the server confirms the
                     // change. SuccessfullyUpdatedMarkingPeriod then reloads with the new id. The
-                    // error callback is empty, so a failed change still leaves the new name
-                    // showing and the progress bar visible.
+                    // error callback hides the progress bar, so a failed change still leaves the
+                    // new name showing.
                     mainPresenter.UpdateMP(Activity, Activity, markingPeriodIndex.ToString());
                     extra_mp_name = markingPeriod;
                     mpName.Text = markingPeriod;
@@ -426,6 +427,16 @@ namespace Dralevik.GradeBook.Droid.Grades
 
         public void ErrorOnChangingMarkingPeriod(ErrorMessageModel error)
         {
+            try
+            {
+                progressBar.Visibility = ViewStates.Gone;
+                Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
+                UIHelper.Alert(Activity, "Error !", error.ErrorMessage);
+            }
+            catch (Exception ex)
+            {
+                UIHelper.LogException(ex, Activity);
+            }
         }
 
         public void SuccessfullyUpdatedMarkingPeriod()
@@ -928,12 +939,14 @@ namespace Dralevik.GradeBook.Droid.Grades
                                     gradeText.ClearFocus();
                                 }
                             }
-                            if (e2.KeyCode == Keycode.Del || e2.KeyCode == Keycode.Back)
+                            // Back is left to the popup, which closes on it.
+                            e2.Handled = e2.KeyCode != Keycode.Back;
+                            if (e2.KeyCode == Keycode.Del && e2.Event.Action == KeyEventActions.Down)
                             {
-                                // Delete and Back are handled by hand: the character before the
-                                // cursor is removed, and then the filter runs again below. Setting
-                                // Text also raises TextChanged, so the filter runs twice for these
-                                // keys.
+                                // Delete is handled by hand, once a press (on its key-down): the
+                                // character before the cursor is removed, and then the filter runs
+                                // again below. Setting Text also raises TextChanged, so the filter
+                                // runs twice for this key.
                                 int cursorPosition = gradeText.SelectionEnd;
 
                                 if (cursorPosition > 0)
@@ -973,8 +986,8 @@ namespace Dralevik.GradeBook.Droid.Grades
                     };
 
                     // Tapping the asterisk restores the computed grade by sending AutoGrade with
-                    // the flag set to false. No local snapshot is saved on this path, so
-                    // OnErrorGradeDetails cannot restore it from the cache.
+                    // the flag set to false. The row is not changed before the answer, so an older
+                    // snapshot of the student is dropped and OnErrorGradeDetails only alerts.
                     overrideAsterix.Click += delegate (object sender5, EventArgs e5)
                     {
                         try
@@ -984,6 +997,7 @@ namespace Dralevik.GradeBook.Droid.Grades
                             alertCodePopup.Dismiss();
                             if (Utils.IsConnected(context))
                             {
+                                GradesFragment.listGradeCache.Remove(gradeResponse[id].StudentID);
                                 presenter.UpdateGrade(context, extra_section_id, int.Parse(extra_marking_period_id), gradeResponse[id].StudentID, false, gradeResponse[id].AutoGrade, context.GetString(Resource.String.no_asterix));
                             }
                             else
@@ -1247,15 +1261,16 @@ namespace Dralevik.GradeBook.Droid.Grades
             {
                 if (errormsg != null)
                 {
-                    // This expects a snapshot saved by GradeSelected for this student. The
-                    // dictionary indexer throws KeyNotFoundException if none exists, and the catch
-                    // below only logs it.
-                    StudentAverageAndGradeModel student = listGradeCache[studentId];
-                    // FindIndex returns -1 when the student is no longer in the list, for example
-                    // after a refresh. The assignment on the next line then throws and is only
-                    // logged.
-                    var scount = listGrade.FindIndex(y => y.StudentID == studentId);
-                    listGrade[scount] = student;
+                    // A snapshot saved by GradeSelected for this student puts the row back; the
+                    // asterisk restore saves none, as it changes no row before the answer.
+                    if (listGradeCache.TryGetValue(studentId, out StudentAverageAndGradeModel student))
+                    {
+                        // FindIndex returns -1 when the student is no longer in the list, for
+                        // example after a refresh. The assignment on the next line then throws and
+                        // is only logged.
+                        var scount = listGrade.FindIndex(y => y.StudentID == studentId);
+                        listGrade[scount] = student;
+                    }
                     if (listGrade != null)
                         madapter.UpdateList(Activity, listGrade);
                     else

@@ -75,8 +75,8 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                 Bundle extr = Activity.Intent.Extras;
                 progressBar = view.FindViewById<ProgressBar>(Resource.Id.progressbar);
                 progressBar.Visibility = ViewStates.Visible;
-                // If the connection check below fails, nothing clears this flag or hides the
-                // spinner.
+                // If the connection check below fails, its else branch clears this flag and
+                // hides the spinner.
                 Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
 
                 if (extr != null)
@@ -100,6 +100,8 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                 }
                 else
                 {
+                    progressBar.Visibility = ViewStates.Gone;
+                    Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
                     UIHelper.ShowSnackBar(Activity, view, GetString(Resource.String.connection));
                 }
 
@@ -201,7 +203,8 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                     // IntMPStatus drives the row. 0 means not submitted, and the button reads
                     // "Submit". 1 means submitted: the text turns green, the submitted date is
                     // appended, and the button reads "Un-Submit". 2 means received: the text turns
-                    // green and the received date is appended.
+                    // green, the received date is appended, and the button reads "Un-Submit", as
+                    // SubmitMp un-submits both.
                     if (mask.IntMPStatus == 0)
                     {
                         vh.mMarkingPName.SetTextColor(Android.Graphics.Color.Black);
@@ -229,7 +232,7 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                         mStatus = mStatus + " (" + mask.ReceivedDate?.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ")";
                         vh.mMarkingPName.SetTextColor(Android.Graphics.Color.ParseColor("#328B00"));
                         vh.mMarkingPStatus.SetTextColor(Android.Graphics.Color.ParseColor("#328B00"));
-                        vh.mSubmit.Text = "Submit";
+                        vh.mSubmit.Text = "Un-Submit";
                     }
 
                     // The lock suffix is added after the status-specific text. For example,

@@ -36,8 +36,8 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
         }
 
         /// <summary>
-        /// This is async void, so exceptions are caught here. A null response does not reach the
-        /// view, which leaves the spinner showing and the window untouchable.
+        /// This is async void, so exceptions are caught here. A null response reaches the view
+        /// too, which empties the list and hides the spinner.
         /// </summary>
         async private void GetMPeriodStatus(Activity context, int sectionId)
         {
@@ -52,16 +52,21 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                 {
                     iView.GetMPSubmitStatus(markingPeriodStatusResponse);
                 }
+                else
+                {
+                    iView.GetMPSubmitStatus(null);
+                }
             }
             catch (CustomServiceException e)
             {
                 // CustomServiceException is shown as an authorization alert. All other errors are
-                // only logged.
+                // logged and reach the view as no response.
                 UIHelper.UnauthorizedAlertShow(context, e.Message);
             }
             catch (Exception e)
             {
                 UIHelper.LogException(e, context);
+                iView.GetMPSubmitStatus(null);
             }
         }
 
@@ -89,6 +94,7 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                 }
                 else
                 {
+                    iView.GetMPSubmitStatus(null);
                     Dralevik.GradeBook.Droid.Grades.GradesFragment.markingPeroidChange = false;
                 }
             }
@@ -99,6 +105,7 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
             catch (Exception e)
             {
                 UIHelper.LogException(e, context);
+                iView.GetMPSubmitStatus(null);
             }
         }
     }
