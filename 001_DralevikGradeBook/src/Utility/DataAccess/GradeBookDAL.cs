@@ -19,6 +19,7 @@ namespace Dralevik.GradeBook.Utility.DataAccess
 
         private const string DeleteMarkingPeriodQuery = "Delete from MarkingPeriod";
         private const string DeleteStaffPhotoQuery = "Delete from StaffPhoto";
+        private const string DeleteStaffPhotoOfStaffQuery = "Delete from StaffPhoto where StaffId = ?";
 
         private SQLiteConnection connection;
 
@@ -208,6 +209,14 @@ namespace Dralevik.GradeBook.Utility.DataAccess
         public void DeleteAllStaffPhoto()
         {
             connection.Query<StaffPhotoTable>(DeleteStaffPhotoQuery);
+        }
+
+        /// <summary>
+        /// Deletes the staff member's photos.
+        /// </summary>
+        public void DeleteStaffPhoto(int staffId)
+        {
+            connection.Query<StaffPhotoTable>(DeleteStaffPhotoOfStaffQuery, staffId);
         }
 
         /// <summary>

@@ -139,11 +139,10 @@ namespace Dralevik.GradeBook.Utility.DataAccess
 		public void AddStaffPhoto(StaffStudentPhotoResponse staffStudentPhotoResponse)
 		{
 			var staffPhotoList = gradeBookDAL.GetAllStaffPhoto();
-			// Any stored row for this staff ID clears every staff photo, not just that one, so at
-			// most one staff's photo set survives. If no row matches, the new row is added next to
-			// the existing ones.
+			// A stored row for this staff ID is replaced; other staff members' photos stay. If no
+			// row matches, the new row is added next to the existing ones.
 			if(staffPhotoList.Any(x=>x.StaffId == staffStudentPhotoResponse.StaffID))
-				gradeBookDAL.DeleteAllStaffPhoto();
+				gradeBookDAL.DeleteStaffPhoto(staffStudentPhotoResponse.StaffID);
 
 			var staffPhotoTable = new StaffPhotoTable
 			{
