@@ -241,6 +241,17 @@ namespace Dralevik.GradeBook.Tests
             Assert.DoesNotContain(phone.Host.OverlaysShown, x => x is Android.App.ProgressDialog);
         }
 
+        [Fact]
+        public void Annotations_ListLoadFailing_NoSpinnerIsLeft()
+        {
+            using (new AnsweringService(500, ""))
+            {
+                phone.Host.Click("txtAnnotation@1");
+            }
+            Assert.IsType<AnnotationActivity>(phone.Host.Foreground);
+            Assert.DoesNotContain(phone.Host.OverlaysShown, x => x is Android.App.ProgressDialog);
+        }
+
         [Theory]
         [InlineData(1, "Next")]
         [InlineData(1, "tv_ClearAnnotation")]

@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Views;
 using Android.Widget;
 using Dralevik.GradeBook.Droid.AddColumn;
 using Dralevik.GradeBook.Droid.AllColumns;
@@ -112,6 +113,17 @@ namespace Dralevik.GradeBook.Tests
                 phone.Host.Click("profileLayout");
                 Dialog(phone);
             }
+        }
+
+        [Fact]
+        public void NoAnswer_AlertsAndFreesTheScreen()
+        {
+            using var phone = new TestPhone();
+            using var service = new AnsweringService(200, "null");
+            phone.StartSignedIn("Dralevik.GradeBook.Droid.AllColumns.AllColumnsActivity");
+
+            Assert.Contains(phone.Host.OverlaysShown, x => x is AlertDialog alert && alert.Title == "Error !");
+            Assert.False(phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
         }
 
         [Fact]

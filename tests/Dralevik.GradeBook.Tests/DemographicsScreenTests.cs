@@ -8,6 +8,7 @@ using Android.Widget;
 using Dralevik.GradeBook.Droid;
 using Dralevik.GradeBook.Droid.Demographics;
 using Dralevik.GradeBook.Droid.DemographicsDetail;
+using Dralevik.GradeBook.Utility.DataAccess;
 using GradeBookServer;
 using System;
 using System.Linq;
@@ -70,17 +71,25 @@ namespace Dralevik.GradeBook.Tests
         }
 
         [Fact]
-        public void StaffIdAbove32767_ListsTheStudents()
+        public void StaffIdAbove32767_TheStudentScreensListTheStudents()
         {
             SchoolStore store = TestService.Start().Store;
             store.Staff.First(x => x.StaffId == 1).StaffId = 40000;
             store.Sections.ForEach(x => x.StaffIds = x.StaffIds.Select(y => y == 1 ? 40000 : y).ToList());
             using var phone = new TestPhone();
             phone.StartSignedIn("Dralevik.GradeBook.Droid.GradeBook.GradeBookActivity", 40000);
+            Assert.NotEmpty(phone.Host.Run(() => new GradeBookDBBL().GetAllStudentsPhoto(40000)));
             phone.Host.Click("LV_students@0");
 
             Assert.Equal(4, Names(phone).Length);
             Assert.False(Untouchable(phone));
+            foreach ((string area, string name) in new[] { ("LV_Grades@0", "column_name"), ("attendance_status_img_layout@0", "attendance_student_name"), ("GV_Ll@0", "textview_studentname") })
+            {
+                phone.Host.Back();
+                phone.Host.Click(area);
+                Assert.False(Untouchable(phone));
+                Assert.Equal("Martinez, Ava", phone.Text(name));
+            }
         }
 
         [Fact]

@@ -68,7 +68,7 @@ namespace Dralevik.GradeBook.Tests
         }
 
         [Fact]
-        public void MarkingPeriod_RefusedByTheService_AlertsAndPutsTheLabelBack()
+        public void MarkingPeriod_RefusedOrFailing_AlertsAndPutsTheLabelBack()
         {
             using var phone = new TestPhone();
             phone.StartSignedIn(Home);
@@ -83,6 +83,18 @@ namespace Dralevik.GradeBook.Tests
             Assert.Throws<InvalidOperationException>(() => phone.Host.Find("gradebook_progressbar"));
             phone.Host.Click("LV_column@0");
             Assert.Equal("302", phone.Host.Foreground.Intent.GetStringExtra("MPid"));
+
+            phone.Host.Back();
+            using (new AnsweringService(500, ""))
+            {
+                phone.Host.Click("changeMp");
+                phone.Host.Row("ListView", 2);
+            }
+            Assert.Contains(("Error !", "Unable to reach server. Please try again after sometime."), phone.Host.OverlaysShown.OfType<AlertDialog>().Select(x => (x.Title, x.Message)));
+            phone.Host.Button("OK");
+            phone.Host.Button("OK");
+            Assert.Equal("Quarter 2", phone.Text("mpNameTv"));
+            Assert.False(phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace Dralevik.GradeBook.Droid
                 var result = await gradeBookFacade.UpdateTeacherSettings(updateMarkingPeriodRequest);
                 updateResponse = result;
                 // A null ErrorMessage means success; a null response throws here and ends up in
-                // the general catch.
+                // the general catch, which tells the view as for a refusal.
                 if (updateResponse.ErrorMessage == null)
                 {
                     iView.SuccessfullyUpdatedMarkingPeriod();
@@ -82,6 +82,7 @@ namespace Dralevik.GradeBook.Droid
             catch (Exception ex)
             {
                 UIHelper.LogException(ex, context);
+                iView.ErrorOnChangingMarkingPeriod(new ErrorMessageModel { ErrorMessage = "Unable to reach server. Please try again after sometime." });
             }
         }
 

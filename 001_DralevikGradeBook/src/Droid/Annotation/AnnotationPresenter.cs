@@ -49,15 +49,15 @@ namespace Dralevik.GradeBook.Droid.Annotation
                 res = response;
 
                 // A list with a non-null error message is treated as a failure and not shown.
-                if (res.Annotations != null && res.ErrorMessage == null)
+                if (res?.Annotations != null && res.ErrorMessage == null)
                 {
                     iView.ShowAnnotationData(res);
                 }
                 else
                 {
-                    // Reaches the view with a null message when Annotations is null and
-                    // ErrorMessage is null.
-                    iView.OnErrorLoadingAllGradeBooks(res.ErrorMessage);
+                    // Reaches the view with a null message when there is no response, or
+                    // Annotations is null and ErrorMessage is null.
+                    iView.OnErrorLoadingAllGradeBooks(res?.ErrorMessage);
                 }
             }
             catch (CustomServiceException CustomEx)
@@ -67,6 +67,7 @@ namespace Dralevik.GradeBook.Droid.Annotation
             catch (Exception ex)
             {
                 UIHelper.LogException(ex, context);
+                iView.OnErrorLoadingAllGradeBooks(ex.Message);
             }
         }
     }

@@ -333,7 +333,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 
                 // The photos for this section are loaded from the local database. Rows with no
                 // matching photo show the default icon.
-                allStudentsPhotoResponse = gradeBookDBBL.GetAllStudentsPhoto(Convert.ToInt16(localDataSource.GetStaffId())).Where(x => x.SectionID == extra_section_id).ToList();
+                allStudentsPhotoResponse = gradeBookDBBL.GetAllStudentsPhoto(localDataSource.GetStaffId()).Where(x => x.SectionID == extra_section_id).ToList();
 
                 appBarLayout = Activity.FindViewById<AppBarLayout>(Resource.Id.app_bar_layout);
                 ignoreButton = Activity.FindViewById<Button>(Resource.Id.ignoreButton);

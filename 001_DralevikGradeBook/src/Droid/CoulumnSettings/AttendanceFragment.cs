@@ -268,7 +268,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                 gradebookList.Text = currentGradebookDesc;
                 // Photos are read once per view from the local database for this staff member and
                 // kept only for this section. The row adapter looks them up by StudentID.
-                allStudentsPhotoResponse = (gradeBookDBBL.GetAllStudentsPhoto(Convert.ToInt16(localDataSource.GetStaffId())).Where(x => x.SectionID == currentGradebookId)).ToList();
+                allStudentsPhotoResponse = (gradeBookDBBL.GetAllStudentsPhoto(localDataSource.GetStaffId()).Where(x => x.SectionID == currentGradebookId)).ToList();
                 isWithdrawn = localDataSource.GetIncludeWithdrawnValue();
                 RecyclerView.LayoutManager layoutManager = new LinearLayoutManager(Activity);
                 recyclerView.SetLayoutManager(layoutManager);

@@ -188,7 +188,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
             {
 
                 string photoKey = localDataSource.GetPhotoExpiryValue(context.GetString(Resource.String.StudentPhotoExpire) + '#' +
-                        Convert.ToInt16(localDataSource.GetStaffId()));
+                        localDataSource.GetStaffId());
                 if (!string.IsNullOrEmpty(photoKey))
                 {
                     // The expiry is stored and parsed with the invariant culture so that it
@@ -202,9 +202,9 @@ namespace Dralevik.GradeBook.Droid.GradeBook
                         if (response != null && response.Count > 0)
                         {
                             GradeBookDBBL gradeBookDBBL = new GradeBookDBBL();
-                            gradeBookDBBL.InsertAllStudentsPhoto(response, Convert.ToInt16(localDataSource.GetStaffId()));
+                            gradeBookDBBL.InsertAllStudentsPhoto(response, localDataSource.GetStaffId());
                             localDataSource.SavePhotoExpiryValue(context.GetString(Resource.String.StudentPhotoExpire) + '#' +
-                                Convert.ToInt16(localDataSource.GetStaffId()), DateTime.Now.AddDays(1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                localDataSource.GetStaffId(), DateTime.Now.AddDays(1).ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                         // This return only skips code that was already finished. An unexpired key
                         // does nothing at all.
@@ -219,9 +219,9 @@ namespace Dralevik.GradeBook.Droid.GradeBook
                     if (response != null && response.Count > 0)
                     {
                         GradeBookDBBL gradeBookDBBL = new GradeBookDBBL();
-                        gradeBookDBBL.InsertAllStudentsPhoto(response, Convert.ToInt16(localDataSource.GetStaffId()));
+                        gradeBookDBBL.InsertAllStudentsPhoto(response, localDataSource.GetStaffId());
                         localDataSource.SavePhotoExpiryValue(context.GetString(Resource.String.StudentPhotoExpire) + '#' +
-                        Convert.ToInt16(localDataSource.GetStaffId()), DateTime.Now.AddDays(1).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                        localDataSource.GetStaffId(), DateTime.Now.AddDays(1).ToString(System.Globalization.CultureInfo.InvariantCulture));
                     }
                 }
             }

@@ -167,8 +167,7 @@ namespace Dralevik.GradeBook.Droid.Grades
 
                 recyclerView = view.FindViewById<RecyclerView>(Resource.Id.grade_recycler_view);
 
-                // Convert.ToInt16 throws OverflowException for staff ids outside the Int16 range.
-                allStudentsPhotoResponse = gradeBookDBBL.GetAllStudentsPhoto(Convert.ToInt16(localDataSource.GetStaffId()))
+                allStudentsPhotoResponse = gradeBookDBBL.GetAllStudentsPhoto(localDataSource.GetStaffId())
                     .Where(x => x.SectionID == extra_section_id).ToList();
 
 

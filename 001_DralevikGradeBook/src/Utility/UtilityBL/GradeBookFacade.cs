@@ -65,6 +65,11 @@ namespace Dralevik.GradeBook.Utility.UtilityBL
             AllColumnDetailsResponse allColumnDetailsResponse = null;
             gbookServiceProxy = new GradeBookServiceProxy();
             allColumnDetailsResponse = await gbookServiceProxy.GBAllColumnDetails(allColumnRequest);
+            // No answer, or one without headers, is handed back for the caller to report.
+            if (allColumnDetailsResponse?.GBheaders == null)
+            {
+                return allColumnDetailsResponse;
+            }
 
             // Finds header assignments that have no statistics row. Except also removes duplicate
             // IDs, so each missing ID gets one filler row.
