@@ -134,9 +134,7 @@ namespace Dralevik.GradeBook.Tests
         public void ServiceUnreachable_ACodeIsPutBack_ALoadOrSubmitFreesTheScreen()
         {
             using var phone = Open(0, Today, null);
-            string url = Environment.GetEnvironmentVariable("GRADEBOOK_SERVICE_URL");
-            Environment.SetEnvironmentVariable("GRADEBOOK_SERVICE_URL", "http://127.0.0.1:9/");
-            try
+            using (new AnsweringService(500, ""))
             {
                 phone.Host.Row("attendance_cardview", 1);
                 phone.Host.Row("attendance_codeListView", 2);
@@ -150,10 +148,6 @@ namespace Dralevik.GradeBook.Tests
                 Press(phone, "attendance_submit_layout");
                 Assert.Equal(new[] { "Unable to update the attendance status. Please try again after sometime" }, Alerts(phone));
                 Assert.Throws<InvalidOperationException>(() => phone.Host.Find("attendance_progressbar"));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("GRADEBOOK_SERVICE_URL", url);
             }
         }
 

@@ -1,5 +1,4 @@
 using Android.App;
-using Android.Views;
 using Android.Widget;
 using Dralevik.GradeBook.Droid.AddColumn;
 using Dralevik.GradeBook.Droid.AllColumns;
@@ -123,7 +122,7 @@ namespace Dralevik.GradeBook.Tests
             phone.StartSignedIn("Dralevik.GradeBook.Droid.AllColumns.AllColumnsActivity");
 
             Assert.Contains(phone.Host.OverlaysShown, x => x is AlertDialog alert && alert.Title == "Error !");
-            Assert.False(phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
+            Assert.False(phone.Untouchable);
         }
 
         [Fact]

@@ -46,8 +46,6 @@ namespace Dralevik.GradeBook.Tests
             return Enumerable.Range(0, tabs.TabCount).Select(i => tabs.GetTabAt(i).Text).ToArray();
         }
 
-        private static bool Untouchable(TestPhone phone) => phone.Host.Run(() => phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
-
         private static bool Banner(TestPhone phone) => phone.Host.Run(() => DemographicsDetailActivity.myLinear.Visibility == ViewStates.Visible);
 
         [Fact]
@@ -82,12 +80,12 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Click("LV_students@0");
 
             Assert.Equal(4, Names(phone).Length);
-            Assert.False(Untouchable(phone));
+            Assert.False(phone.Untouchable);
             foreach ((string area, string name) in new[] { ("LV_Grades@0", "column_name"), ("attendance_status_img_layout@0", "attendance_student_name"), ("GV_Ll@0", "textview_studentname") })
             {
                 phone.Host.Back();
                 phone.Host.Click(area);
-                Assert.False(Untouchable(phone));
+                Assert.False(phone.Untouchable);
                 Assert.Equal("Martinez, Ava", phone.Text(name));
             }
         }
@@ -101,20 +99,14 @@ namespace Dralevik.GradeBook.Tests
             string screen = phone.Host.Screen();
             Assert.Contains("No internet connection", screen);
             Assert.DoesNotContain("progressBar", screen);
-            Assert.False(Untouchable(phone));
+            Assert.False(phone.Untouchable);
 
             Android.Net.ConnectivityManager.Online = true;
-            string url = Environment.GetEnvironmentVariable("GRADEBOOK_SERVICE_URL");
-            try
+            using (new AnsweringService(500, ""))
             {
-                Environment.SetEnvironmentVariable("GRADEBOOK_SERVICE_URL", "http://127.0.0.1:1/");
                 phone.Host.Start("Dralevik.GradeBook.Droid.Demographics.DemographicsActivity");
-                Assert.False(Untouchable(phone));
+                Assert.False(phone.Untouchable);
                 Assert.DoesNotContain("progressBar", phone.Host.Screen());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("GRADEBOOK_SERVICE_URL", url);
             }
         }
 

@@ -94,7 +94,7 @@ namespace Dralevik.GradeBook.Tests
             phone.Host.Button("OK");
             phone.Host.Button("OK");
             Assert.Equal("Quarter 2", phone.Text("mpNameTv"));
-            Assert.False(phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
+            Assert.False(phone.Untouchable);
         }
 
         [Fact]
@@ -121,7 +121,7 @@ namespace Dralevik.GradeBook.Tests
             var alert = Assert.IsAssignableFrom<AlertDialog>(Assert.Single(phone.Host.OverlaysShown));
             Assert.Equal(("Error !", "Unable to reach server. Please try again after sometime."), (alert.Title, alert.Message));
             Assert.Throws<InvalidOperationException>(() => phone.Host.Find("gradebook_progressbar"));
-            Assert.False(phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
+            Assert.False(phone.Untouchable);
         }
 
         [Theory]

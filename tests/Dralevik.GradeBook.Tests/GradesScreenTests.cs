@@ -183,7 +183,7 @@ namespace Dralevik.GradeBook.Tests
 
             Assert.Equal(("Error !", "The marking period was not found."), Alert());
             phone.Host.Button("OK");
-            Assert.False(phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
+            Assert.False(phone.Untouchable);
             Assert.Throws<InvalidOperationException>(() => phone.Host.Find("timeline_progress_bar"));
         }
 
@@ -242,7 +242,7 @@ namespace Dralevik.GradeBook.Tests
             using var service = offline ? null : new AnsweringService(200, "null");
             phone.StartSignedIn("Dralevik.GradeBook.Droid.MarkingPeriodSubmission.MarkingPeriodActivity");
 
-            Assert.False(phone.Host.Foreground.Window.Flags.HasFlag(WindowManagerFlags.NotTouchable));
+            Assert.False(phone.Untouchable);
             Assert.Throws<InvalidOperationException>(() => phone.Host.Find("progressbar"));
         }
 

@@ -71,6 +71,11 @@ namespace Dralevik.GradeBook.Tests
         /// </summary>
         public string Text(string view) => Host.Run(() => ((TextView)Host.Find(view)).Text);
 
+        /// <summary>
+        /// Whether the foreground activity's window takes no touches.
+        /// </summary>
+        public bool Untouchable => Host.Run(() => Host.Foreground.Window.Flags.HasFlag(Android.Views.WindowManagerFlags.NotTouchable));
+
         private static LocalDataSource Data => LocalDataSource.InitializeInstance(Application.Context);
 
         public void Dispose()
