@@ -102,7 +102,7 @@ namespace Dralevik.GradeBook.Droid.AllColumns
             try
             {
                 // Submitting filters by the typed query as QueryTextChange does.
-                List<Gbheaders> filteredGBHeaders = allColumnsFragment.gbHeaders.Where(x => System.Text.RegularExpressions.Regex.Replace(x.ShortName.ToLower(), @"[^A-Za-z0-9]", "").Contains(System.Text.RegularExpressions.Regex.Replace(e.Query.Trim().ToLower(), @"[^A-Za-z0-9]", ""))).ToList();
+                List<Gbheaders> filteredGBHeaders = ColumnsMatching(e.Query);
                 allColumnsFragment.mAdapter.updateList(filteredGBHeaders, allColumnsFragment.columnStatistics);
                 allColumnsFragment.DisableSoftKeyboard();
                 allColumnsFragment.mAdapter.NotifyDataSetChanged();
@@ -120,6 +120,17 @@ namespace Dralevik.GradeBook.Droid.AllColumns
             {
                 UIHelper.LogException(exc, this);
             }
+        }
+
+        /// <summary>
+        /// The query and the ShortName are both lowercased and stripped of everything except
+        /// ASCII letters and digits, then the query is matched as a substring. For example "HW-1 "
+        /// becomes "hw1", which matches "hw1 quiz" and "HW 1".
+        /// </summary>
+        private List<Gbheaders> ColumnsMatching(string query)
+        {
+            string stripped = System.Text.RegularExpressions.Regex.Replace(query.Trim().ToLower(), @"[^A-Za-z0-9]", "");
+            return allColumnsFragment.gbHeaders.Where(x => System.Text.RegularExpressions.Regex.Replace(x.ShortName.ToLower(), @"[^A-Za-z0-9]", "").Contains(stripped)).ToList();
         }
 
         private void SearchViewAllColumns_QueryTextChange(object sender, SearchView.QueryTextChangeEventArgs e)
@@ -149,10 +160,7 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                 else
                 {
                     searchCount++;
-                    // The query and the ShortName are both lowercased and stripped of everything
-                    // except ASCII letters and digits, then the query is matched as a substring.
-                    // For example "HW-1 " becomes "hw1", which matches "hw1 quiz" and "HW 1".
-                    List<Gbheaders> filteredGBHeaders = allColumnsFragment.gbHeaders.Where(x => System.Text.RegularExpressions.Regex.Replace(x.ShortName.ToLower(), @"[^A-Za-z0-9]", "").Contains(System.Text.RegularExpressions.Regex.Replace(e.NewText.Trim().ToLower(), @"[^A-Za-z0-9]", ""))).ToList();
+                    List<Gbheaders> filteredGBHeaders = ColumnsMatching(e.NewText);
                     allColumnsFragment.mAdapter.updateList(filteredGBHeaders, allColumnsFragment.columnStatistics);
                     allColumnsFragment.mAdapter.NotifyDataSetChanged();
 
