@@ -27,15 +27,14 @@ namespace Dralevik.GradeBook.Droid.LocalData
         string  GetPhotoExpiryValue(string photoExpiryKey);
 
         /// <summary>
-        /// These pairs reuse the photoExpiryKey parameter name, but each is stored and read by the
-        /// key given.
+        /// Each of these is stored and read by the key given.
         /// </summary>
-        void SaveSelectedSchools(string photoExpiryKey, string photoExpiryValue);
+        void SaveSelectedSchools(string schoolKey, string schoolValue);
 
-        string GetSelectedSchools(string photoExpiryKey);
-        void SaveRegUsername(string photoExpiryKey, string photoExpiryValue);
+        string GetSelectedSchools(string schoolKey);
+        void SaveRegUsername(string usernameKey, string username);
 
-        string GetRegUsername(string photoExpiryKey);
+        string GetRegUsername(string usernameKey);
 
         string GetExpiryDateTime();
 
@@ -56,11 +55,11 @@ namespace Dralevik.GradeBook.Droid.LocalData
         int GetSectionID();
         string GetSelectedSchool();
 
-        void SaveUserFirstName(string username);
+        void SaveUserFirstName(string firstName);
         void SaveUserEmailId(string emailid);
         string GetUserFirstName();
         string GetUserEmailId();
-        void SaveUserLastName(string username);
+        void SaveUserLastName(string lastName);
         string GetUserLastName();
     }
 }

@@ -176,16 +176,16 @@ namespace Dralevik.GradeBook.Droid.LocalData
         /// <summary>
         /// The key is supplied by the caller, just as it is for the school entries.
         /// </summary>
-        public void SaveRegUsername(string schoolKey, string schoolValue)
+        public void SaveRegUsername(string usernameKey, string username)
         {
             ISharedPreferencesEditor sharedPreferenceEditor = this.sharedPreference.Edit();
-            sharedPreferenceEditor.PutString(schoolKey, schoolValue);
+            sharedPreferenceEditor.PutString(usernameKey, username);
             sharedPreferenceEditor.Commit();
         }
 
-        public string GetRegUsername(string schoolKey)
+        public string GetRegUsername(string usernameKey)
         {
-            return this.sharedPreference.GetString(schoolKey, "");
+            return this.sharedPreference.GetString(usernameKey, "");
         }
 
         public int GetSchoolId()
@@ -214,10 +214,10 @@ namespace Dralevik.GradeBook.Droid.LocalData
             return this.sharedPreference.GetString("school_code", "");
         }
 
-        public void SaveUserFirstName(string username)
+        public void SaveUserFirstName(string firstName)
         {
             ISharedPreferencesEditor sharedPreferenceEditor = this.sharedPreference.Edit();
-            sharedPreferenceEditor.PutString("first_name", username);
+            sharedPreferenceEditor.PutString("first_name", firstName);
             sharedPreferenceEditor.Commit();
         }
 
@@ -238,10 +238,10 @@ namespace Dralevik.GradeBook.Droid.LocalData
             return this.sharedPreference.GetString("first_name", "");
         }
 		
-		public void SaveUserLastName(string username)
+		public void SaveUserLastName(string lastName)
         {
             ISharedPreferencesEditor sharedPreferenceEditor = this.sharedPreference.Edit();
-            sharedPreferenceEditor.PutString("last_name", username);
+            sharedPreferenceEditor.PutString("last_name", lastName);
             sharedPreferenceEditor.Commit();
         }
 
