@@ -199,8 +199,8 @@ namespace Dralevik.GradeBook.Droid.Account
                 {
                     localDataSource.SaveAddSchoolClickValue(true);
                     var ft = Activity.SupportFragmentManager.BeginTransaction();
-                    RegistrationFragment loginFragment = new RegistrationFragment();
-                    ft.Replace(Resource.Id.frame_layout, loginFragment);
+                    RegistrationFragment registrationFragment = new RegistrationFragment();
+                    ft.Replace(Resource.Id.frame_layout, registrationFragment);
                     ft.AddToBackStack(null);
                     ft.Commit();
                     handlingKeyboard = true;
@@ -467,8 +467,8 @@ namespace Dralevik.GradeBook.Droid.Account
             {
                 // The part after '#' decides the action. A "hide" row is a pending deletion, and
                 // tapping it restores the school.
-                string Received_Message = schoolArrayList[e.Position].Split('#')[1];
-                if (Received_Message == "hide")
+                string rowFlag = schoolArrayList[e.Position].Split('#')[1];
+                if (rowFlag == "hide")
                 {
                     // The restored row takes its name from the school at the same index and is
                     // marked not selected. Removing it from schoolsToBeDeleted cancels its
@@ -736,11 +736,11 @@ namespace Dralevik.GradeBook.Droid.Account
         {
             try
             {
-                string receiveTag = schoolArrayList[position].Split('#')[1];
+                string rowFlag = schoolArrayList[position].Split('#')[1];
                 // The selected school cannot be deleted; swiping it only shows the error text. Any
                 // other row is replaced by a "Deleted#hide" placeholder, so its index still lines
                 // up with schoolInfoResponseList.
-                if (receiveTag == "true")
+                if (rowFlag == "true")
                 {
 
                     ertxtswipe.Visibility = ViewStates.Visible;

@@ -97,14 +97,14 @@ namespace Dralevik.GradeBook.Droid.Account
                         if (vh.Schoolscheck.Checked == true)
                         {
                             vh.Schoolscheckimg.SetImageDrawable(ContextCompat.GetDrawable(context, Resource.Drawable.Checked));
-                            var schoolCode = mSchoolListData[vh.AdapterPosition].School;
-                            mfragment.RowSelectedSchool("1", schoolCode, vh.AdapterPosition);
+                            var schoolName = mSchoolListData[vh.AdapterPosition].School;
+                            mfragment.RowSelectedSchool("1", schoolName, vh.AdapterPosition);
                         }
                         else
                         {
                             vh.Schoolscheckimg.SetImageDrawable(ContextCompat.GetDrawable(context, Resource.Drawable.UnChecked));
-                            var schoolCode = mSchoolListData[vh.AdapterPosition].School;
-                            mfragment.RowSelectedSchool("0", schoolCode, vh.AdapterPosition);
+                            var schoolName = mSchoolListData[vh.AdapterPosition].School;
+                            mfragment.RowSelectedSchool("0", schoolName, vh.AdapterPosition);
                         }
                     }
                     catch (Exception ex)
@@ -123,15 +123,15 @@ namespace Dralevik.GradeBook.Droid.Account
                         {
                             vh.Schoolscheckimg.SetImageDrawable(ContextCompat.GetDrawable(context, Resource.Drawable.Checked));
 
-                            var schoolCode = mSchoolListData[vh.AdapterPosition].School;
-                            mfragment.RowSelectedSchool("1", schoolCode, vh.AdapterPosition);
+                            var schoolName = mSchoolListData[vh.AdapterPosition].School;
+                            mfragment.RowSelectedSchool("1", schoolName, vh.AdapterPosition);
                             vh.Schoolscheck.Checked = true;
                         }
                         else
                         {
                             vh.Schoolscheckimg.SetImageDrawable(ContextCompat.GetDrawable(context, Resource.Drawable.UnChecked));
-                            var schoolCode = mSchoolListData[vh.AdapterPosition].School;
-                            mfragment.RowSelectedSchool("0", schoolCode, vh.AdapterPosition);
+                            var schoolName = mSchoolListData[vh.AdapterPosition].School;
+                            mfragment.RowSelectedSchool("0", schoolName, vh.AdapterPosition);
                             vh.Schoolscheck.Checked = false;
                         }
                     }

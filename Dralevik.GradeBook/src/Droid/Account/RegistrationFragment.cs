@@ -329,9 +329,9 @@ namespace Dralevik.GradeBook.Droid.Account
                     }
                     else
                     {
-                        RegistrationFragment login = new RegistrationFragment();
+                        RegistrationFragment registration = new RegistrationFragment();
                         FragmentTransaction transaction = FragmentManager.BeginTransaction();
-                        transaction.Replace(Resource.Id.frame_layout, login);
+                        transaction.Replace(Resource.Id.frame_layout, registration);
                         transaction.AddToBackStack(null);
                         transaction.Commit();
                     }
@@ -509,36 +509,37 @@ namespace Dralevik.GradeBook.Droid.Account
             return schoolDetailResponse;
         }
         /// <summary>
-        /// Called by the adapter when a result row is toggled. v is "0" for unselect and anything
-        /// else for select. h indexes schoolDetailsResponse.SchoolInfoOnLogin, which matches the
-        /// adapter rows because schoolSelectionList is built from that list in the same order.
+        /// Called by the adapter when a result row is toggled. selection is "0" for unselect and
+        /// anything else for select. position indexes schoolDetailsResponse.SchoolInfoOnLogin, which
+        /// matches the adapter rows because schoolSelectionList is built from that list in the same
+        /// order.
         /// </summary>
-        public void RowSelectedSchool(string v, string t, int h)
+        public void RowSelectedSchool(string selection, string schoolName, int position)
         {
             try
             {
                 done1.Visibility = ViewStates.Visible;
-                if (v == "0")
+                if (selection == "0")
                 {
                     // A school moves between the two pending lists, so one toggle undoes the
                     // opposite pending change. Each list holds a school code once, whichever
                     // search result it came from.
-                    schoolsToBeDeleted.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode);
-                    schoolsToBeDeleted.Add(schoolDetailsResponse.SchoolInfoOnLogin[h]);
-                    if (schoolsToBeAdded.Any(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode))
+                    schoolsToBeDeleted.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[position].SchoolCode);
+                    schoolsToBeDeleted.Add(schoolDetailsResponse.SchoolInfoOnLogin[position]);
+                    if (schoolsToBeAdded.Any(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[position].SchoolCode))
                     {
                         // Matched by SchoolCode, as an earlier search's result is another
                         // instance of the same school.
-                        schoolsToBeAdded.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode);
+                        schoolsToBeAdded.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[position].SchoolCode);
                     }
                 }
                 else
                 {
-                    schoolsToBeAdded.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode);
-                    schoolsToBeAdded.Add(schoolDetailsResponse.SchoolInfoOnLogin[h]);
-                    if (schoolsToBeDeleted.Any(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode))
+                    schoolsToBeAdded.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[position].SchoolCode);
+                    schoolsToBeAdded.Add(schoolDetailsResponse.SchoolInfoOnLogin[position]);
+                    if (schoolsToBeDeleted.Any(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[position].SchoolCode))
                     {
-                        schoolsToBeDeleted.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode);
+                        schoolsToBeDeleted.RemoveAll(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[position].SchoolCode);
                     }
                 }
 
@@ -547,8 +548,7 @@ namespace Dralevik.GradeBook.Droid.Account
                 // added. Deleting it would leave no school.
                 if (schoolDetailDb.Count == 1 && schoolsToBeDeleted.Count > 0)
                 {
-                    bool temp = schoolsToBeDeleted.Any(x => x.SchoolCode == schoolDetailDb[0].SchoolCode);
-                    if(temp)
+                    if (schoolsToBeDeleted.Any(x => x.SchoolCode == schoolDetailDb[0].SchoolCode))
                     {
                         isSelectedTheOnlySchoolinDB = schoolsToBeAdded.Count == 0;
                     }
@@ -605,7 +605,7 @@ namespace Dralevik.GradeBook.Droid.Account
                 {
                     // With an empty database, Done is shown whenever any school is pending
                     // addition. Deletions alone never enable it.
-                    if (schoolsToBeAdded.Any(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[h].SchoolCode))
+                    if (schoolsToBeAdded.Any(x => x.SchoolCode == schoolDetailsResponse.SchoolInfoOnLogin[position].SchoolCode))
                     {
                         done1.Visibility = ViewStates.Visible;
                     }
