@@ -141,9 +141,9 @@ namespace Dralevik.GradeBook.Droid.ChangePassword
                 {
                     return true;
                 }
-                // Any flag true means a rule is not yet met: a true flag turns its hint red... set
-                // purple where true per the code below, and the password is rejected. When every
-                // flag is false all hints turn red and the password is accepted.
+                // Any flag true means a rule is not yet met: a true flag turns its hint purple, a
+                // false one red, and the password is rejected. When every flag is false all hints
+                // turn red and the password is accepted.
                 if (chgPswRes.HasLowerCase || chgPswRes.HasUpperCase || chgPswRes.HasMinimumCharacter || chgPswRes.HasNumericValue)
                 {
                     try

@@ -51,8 +51,7 @@ namespace Dralevik.GradeBook.Droid.ChangePassword
                     YearId = localDataSource.GetYearId()
 
                 };
-                ErrorMessageModel em = await account.ChangePsw(pswReq);
-                res = em;
+                res = await account.ChangePsw(pswReq);
                 if (res.ErrorMessage == null)
                 {
                     iView.GetChangePwd(true);
