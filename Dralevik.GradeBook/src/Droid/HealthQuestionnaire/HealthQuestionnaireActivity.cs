@@ -134,8 +134,7 @@ namespace Dralevik.GradeBook.Droid.HealthQuestionnaire
                     {
                         // An empty Answer marks a question as unanswered; validation looks for
                         // exactly "" rather than null.
-                        var Questionnaire = new Questionnaire { ID = item1.Id, Title = item1.Title, Answer = "", IsPositive = false };
-                        questions.Add(Questionnaire);
+                        questions.Add(new Questionnaire { ID = item1.Id, Title = item1.Title, Answer = "", IsPositive = false });
                     }
                     hQSection.Questionnaires = questions;
                     hQSections.Add(hQSection);
@@ -167,8 +166,8 @@ namespace Dralevik.GradeBook.Droid.HealthQuestionnaire
                     // the warning dialog before submission.
                     for (int i = 0; i < hQSections.Count(); i++)
                     {
-                        var test = hQSections[i].Questionnaires.Where(x => x.IsPositive == true);
-                        if (test.Count() > 0)
+                        var positiveAnswers = hQSections[i].Questionnaires.Where(x => x.IsPositive == true);
+                        if (positiveAnswers.Count() > 0)
                             isYes = true;
                     }
                     if (isYes == false)
@@ -237,8 +236,8 @@ namespace Dralevik.GradeBook.Droid.HealthQuestionnaire
                         // this one; with every group expanded, the row is the question's index
                         // plus the i + 1 section rows above it. With sections of 3 and 4
                         // questions, the 2nd question of section two is row 6.
-                        var groupId = all_questions.FindIndex(x => x.ID == selectedID) + i + 1;
-                        expListView.SmoothScrollToPositionFromTop(groupId, 0);
+                        var rowPosition = all_questions.FindIndex(x => x.ID == selectedID) + i + 1;
+                        expListView.SmoothScrollToPositionFromTop(rowPosition, 0);
                         break;
                     }
                 }

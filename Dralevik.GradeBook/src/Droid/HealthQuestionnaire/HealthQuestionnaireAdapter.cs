@@ -136,9 +136,7 @@ namespace Dralevik.GradeBook.Droid.HealthQuestionnaire
                 // not fire it. ClearCheck later reports -1, which matches neither case.
                 yesNoAnswerRG.CheckedChange += (s, e) =>
                 {
-                    int Id = e.CheckedId;
-
-                    switch (Id)
+                    switch (e.CheckedId)
                     {
                         case Resource.Id.noRadioButton:
                             itemResult.Answer = "N";
