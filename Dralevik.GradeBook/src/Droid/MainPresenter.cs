@@ -56,8 +56,7 @@ namespace Dralevik.GradeBook.Droid
             {
                 GradeBookFactory gradeBookFactory = GradeBookFactory.GetInstance;
                 var gradeBookFacade = gradeBookFactory.CreateGradeBookInstance(GradeBookTypeEnum.GradeBookFacade);
-                var result = await gradeBookFacade.UpdateTeacherSettings(updateMarkingPeriodRequest);
-                updateResponse = result;
+                updateResponse = await gradeBookFacade.UpdateTeacherSettings(updateMarkingPeriodRequest);
                 // A null ErrorMessage means success; a null response throws here and ends up in
                 // the general catch, which tells the view as for a refusal.
                 if (updateResponse.ErrorMessage == null)

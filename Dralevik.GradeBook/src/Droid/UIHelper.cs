@@ -92,7 +92,7 @@ namespace Dralevik.GradeBook.Droid
             {
                 // The whole method is inside a try block, so any failure to build or show the
                 // dialog is passed to LogException.
-                var builder = new AlertDialog.Builder((Context)activity, 2131689482);
+                var builder = new AlertDialog.Builder(activity, Resource.Style.AlertDialogTheme);
                 Android.App.AlertDialog alert = builder.Create();
                 alert.SetTitle(title);
                 alert.SetMessage(message);
@@ -121,15 +121,15 @@ namespace Dralevik.GradeBook.Droid
             try
             {
                 AlertDialog alert = null;
-                AlertDialog.Builder builder = new AlertDialog.Builder((Context)activity, 2131689686);
-                TextView wordtoSpan = new TextView(activity);
-                wordtoSpan.Text = "Select Marking Period";
-                wordtoSpan.SetPadding(30, 30, 30, 30);
-                wordtoSpan.SetTextSize(ComplexUnitType.Dip, 16);
-                wordtoSpan.SetTextColor(Color.ParseColor("#0093b2"));
+                AlertDialog.Builder builder = new AlertDialog.Builder(activity, Resource.Style.CatAlert);
+                TextView dialogTitle = new TextView(activity);
+                dialogTitle.Text = "Select Marking Period";
+                dialogTitle.SetPadding(30, 30, 30, 30);
+                dialogTitle.SetTextSize(ComplexUnitType.Dip, 16);
+                dialogTitle.SetTextColor(Color.ParseColor("#0093b2"));
                 ListView listView = new ListView(activity);
-                listView.AddHeaderView(wordtoSpan);
-                List<string> markingPeriodIDs = new List<string>();
+                listView.AddHeaderView(dialogTitle);
+                List<string> markingPeriodNames = new List<string>();
                 var dbBL =  new Dralevik.GradeBook.Utility.DataAccess.GradeBookDBBL();
                 var getStatistics=dbBL.GetColumnViewStatistics();
               
@@ -139,11 +139,11 @@ namespace Dralevik.GradeBook.Droid
                     // A new en-US culture is built for each item so the title casing does not
                     // depend on the device locale; for example "FIRST QUARTER" becomes "First
                     // Quarter".
-                    markingPeriodIDs.Add((new System.Globalization.CultureInfo("en-US", false).
+                    markingPeriodNames.Add((new System.Globalization.CultureInfo("en-US", false).
                          TextInfo.ToTitleCase(markingPeriod.CharName25.ToLower()))); // Character stored in the DB;
                 } 
 
-                listView.Adapter = new ArrayAdapter(activity, Android.Resource.Layout.SimpleListItem1, markingPeriodIDs);
+                listView.Adapter = new ArrayAdapter(activity, Android.Resource.Layout.SimpleListItem1, markingPeriodNames);
                 listView.ItemClick += (s, e) =>
                 {
                     // The header row at position 0 takes no action, so the dialog stays open until
@@ -155,7 +155,7 @@ namespace Dralevik.GradeBook.Droid
                         alert.Dismiss();
                         // Position 0 is the header title view, so the data index is the position
                         // minus one; a tap on the header is ignored.
-                        selection.OnMarkingPeriodSelection(markingPeriodIDs[e.Position - 1], markingPeriodsList[e.Position - 1].MarkingPeriodID);
+                        selection.OnMarkingPeriodSelection(markingPeriodNames[e.Position - 1], markingPeriodsList[e.Position - 1].MarkingPeriodID);
                         // Flags the column data as changed so that code reading this shared
                         // constant knows the marking period changed.
                         Dralevik.GradeBook.Droid.Util.Constants.isColumnDataModified = true;
@@ -177,14 +177,14 @@ namespace Dralevik.GradeBook.Droid
             try
             {
                 AlertDialog alert = null;
-                AlertDialog.Builder builder = new AlertDialog.Builder(activity, 2131689686);
-                TextView wordtoSpan = new TextView(activity);
-                wordtoSpan.Text = "Select Gradebook";
-                wordtoSpan.SetPadding(30, 30, 30, 30);
-                wordtoSpan.SetTextSize(ComplexUnitType.Dip, 16);
-                wordtoSpan.SetTextColor(Color.ParseColor("#0093b2"));
+                AlertDialog.Builder builder = new AlertDialog.Builder(activity, Resource.Style.CatAlert);
+                TextView dialogTitle = new TextView(activity);
+                dialogTitle.Text = "Select Gradebook";
+                dialogTitle.SetPadding(30, 30, 30, 30);
+                dialogTitle.SetTextSize(ComplexUnitType.Dip, 16);
+                dialogTitle.SetTextColor(Color.ParseColor("#0093b2"));
                 ListView listView = new ListView(activity);
-                listView.AddHeaderView(wordtoSpan);
+                listView.AddHeaderView(dialogTitle);
                 List<string> gradebookNameList = new List<string>();
                 var dbBL = new Dralevik.GradeBook.Utility.DataAccess.GradeBookDBBL();
                 List<Dralevik.GradeBook.Entity.LocalEntity.GradebookDetail> gradebookDetail = dbBL.GetGradebook();
@@ -257,7 +257,7 @@ namespace Dralevik.GradeBook.Droid
                     string user = !String.IsNullOrEmpty(localDataSource.GetUserEmailId()) ? localDataSource.GetUserEmailId() : " -- ";
                     // The joined text always contains ", ", so it is never empty and the " -- "
                     // fallback is never used here; missing names come out as ", ".
-                    string username = !String.IsNullOrEmpty(localDataSource.GetUserLastName() + ", " +  localDataSource.GetUserFirstName()) ? localDataSource.GetUserLastName() + ", " +  localDataSource.GetUserFirstName() : " -- ";
+                    string staffName = !String.IsNullOrEmpty(localDataSource.GetUserLastName() + ", " +  localDataSource.GetUserFirstName()) ? localDataSource.GetUserLastName() + ", " +  localDataSource.GetUserFirstName() : " -- ";
                     // The " -- " fallback is used only when ToString returns null or an empty
                     // string.
                     string schoolcode = !String.IsNullOrEmpty(localDataSource.GetSchoolCode().ToString()) ? localDataSource.GetSchoolCode().ToString() : " -- ";
@@ -265,7 +265,7 @@ namespace Dralevik.GradeBook.Droid
                     // The crash report carries the school, the email, the staff name and the
                     // school code, so errors can be traced to a school and a staff member.
                     Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new Dictionary<string, string> {
-                                                    { "School", school},{ "Username", user},{ "Staff Name", username},{ "SchoolCode", schoolcode } });
+                                                    { "School", school},{ "Username", user},{ "Staff Name", staffName},{ "SchoolCode", schoolcode } });
                 }
             }
 
@@ -283,7 +283,7 @@ namespace Dralevik.GradeBook.Droid
                 // the activity is going away.
                 if (activity != null && !activity.IsFinishing)
                 {
-                    var builder = new AlertDialog.Builder(activity, 2131689482);
+                    var builder = new AlertDialog.Builder(activity, Resource.Style.AlertDialogTheme);
                     var alert = builder.Create();
                     alert.SetTitle("Alert");
                     alert.SetMessage(serverMessage);
