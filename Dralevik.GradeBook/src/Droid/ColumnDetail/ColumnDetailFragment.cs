@@ -123,7 +123,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
         public static bool defaultErrorOrWarningMessageHandling = false;
         public static int count = 1;
         public static IndividualColumnResponse temdataforExitWithoutSave;
-        public static int? symbelID;
+        public static int? selectedSymbolID;
         public static bool isFromColumnInfoFragment = false;
         private String columnName = "";
         public static bool handlingLockChange;
@@ -133,7 +133,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
         private Switch switchWithdrawn;
         private IMenu mOptionsMenu;
         static RecyclerView.SmoothScroller customSmoothScroller;
-        public static string tempServieData;
+        public static string tempServiceData;
         LinearLayout img_deviderForPossiblePoints;
         LinearLayout ll_PossiblePoints;
         public static ColumnDetailFragment NewInstance()
@@ -470,7 +470,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
             CancelIconVisible();
         }
 
-        public static void DoneAndCancelIconInvisble()
+        public static void DoneAndCancelIconInvisible()
         {
             DoneIconInvisible();
             CancelIconInvisible();
@@ -777,13 +777,13 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
             }
         }
 
-        public void UpdateAnnotationRecycler(int? notid, string code, string annotationText)
+        public void UpdateAnnotationRecycler(int? noteId, string code, string annotationText)
         {
             try
             {
                 if (tempTextview != null)
                 {
-                    adapter.updateRecyclerAnnotation(selectedScore, notid, code, annotationText);
+                    adapter.updateRecyclerAnnotation(selectedScore, noteId, code, annotationText);
                     adapter.NotifyDataSetChanged();
                 }
             }
@@ -958,9 +958,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
 
                 SaveAndExitAsync();
                 // Discarding drops the pending local rows and reloads the screen from the JSON
-                // kept in tempServieData, replacing the edited in-memory values with that copy.
+                // kept in tempServiceData, replacing the edited in-memory values with that copy.
                 gradeBookDBBL.DeleteAllStudentsScore();
-                temdataforExitWithoutSave = JsonConvert.DeserializeObject<IndividualColumnResponse>(tempServieData);
+                temdataforExitWithoutSave = JsonConvert.DeserializeObject<IndividualColumnResponse>(tempServiceData);
                 LoadColumnDetails(temdataforExitWithoutSave);
 
             }
@@ -1389,14 +1389,14 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
             Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
         }
 
-        public void OnAnnotationClick(int selecedPositionID)
+        public void OnAnnotationClick(int selectedPosition)
         {
             try
             {
                 if (Dralevik.GradeBook.Droid.Util.Utils.IsConnected(Activity))
                 {
                     Intent intent = new Intent(Activity, typeof(AnnotationActivity));
-                    intent.PutExtra("AselectedID", selecedPositionID);
+                    intent.PutExtra("AselectedID", selectedPosition);
                     StartActivity(intent);
                 }
                 else
@@ -1891,7 +1891,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                                             warningMessageTextView.Text = scoreValidationResponse.ValidationMessage;
                                                             errorLayout.Visibility = ViewStates.Gone;
                                                             warningLayout.Visibility = ViewStates.Visible;
-                                                            DoneAndCancelIconInvisble();
+                                                            DoneAndCancelIconInvisible();
 
                                                             vh.mStudentScore.SetBackgroundResource(Resource.Drawable.padding_editview_roundcorner_rectangle_orange);
                                                             isErrorOrWarning = true;
@@ -1926,7 +1926,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                                         errorLayout.Visibility = ViewStates.Visible;
 
                                                         vh.mStudentScore.SetBackgroundResource(Resource.Drawable.padding_editview_roundcorner_rectangle_red);
-                                                        DoneAndCancelIconInvisble();
+                                                        DoneAndCancelIconInvisible();
                                                         isErrorOrWarning = true;
 
                                                         
@@ -1953,7 +1953,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                             errorLayout.Visibility = ViewStates.Visible;
 
                                             vh.mStudentScore.SetBackgroundResource(Resource.Drawable.padding_editview_roundcorner_rectangle_red);
-                                            DoneAndCancelIconInvisble();
+                                            DoneAndCancelIconInvisible();
                                             isErrorOrWarning = true;
                                             
                                             
@@ -2349,18 +2349,18 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                                 customSmoothScroller.TargetPosition = vh.AdapterPosition;
                                                 (recyclerView.GetLayoutManager() as LinearLayoutManager).StartSmoothScroll(customSmoothScroller);
 
-                                                // symbelID holds the current symbol only when the
+                                                // selectedSymbolID holds the current symbol only when the
                                                 // score is a symbol. A numeric or empty score leaves
                                                 // it null.
-                                                symbelID = null;
+                                                selectedSymbolID = null;
 
                                                 if (scoreMP.AssignmentGradeValue != null)
                                                 {
-                                                    symbelID = null;
+                                                    selectedSymbolID = null;
                                                 }
                                                 else if (!string.IsNullOrEmpty(scoreMP.SymbolCode))
                                                 {
-                                                    symbelID = scoreMP.SymbolID;
+                                                    selectedSymbolID = scoreMP.SymbolID;
                                                 }
 
                                                 // tempET is the field UpdateRecycler writes a picked

@@ -105,7 +105,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     // The serialized response is kept on the fragment so a later load can be
                     // compared with it, and the column screen refreshed only when the data
                     // differs.
-                    ColumnDetailFragment.tempServieData = JsonConvert.SerializeObject(result); //used for compariing if any data has changed for refreshing the column screen later
+                    ColumnDetailFragment.tempServiceData = JsonConvert.SerializeObject(result); //used for compariing if any data has changed for refreshing the column screen later
                 }
                 else
                 {

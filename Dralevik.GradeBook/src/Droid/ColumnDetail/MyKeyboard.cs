@@ -87,7 +87,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     viewholder.mCBName.Checked = false;
                     // Checked is cleared first because holders are recycled; without the reset, a
                     // reused row would keep the tick from the symbol it showed before.
-                    if (scrsymbol.SymbolID == ColumnDetailFragment.symbelID)
+                    if (scrsymbol.SymbolID == ColumnDetailFragment.selectedSymbolID)
                     {
                         viewholder.mCBName.Checked = true;
                     }
