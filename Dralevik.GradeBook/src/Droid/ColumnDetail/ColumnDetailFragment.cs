@@ -435,9 +435,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     DoneAndCancelIconVisible();
                     allowWarning = true;
 
-                    foreach (var eewe in TempEditText)
+                    foreach (var edit in TempEditText)
                     {
-                        eewe.Enabled = true;
+                        edit.Enabled = true;
                     }
 
                     if (currentEditText != null)
@@ -1773,9 +1773,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                         {
                             allowWarning = false;
 
-                            EditText a = (EditText)sender;
-                            int id = (int)a.Tag;
-                            ScoreMPAvg scoreMP = scores[id];
+                            EditText scoreField = (EditText)sender;
+                            int rowPosition = (int)scoreField.Tag;
+                            ScoreMPAvg scoreMP = scores[rowPosition];
                             // Any text that differs from both the stored number and the stored
                             // symbol enables Done and marks the screen as changed. This flag is
                             // what makes Cancel ask before leaving.
@@ -1823,7 +1823,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                 // status 0, so restoring the original value clears any warning. A
                                 // null stored value gives an empty string here, which never equals
                                 // the non-blank text in this branch.
-                                if (scores[id].AssignmentGradeValue.ToString() == vh.mStudentScore.Text)
+                                if (scores[rowPosition].AssignmentGradeValue.ToString() == vh.mStudentScore.Text)
                                 {
                                     if (scoreValidationResponse != null)
                                     {
@@ -1833,7 +1833,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                 }
                                 else
                                 {
-                                    scoreValidationResponse = scoreFacade.ValidateScore(studentScoreDetails, vh.mStudentScore.Text, scores[id].AssignmentGradeValue.ToString(), individualColumnResponse.ScoreColumnDetails.PossiblePoints, specialScoreSymbols, individualColumnResponse.scoreExceedMaxPossiblePointsWarn);
+                                    scoreValidationResponse = scoreFacade.ValidateScore(studentScoreDetails, vh.mStudentScore.Text, scores[rowPosition].AssignmentGradeValue.ToString(), individualColumnResponse.ScoreColumnDetails.PossiblePoints, specialScoreSymbols, individualColumnResponse.scoreExceedMaxPossiblePointsWarn);
                                 }
 
 
@@ -2110,9 +2110,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                     }
                                     else
                                     {
-                                        EditText a = (EditText)sender;
-                                        int id = (int)a.Tag;
-                                        ScoreMPAvg scoreMP = scores[id];
+                                        EditText scoreField = (EditText)sender;
+                                        int rowPosition = (int)scoreField.Tag;
+                                        ScoreMPAvg scoreMP = scores[rowPosition];
 
                                         keyboard.Visibility = ViewStates.Visible;
 
@@ -2449,10 +2449,10 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 try
                 {
                     tempTextview = (TextView)sender;
-                    TextView as2 = (TextView)sender;
-                    int putsid = (int)as2.Tag;
+                    TextView annotationView = (TextView)sender;
+                    int position = (int)annotationView.Tag;
 
-                    selectedScore = scores[putsid];
+                    selectedScore = scores[position];
 
                     // On a locked column an annotation tap opens nothing and only makes the score
                     // fields non-focusable.
@@ -2466,7 +2466,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     else
                     {
 
-                        presenter.ShowAnnotation(putsid);
+                        presenter.ShowAnnotation(position);
                     }
                 }
                 catch (System.Exception ex)
@@ -2507,7 +2507,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 return returnResult;
             }
 
-            public void UpdateScoreInLocalDBAndReload(ScoreMPAvg scoreee, StudentScoreDetails scoreAndAnnotationModel, bool isSpecialScore)
+            public void UpdateScoreInLocalDBAndReload(ScoreMPAvg editedScore, StudentScoreDetails scoreAndAnnotationModel, bool isSpecialScore)
             {
                 try
                 {
@@ -2515,28 +2515,28 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     // after rounding and sorting. A score is judged "changed" against the value
                     // the screen loaded with, not against earlier edits in this session.
                     List<ScoreMPAvg> cachedStoredResponseList = JsonConvert.DeserializeObject<List<ScoreMPAvg>>(tempScores);
-                    ScoreMPAvg cachedStoredStudentScore = cachedStoredResponseList.FirstOrDefault(x => x.StudentID == scoreee.StudentID);
+                    ScoreMPAvg cachedStoredStudentScore = cachedStoredResponseList.FirstOrDefault(x => x.StudentID == editedScore.StudentID);
                     // The row is found by StudentID, not by the adapter position used elsewhere,
                     // so the order of the adapter's list does not matter here. A StudentID missing
                     // from ScoreWithMPGrades gives -1, which makes the indexer throw; the catch
                     // below logs it.
-                    int studentIndex = individualColumnResponse.ScoreWithMPGrades.FindIndex(x => x.StudentID == scoreee.StudentID);
+                    int studentIndex = individualColumnResponse.ScoreWithMPGrades.FindIndex(x => x.StudentID == editedScore.StudentID);
 
 
 
                     // A pending local row for this student decides between update and insert. The
                     // local table holds at most the one pending entry per student that this method
                     // keeps.
-                    var studentScoreRow = gradeBookDBBL.GetScore().Any(x => x.StudentID == scoreee.StudentID);
+                    var studentScoreRow = gradeBookDBBL.GetScore().Any(x => x.StudentID == editedScore.StudentID);
 
                     // The edit differs from what was loaded, so the model takes the new value and
                     // the pending local row is written. FinalScoreUpdate later sends only rows
                     // found in that table.
-                    if (cachedStoredStudentScore.AssignmentGradeValue != scoreee.AssignmentGradeValue || cachedStoredStudentScore.SymbolID != scoreee.SymbolID)
+                    if (cachedStoredStudentScore.AssignmentGradeValue != editedScore.AssignmentGradeValue || cachedStoredStudentScore.SymbolID != editedScore.SymbolID)
                     {
-                        individualColumnResponse.ScoreWithMPGrades[studentIndex].AssignmentGradeValue = scoreee.AssignmentGradeValue;
-                        individualColumnResponse.ScoreWithMPGrades[studentIndex].SymbolID = scoreee.SymbolID;
-                        individualColumnResponse.ScoreWithMPGrades[studentIndex].SymbolCode = scoreee.SymbolCode;
+                        individualColumnResponse.ScoreWithMPGrades[studentIndex].AssignmentGradeValue = editedScore.AssignmentGradeValue;
+                        individualColumnResponse.ScoreWithMPGrades[studentIndex].SymbolID = editedScore.SymbolID;
+                        individualColumnResponse.ScoreWithMPGrades[studentIndex].SymbolCode = editedScore.SymbolCode;
 
                         if (studentScoreRow == true)
                             gradeBookDBBL.UpdateStudentScore(scoreAndAnnotationModel);
@@ -2572,7 +2572,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                             // With no pending row there is nothing to undo, so this path touches
                             // the database only when a row exists.
                             if (studentScoreRow == true)
-                                gradeBookDBBL.DeleteStudentScoreByID(scoreee.StudentID);
+                                gradeBookDBBL.DeleteStudentScoreByID(editedScore.StudentID);
                         }
                     }
 
@@ -2803,8 +2803,8 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                         }
                         else
                         {
-                            AlertDialog.Builder delete_db_alert = new AlertDialog.Builder(Activity);
-                            AlertDialog alert = delete_db_alert.Create();
+                            AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
+                            AlertDialog alert = builder.Create();
                             alert.SetTitle(Activity.GetString(Resource.String.Title_Error));
                             // An empty (non-null) message still counts as failure and is shown as
                             // the generic unreachable-server text.

@@ -196,10 +196,10 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
         {
             ErrorMessageModel result = null;
             sectionSpecificationRequest = new List<SectionSpecificationRequest>();
-            var students = new SectionSpecificationRequest();
-            students.SpecificationCode = "SDS";
-            students.SpecificationValue = isWithdrawn ? "Y" : "N";
-            sectionSpecificationRequest.Add(students);
+            var specification = new SectionSpecificationRequest();
+            specification.SpecificationCode = "SDS";
+            specification.SpecificationValue = isWithdrawn ? "Y" : "N";
+            sectionSpecificationRequest.Add(specification);
             GradeBookFactory gbFactory = GradeBookFactory.GetInstance;
             IGradeBook gBook = gbFactory.CreateGradeBookInstance(GradeBookTypeEnum.Online);
             var response = await gBook.UpdateSectionSettings(sectionId, sectionSpecificationRequest);
