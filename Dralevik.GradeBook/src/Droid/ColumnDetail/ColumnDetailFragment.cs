@@ -842,10 +842,10 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     progressBar.Visibility = ViewStates.Visible;
                     Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
 
-                    // SaveAndExitAsync runs synchronously. It collapses edit mode, clears
-                    // TempEditText and restores the header heights before the upload is awaited,
-                    // so the layout is back to normal even if the upload fails.
-                    SaveAndExitAsync();
+                    // ExitEditMode collapses edit mode, clears TempEditText and restores the
+                    // header heights before the upload is awaited, so the layout is back to normal
+                    // even if the upload fails.
+                    ExitEditMode();
 
                     await FinalScoreUpdate();
                     progressBar.Visibility = ViewStates.Gone;
@@ -873,7 +873,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 // dialog offers continue, discard, or save and exit.
                 if (isEditScoreDataNotChanged == true)
                 {
-                    SaveAndExitAsync();
+                    ExitEditMode();
                 }
                 else
                 {
@@ -927,7 +927,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
 
                     // This is the same order as DoneImageClick: leave edit mode first, then send
                     // the pending rows.
-                    SaveAndExitAsync();
+                    ExitEditMode();
 
                     await FinalScoreUpdate();
                     progressBar.Visibility = ViewStates.Gone;
@@ -956,7 +956,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 progressBar.Visibility = ViewStates.Visible;
                 Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
 
-                SaveAndExitAsync();
+                ExitEditMode();
                 // Discarding drops the pending local rows and reloads the screen from the JSON
                 // kept in tempServiceData, replacing the edited in-memory values with that copy.
                 gradeBookDBBL.DeleteAllStudentsScore();
@@ -985,7 +985,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
             }
         }
 
-        private void SaveAndExitAsync()
+        private void ExitEditMode()
         {
             try
             {
@@ -2410,7 +2410,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                         ViewGroup.LayoutParams params_headerLayout = headerLayout.LayoutParameters;
 
                                         // The expanded app bar height is recorded before it is
-                                        // collapsed to 0. SaveAndExitAsync restores appBarHeight
+                                        // collapsed to 0. ExitEditMode restores appBarHeight
                                         // and headerLayoutHeight from these static values.
                                         if (appBarHeight == 0)
                                         {
