@@ -2751,8 +2751,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
 
                 var studentsScore = gradeBookDBBL.GetScore();
                 // PrevScore is looked up in the values the screen loaded with (tempScores).
-                var responseString = tempScores;
-                var response = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ScoreMPAvg>>(responseString);
+                var response = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ScoreMPAvg>>(tempScores);
 
 
                 if (studentsScore != null && studentsScore.Count() != 0)
@@ -2868,14 +2867,10 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
 
         public async Task<ErrorMessageModel> BatchStudentScoreUpdate(StudentsAssignmentScoreRequest studentsAssignmentScoreRequest)
         {
-            ErrorMessageModel errorMessageModel = null;
-
             ScoreFactory scoreFactory = ScoreFactory.GetInstance;
             IScore scoreFacade = scoreFactory.CreateScoreInstance(ScoreTypeEnum.DataService);
 
-            errorMessageModel = await scoreFacade.BatchStudentScoreUpdate(studentsAssignmentScoreRequest);
-
-            return errorMessageModel;
+            return await scoreFacade.BatchStudentScoreUpdate(studentsAssignmentScoreRequest);
         }
     }
 }

@@ -134,12 +134,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
         /// </summary>
         public async Task<IndividualColumnResponse> GetColumnDetails(global::Android.Content.Context context, IndividualColumnRequest individualColumnRequest)
         {
-            IndividualColumnResponse result = null;
             GradeBookFactory gbFactory = GradeBookFactory.GetInstance;
             IGradeBook gBook = gbFactory.CreateGradeBookInstance(GradeBookTypeEnum.Online);
-            var response = await gBook.GBIndividualColumnDetails(individualColumnRequest);
-            result = response;
-            return result;
+            return await gBook.GBIndividualColumnDetails(individualColumnRequest);
 
         }
         /// <summary>
@@ -194,7 +191,6 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
         /// <returns></returns>
         public async Task<ErrorMessageModel> GetUpdateSectionInclude(Activity context, int sectionId, bool isWithdrawn)
         {
-            ErrorMessageModel result = null;
             sectionSpecificationRequest = new List<SectionSpecificationRequest>();
             var specification = new SectionSpecificationRequest();
             specification.SpecificationCode = "SDS";
@@ -202,9 +198,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
             sectionSpecificationRequest.Add(specification);
             GradeBookFactory gbFactory = GradeBookFactory.GetInstance;
             IGradeBook gBook = gbFactory.CreateGradeBookInstance(GradeBookTypeEnum.Online);
-            var response = await gBook.UpdateSectionSettings(sectionId, sectionSpecificationRequest);
-            result = response;
-            return result;
+            return await gBook.UpdateSectionSettings(sectionId, sectionSpecificationRequest);
         }
 
         /// <summary>
