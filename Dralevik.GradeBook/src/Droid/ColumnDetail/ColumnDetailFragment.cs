@@ -123,7 +123,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
         public static bool defaultErrorOrWarningMessageHandling = false;
         public static int count = 1;
         public static IndividualColumnResponse temdataforExitWithoutSave;
-        public static int? symbelID;
+        public static int? selectedSymbolID;
         public static bool isFromColumnInfoFragment = false;
         private String columnName = "";
         public static bool handlingLockChange;
@@ -133,7 +133,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
         private Switch switchWithdrawn;
         private IMenu mOptionsMenu;
         static RecyclerView.SmoothScroller customSmoothScroller;
-        public static string tempServieData;
+        public static string tempServiceData;
         LinearLayout img_deviderForPossiblePoints;
         LinearLayout ll_PossiblePoints;
         public static ColumnDetailFragment NewInstance()
@@ -435,9 +435,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     DoneAndCancelIconVisible();
                     allowWarning = true;
 
-                    foreach (var eewe in TempEditText)
+                    foreach (var edit in TempEditText)
                     {
-                        eewe.Enabled = true;
+                        edit.Enabled = true;
                     }
 
                     if (currentEditText != null)
@@ -470,7 +470,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
             CancelIconVisible();
         }
 
-        public static void DoneAndCancelIconInvisble()
+        public static void DoneAndCancelIconInvisible()
         {
             DoneIconInvisible();
             CancelIconInvisible();
@@ -777,13 +777,13 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
             }
         }
 
-        public void UpdateAnnotationRecycler(int? notid, string code, string annotationText)
+        public void UpdateAnnotationRecycler(int? noteId, string code, string annotationText)
         {
             try
             {
                 if (tempTextview != null)
                 {
-                    adapter.updateRecyclerAnnotation(selectedScore, notid, code, annotationText);
+                    adapter.updateRecyclerAnnotation(selectedScore, noteId, code, annotationText);
                     adapter.NotifyDataSetChanged();
                 }
             }
@@ -842,10 +842,10 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     progressBar.Visibility = ViewStates.Visible;
                     Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
 
-                    // SaveAndExitAsync runs synchronously. It collapses edit mode, clears
-                    // TempEditText and restores the header heights before the upload is awaited,
-                    // so the layout is back to normal even if the upload fails.
-                    SaveAndExitAsync();
+                    // ExitEditMode collapses edit mode, clears TempEditText and restores the
+                    // header heights before the upload is awaited, so the layout is back to normal
+                    // even if the upload fails.
+                    ExitEditMode();
 
                     await FinalScoreUpdate();
                     progressBar.Visibility = ViewStates.Gone;
@@ -873,7 +873,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 // dialog offers continue, discard, or save and exit.
                 if (isEditScoreDataNotChanged == true)
                 {
-                    SaveAndExitAsync();
+                    ExitEditMode();
                 }
                 else
                 {
@@ -927,7 +927,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
 
                     // This is the same order as DoneImageClick: leave edit mode first, then send
                     // the pending rows.
-                    SaveAndExitAsync();
+                    ExitEditMode();
 
                     await FinalScoreUpdate();
                     progressBar.Visibility = ViewStates.Gone;
@@ -956,11 +956,11 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 progressBar.Visibility = ViewStates.Visible;
                 Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
 
-                SaveAndExitAsync();
+                ExitEditMode();
                 // Discarding drops the pending local rows and reloads the screen from the JSON
-                // kept in tempServieData, replacing the edited in-memory values with that copy.
+                // kept in tempServiceData, replacing the edited in-memory values with that copy.
                 gradeBookDBBL.DeleteAllStudentsScore();
-                temdataforExitWithoutSave = JsonConvert.DeserializeObject<IndividualColumnResponse>(tempServieData);
+                temdataforExitWithoutSave = JsonConvert.DeserializeObject<IndividualColumnResponse>(tempServiceData);
                 LoadColumnDetails(temdataforExitWithoutSave);
 
             }
@@ -985,7 +985,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
             }
         }
 
-        private void SaveAndExitAsync()
+        private void ExitEditMode()
         {
             try
             {
@@ -1389,14 +1389,14 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
             Activity.Window.ClearFlags(WindowManagerFlags.NotTouchable);
         }
 
-        public void OnAnnotationClick(int selecedPositionID)
+        public void OnAnnotationClick(int selectedPosition)
         {
             try
             {
                 if (Dralevik.GradeBook.Droid.Util.Utils.IsConnected(Activity))
                 {
                     Intent intent = new Intent(Activity, typeof(AnnotationActivity));
-                    intent.PutExtra("AselectedID", selecedPositionID);
+                    intent.PutExtra("AselectedID", selectedPosition);
                     StartActivity(intent);
                 }
                 else
@@ -1773,9 +1773,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                         {
                             allowWarning = false;
 
-                            EditText a = (EditText)sender;
-                            int id = (int)a.Tag;
-                            ScoreMPAvg scoreMP = scores[id];
+                            EditText scoreField = (EditText)sender;
+                            int rowPosition = (int)scoreField.Tag;
+                            ScoreMPAvg scoreMP = scores[rowPosition];
                             // Any text that differs from both the stored number and the stored
                             // symbol enables Done and marks the screen as changed. This flag is
                             // what makes Cancel ask before leaving.
@@ -1823,7 +1823,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                 // status 0, so restoring the original value clears any warning. A
                                 // null stored value gives an empty string here, which never equals
                                 // the non-blank text in this branch.
-                                if (scores[id].AssignmentGradeValue.ToString() == vh.mStudentScore.Text)
+                                if (scores[rowPosition].AssignmentGradeValue.ToString() == vh.mStudentScore.Text)
                                 {
                                     if (scoreValidationResponse != null)
                                     {
@@ -1833,7 +1833,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                 }
                                 else
                                 {
-                                    scoreValidationResponse = scoreFacade.ValidateScore(studentScoreDetails, vh.mStudentScore.Text, scores[id].AssignmentGradeValue.ToString(), individualColumnResponse.ScoreColumnDetails.PossiblePoints, specialScoreSymbols, individualColumnResponse.scoreExceedMaxPossiblePointsWarn);
+                                    scoreValidationResponse = scoreFacade.ValidateScore(studentScoreDetails, vh.mStudentScore.Text, scores[rowPosition].AssignmentGradeValue.ToString(), individualColumnResponse.ScoreColumnDetails.PossiblePoints, specialScoreSymbols, individualColumnResponse.scoreExceedMaxPossiblePointsWarn);
                                 }
 
 
@@ -1891,7 +1891,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                                             warningMessageTextView.Text = scoreValidationResponse.ValidationMessage;
                                                             errorLayout.Visibility = ViewStates.Gone;
                                                             warningLayout.Visibility = ViewStates.Visible;
-                                                            DoneAndCancelIconInvisble();
+                                                            DoneAndCancelIconInvisible();
 
                                                             vh.mStudentScore.SetBackgroundResource(Resource.Drawable.padding_editview_roundcorner_rectangle_orange);
                                                             isErrorOrWarning = true;
@@ -1926,7 +1926,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                                         errorLayout.Visibility = ViewStates.Visible;
 
                                                         vh.mStudentScore.SetBackgroundResource(Resource.Drawable.padding_editview_roundcorner_rectangle_red);
-                                                        DoneAndCancelIconInvisble();
+                                                        DoneAndCancelIconInvisible();
                                                         isErrorOrWarning = true;
 
                                                         
@@ -1953,7 +1953,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                             errorLayout.Visibility = ViewStates.Visible;
 
                                             vh.mStudentScore.SetBackgroundResource(Resource.Drawable.padding_editview_roundcorner_rectangle_red);
-                                            DoneAndCancelIconInvisble();
+                                            DoneAndCancelIconInvisible();
                                             isErrorOrWarning = true;
                                             
                                             
@@ -2110,9 +2110,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                     }
                                     else
                                     {
-                                        EditText a = (EditText)sender;
-                                        int id = (int)a.Tag;
-                                        ScoreMPAvg scoreMP = scores[id];
+                                        EditText scoreField = (EditText)sender;
+                                        int rowPosition = (int)scoreField.Tag;
+                                        ScoreMPAvg scoreMP = scores[rowPosition];
 
                                         keyboard.Visibility = ViewStates.Visible;
 
@@ -2349,18 +2349,18 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                                 customSmoothScroller.TargetPosition = vh.AdapterPosition;
                                                 (recyclerView.GetLayoutManager() as LinearLayoutManager).StartSmoothScroll(customSmoothScroller);
 
-                                                // symbelID holds the current symbol only when the
+                                                // selectedSymbolID holds the current symbol only when the
                                                 // score is a symbol. A numeric or empty score leaves
                                                 // it null.
-                                                symbelID = null;
+                                                selectedSymbolID = null;
 
                                                 if (scoreMP.AssignmentGradeValue != null)
                                                 {
-                                                    symbelID = null;
+                                                    selectedSymbolID = null;
                                                 }
                                                 else if (!string.IsNullOrEmpty(scoreMP.SymbolCode))
                                                 {
-                                                    symbelID = scoreMP.SymbolID;
+                                                    selectedSymbolID = scoreMP.SymbolID;
                                                 }
 
                                                 // tempET is the field UpdateRecycler writes a picked
@@ -2410,7 +2410,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                                         ViewGroup.LayoutParams params_headerLayout = headerLayout.LayoutParameters;
 
                                         // The expanded app bar height is recorded before it is
-                                        // collapsed to 0. SaveAndExitAsync restores appBarHeight
+                                        // collapsed to 0. ExitEditMode restores appBarHeight
                                         // and headerLayoutHeight from these static values.
                                         if (appBarHeight == 0)
                                         {
@@ -2449,10 +2449,10 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 try
                 {
                     tempTextview = (TextView)sender;
-                    TextView as2 = (TextView)sender;
-                    int putsid = (int)as2.Tag;
+                    TextView annotationView = (TextView)sender;
+                    int position = (int)annotationView.Tag;
 
-                    selectedScore = scores[putsid];
+                    selectedScore = scores[position];
 
                     // On a locked column an annotation tap opens nothing and only makes the score
                     // fields non-focusable.
@@ -2466,7 +2466,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     else
                     {
 
-                        presenter.ShowAnnotation(putsid);
+                        presenter.ShowAnnotation(position);
                     }
                 }
                 catch (System.Exception ex)
@@ -2507,7 +2507,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                 return returnResult;
             }
 
-            public void UpdateScoreInLocalDBAndReload(ScoreMPAvg scoreee, StudentScoreDetails scoreAndAnnotationModel, bool isSpecialScore)
+            public void UpdateScoreInLocalDBAndReload(ScoreMPAvg editedScore, StudentScoreDetails scoreAndAnnotationModel, bool isSpecialScore)
             {
                 try
                 {
@@ -2515,28 +2515,28 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     // after rounding and sorting. A score is judged "changed" against the value
                     // the screen loaded with, not against earlier edits in this session.
                     List<ScoreMPAvg> cachedStoredResponseList = JsonConvert.DeserializeObject<List<ScoreMPAvg>>(tempScores);
-                    ScoreMPAvg cachedStoredStudentScore = cachedStoredResponseList.FirstOrDefault(x => x.StudentID == scoreee.StudentID);
+                    ScoreMPAvg cachedStoredStudentScore = cachedStoredResponseList.FirstOrDefault(x => x.StudentID == editedScore.StudentID);
                     // The row is found by StudentID, not by the adapter position used elsewhere,
                     // so the order of the adapter's list does not matter here. A StudentID missing
                     // from ScoreWithMPGrades gives -1, which makes the indexer throw; the catch
                     // below logs it.
-                    int studentIndex = individualColumnResponse.ScoreWithMPGrades.FindIndex(x => x.StudentID == scoreee.StudentID);
+                    int studentIndex = individualColumnResponse.ScoreWithMPGrades.FindIndex(x => x.StudentID == editedScore.StudentID);
 
 
 
                     // A pending local row for this student decides between update and insert. The
                     // local table holds at most the one pending entry per student that this method
                     // keeps.
-                    var studentScoreRow = gradeBookDBBL.GetScore().Any(x => x.StudentID == scoreee.StudentID);
+                    var studentScoreRow = gradeBookDBBL.GetScore().Any(x => x.StudentID == editedScore.StudentID);
 
                     // The edit differs from what was loaded, so the model takes the new value and
                     // the pending local row is written. FinalScoreUpdate later sends only rows
                     // found in that table.
-                    if (cachedStoredStudentScore.AssignmentGradeValue != scoreee.AssignmentGradeValue || cachedStoredStudentScore.SymbolID != scoreee.SymbolID)
+                    if (cachedStoredStudentScore.AssignmentGradeValue != editedScore.AssignmentGradeValue || cachedStoredStudentScore.SymbolID != editedScore.SymbolID)
                     {
-                        individualColumnResponse.ScoreWithMPGrades[studentIndex].AssignmentGradeValue = scoreee.AssignmentGradeValue;
-                        individualColumnResponse.ScoreWithMPGrades[studentIndex].SymbolID = scoreee.SymbolID;
-                        individualColumnResponse.ScoreWithMPGrades[studentIndex].SymbolCode = scoreee.SymbolCode;
+                        individualColumnResponse.ScoreWithMPGrades[studentIndex].AssignmentGradeValue = editedScore.AssignmentGradeValue;
+                        individualColumnResponse.ScoreWithMPGrades[studentIndex].SymbolID = editedScore.SymbolID;
+                        individualColumnResponse.ScoreWithMPGrades[studentIndex].SymbolCode = editedScore.SymbolCode;
 
                         if (studentScoreRow == true)
                             gradeBookDBBL.UpdateStudentScore(scoreAndAnnotationModel);
@@ -2572,7 +2572,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                             // With no pending row there is nothing to undo, so this path touches
                             // the database only when a row exists.
                             if (studentScoreRow == true)
-                                gradeBookDBBL.DeleteStudentScoreByID(scoreee.StudentID);
+                                gradeBookDBBL.DeleteStudentScoreByID(editedScore.StudentID);
                         }
                     }
 
@@ -2751,8 +2751,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
 
                 var studentsScore = gradeBookDBBL.GetScore();
                 // PrevScore is looked up in the values the screen loaded with (tempScores).
-                var responseString = tempScores;
-                var response = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ScoreMPAvg>>(responseString);
+                var response = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ScoreMPAvg>>(tempScores);
 
 
                 if (studentsScore != null && studentsScore.Count() != 0)
@@ -2803,8 +2802,8 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                         }
                         else
                         {
-                            AlertDialog.Builder delete_db_alert = new AlertDialog.Builder(Activity);
-                            AlertDialog alert = delete_db_alert.Create();
+                            AlertDialog.Builder builder = new AlertDialog.Builder(Activity);
+                            AlertDialog alert = builder.Create();
                             alert.SetTitle(Activity.GetString(Resource.String.Title_Error));
                             // An empty (non-null) message still counts as failure and is shown as
                             // the generic unreachable-server text.
@@ -2868,14 +2867,10 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
 
         public async Task<ErrorMessageModel> BatchStudentScoreUpdate(StudentsAssignmentScoreRequest studentsAssignmentScoreRequest)
         {
-            ErrorMessageModel errorMessageModel = null;
-
             ScoreFactory scoreFactory = ScoreFactory.GetInstance;
             IScore scoreFacade = scoreFactory.CreateScoreInstance(ScoreTypeEnum.DataService);
 
-            errorMessageModel = await scoreFacade.BatchStudentScoreUpdate(studentsAssignmentScoreRequest);
-
-            return errorMessageModel;
+            return await scoreFacade.BatchStudentScoreUpdate(studentsAssignmentScoreRequest);
         }
     }
 }

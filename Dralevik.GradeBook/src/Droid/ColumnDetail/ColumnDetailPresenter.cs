@@ -105,7 +105,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
                     // The serialized response is kept on the fragment so a later load can be
                     // compared with it, and the column screen refreshed only when the data
                     // differs.
-                    ColumnDetailFragment.tempServieData = JsonConvert.SerializeObject(result); //used for compariing if any data has changed for refreshing the column screen later
+                    ColumnDetailFragment.tempServiceData = JsonConvert.SerializeObject(result); //used for compariing if any data has changed for refreshing the column screen later
                 }
                 else
                 {
@@ -134,12 +134,9 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
         /// </summary>
         public async Task<IndividualColumnResponse> GetColumnDetails(global::Android.Content.Context context, IndividualColumnRequest individualColumnRequest)
         {
-            IndividualColumnResponse result = null;
             GradeBookFactory gbFactory = GradeBookFactory.GetInstance;
             IGradeBook gBook = gbFactory.CreateGradeBookInstance(GradeBookTypeEnum.Online);
-            var response = await gBook.GBIndividualColumnDetails(individualColumnRequest);
-            result = response;
-            return result;
+            return await gBook.GBIndividualColumnDetails(individualColumnRequest);
 
         }
         /// <summary>
@@ -194,17 +191,14 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
         /// <returns></returns>
         public async Task<ErrorMessageModel> GetUpdateSectionInclude(Activity context, int sectionId, bool isWithdrawn)
         {
-            ErrorMessageModel result = null;
             sectionSpecificationRequest = new List<SectionSpecificationRequest>();
-            var students = new SectionSpecificationRequest();
-            students.SpecificationCode = "SDS";
-            students.SpecificationValue = isWithdrawn ? "Y" : "N";
-            sectionSpecificationRequest.Add(students);
+            var specification = new SectionSpecificationRequest();
+            specification.SpecificationCode = "SDS";
+            specification.SpecificationValue = isWithdrawn ? "Y" : "N";
+            sectionSpecificationRequest.Add(specification);
             GradeBookFactory gbFactory = GradeBookFactory.GetInstance;
             IGradeBook gBook = gbFactory.CreateGradeBookInstance(GradeBookTypeEnum.Online);
-            var response = await gBook.UpdateSectionSettings(sectionId, sectionSpecificationRequest);
-            result = response;
-            return result;
+            return await gBook.UpdateSectionSettings(sectionId, sectionSpecificationRequest);
         }
 
         /// <summary>
