@@ -263,9 +263,9 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                 recycler = (RecyclerView)popupView.FindViewById(Resource.Id.rv_columnTypes);
                 RecyclerView.LayoutManager layoutManager = new LinearLayoutManager(Activity);
                 recycler.SetLayoutManager(layoutManager);
-                TextView btnill = (TextView)popupView.FindViewById(Resource.Id.profileLayout_tvdone);
+                TextView doneTv = (TextView)popupView.FindViewById(Resource.Id.profileLayout_tvdone);
                 gradeBookDBBL = new GradeBookDBBL();
-                btnill.Click += delegate
+                doneTv.Click += delegate
                 {
                     popupWindow.Dismiss();
                 };
@@ -427,12 +427,12 @@ namespace Dralevik.GradeBook.Droid.AllColumns
             }
         }
 
-        public void OnAllColumnClick(string columnName, int assignmentId, int sectionId)
+        public void OnAllColumnClick(string gradebookName, int assignmentId, int sectionId)
         {
             try
             {
                 Intent intent = new Intent(Activity, typeof(ColumnDetailActivity));
-                intent.PutExtra("gradebook_title", columnName);
+                intent.PutExtra("gradebook_title", gradebookName);
                 intent.PutExtra("assignment_id", assignmentId);
                 intent.PutExtra("section_id", sectionId);
                 intent.PutExtra("MPname", extra_mp_name);
@@ -682,9 +682,9 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                     {
                     }
 
-                    else if (holder is HeaderViewHolder HedearHolder)
+                    else if (holder is HeaderViewHolder headerHolder)
                     {
-                        HedearHolder.mCloumnCount.Text = "COLUMNS (" + gbHeaders.Count().ToString() + ")";
+                        headerHolder.mColumnCount.Text = "COLUMNS (" + gbHeaders.Count().ToString() + ")";
                     }
                     else
                     {
@@ -1012,11 +1012,11 @@ namespace Dralevik.GradeBook.Droid.AllColumns
 
             public class HeaderViewHolder : RecyclerView.ViewHolder
             {
-                public TextView mCloumnCount { get; private set; }
+                public TextView mColumnCount { get; private set; }
 
                 public HeaderViewHolder(View view) : base(view)
                 {
-                    mCloumnCount = view.FindViewById<TextView>(Resource.Id.list_headerItemCount);
+                    mColumnCount = view.FindViewById<TextView>(Resource.Id.list_headerItemCount);
                 }
             }
 

@@ -39,9 +39,9 @@ namespace Dralevik.GradeBook.Droid.AllColumns
         {
         }
 
-        public void ShowColumn(string allcolumnname, int assignmentid, int sectionid)
+        public void ShowColumn(string gradebookName, int assignmentid, int sectionid)
         {
-            iView.OnAllColumnClick(allcolumnname, assignmentid, sectionid);
+            iView.OnAllColumnClick(gradebookName, assignmentid, sectionid);
         }
 
         /// <summary>

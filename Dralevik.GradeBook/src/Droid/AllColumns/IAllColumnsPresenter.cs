@@ -8,11 +8,11 @@ namespace Dralevik.GradeBook.Droid.AllColumns
         /// <summary>
         /// Opens one column by assignment id inside its section.
         /// </summary>
-        void ShowColumn(string allcolumnname, int assignmentid, int sectionid);
+        void ShowColumn(string gradebookName, int assignmentid, int sectionid);
         /// <summary>
-        /// mpId picks the marking period; sectionid picks the gradebook.
+        /// sectionId picks the gradebook; mpId picks the marking period.
         /// </summary>
-        void GetAllColumns(Activity _activity, Context context, int mpId, int sectionid);
+        void GetAllColumns(Activity _activity, Context context, int sectionId, int mpId);
         void ErrorToLoadAllColumns();
     }
 }

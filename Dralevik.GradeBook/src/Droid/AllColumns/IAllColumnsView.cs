@@ -7,7 +7,7 @@ namespace Dralevik.GradeBook.Droid.AllColumns
         /// <summary>
         /// Both ids are needed, since an assignment is looked up within its section.
         /// </summary>
-        void OnAllColumnClick(string columnName, int assignmentId, int sectionId);
+        void OnAllColumnClick(string gradebookName, int assignmentId, int sectionId);
         void OnErrorLoadingAllColumns(string errorMesg);
         void ShowAllColumns(AllColumnDetailsResponse response);
         void CallColumnStatistics();
