@@ -236,7 +236,7 @@ namespace Dralevik.GradeBook.Droid.AllColumns
         {
             try
             {
-                imm.HideSoftInputFromWindow(view.WindowToken, 0);
+                imm.HideSoftInputFromWindow(view.WindowToken, HideSoftInputFlags.None);
             }
             catch (Exception e)
             {

@@ -51,8 +51,6 @@ namespace Dralevik.GradeBook.Droid.AllColumns
         async void GBAllColumnDetails(Context context, int sectionId, int mpId)
         {
             AllColumnDetailsResponse allColumnDetailsResponse = null;
-            List<Gbheaders> myColmunlist = new List<Gbheaders>();
-            List<ColumnStatistics> myStatisticsList = new List<ColumnStatistics>();
             AllColumnRequest allColumnRequest = new AllColumnRequest();
             try
             {
