@@ -280,11 +280,11 @@ namespace Dralevik.GradeBook.Droid.AddColumn
           extra_column_weight_status = bundle.GetString("column_weight");
           extra_mp_id = bundle.GetString("MPid");
           extra_assignment_id = bundle.GetInt("assignment_id");
-          string coulmnAddOrEdit = bundle.GetString("column_add_or_edit");
+          string columnAddOrEdit = bundle.GetString("column_add_or_edit");
 
           // Any value other than "edit" leaves the screen in add mode. A missing extra makes
           // Equals throw, the exception is only logged, and the screen stays in add mode.
-          if (coulmnAddOrEdit.Equals("edit"))
+          if (columnAddOrEdit.Equals("edit"))
           {
             isColumnEdit = true;
           }
@@ -782,7 +782,7 @@ namespace Dralevik.GradeBook.Droid.AddColumn
 
             // When launched from the column info screen, the caller gets the saved column's
             // identifiers and name back as the result, so it can refresh.
-            Activity.SetResult((Android.App.Result)Android.App.Result.Ok, intent);
+            Activity.SetResult(Android.App.Result.Ok, intent);
 
             Activity.Finish();
           }
