@@ -45,8 +45,7 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
         /// </summary>
         public static MarkingPeriodFragment NewInstance()
         {
-            MarkingPeriodFragment artistsFragment = new MarkingPeriodFragment { };
-            return artistsFragment;
+            return new MarkingPeriodFragment();
         }
         public override void OnDestroy()
         {
@@ -197,27 +196,27 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                     this.position = position;
                     MarkingPeriodHolder vh = holder as MarkingPeriodHolder;
 
-                    MarkingPeriodStatus mask = list[position];
-                    vh.mMarkingPName.Text = mask.MarkingPeriod25;
-                    string mStatus = mask.MarkingperiodStatus;
+                    MarkingPeriodStatus periodStatus = list[position];
+                    vh.mMarkingPName.Text = periodStatus.MarkingPeriod25;
+                    string mStatus = periodStatus.MarkingperiodStatus;
                     // IntMPStatus drives the row. 0 means not submitted, and the button reads
                     // "Submit". 1 means submitted: the text turns green, the submitted date is
                     // appended, and the button reads "Un-Submit". 2 means received: the text turns
                     // green, the received date is appended, and the button reads "Un-Submit", as
                     // SubmitMp un-submits both.
-                    if (mask.IntMPStatus == 0)
+                    if (periodStatus.IntMPStatus == 0)
                     {
                         vh.mMarkingPName.SetTextColor(Android.Graphics.Color.Black);
                         vh.mMarkingPStatus.SetTextColor(Android.Graphics.Color.Black);
                         vh.mSubmit.Text = "Submit";
 
                     }
-                    else if (mask.IntMPStatus == 1)
+                    else if (periodStatus.IntMPStatus == 1)
                     {
                         // If the date is null, this produces " ()". Otherwise it produces a date
                         // like " (03-15-2024)", using the invariant culture so the format does not
                         // change with the device locale.
-                        mStatus = mStatus + " (" + mask.SubmittedDate?.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ")";
+                        mStatus = mStatus + " (" + periodStatus.SubmittedDate?.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ")";
                         vh.mMarkingPName.SetTextColor(Android.Graphics.Color.ParseColor("#328B00"));
                         vh.mMarkingPStatus.SetTextColor(Android.Graphics.Color.ParseColor("#328B00"));
                         vh.mSubmit.SetText(Resource.String.unsubmitText_label);
@@ -226,10 +225,10 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                         vh.mSubmit.Text = "Un-Submit";
 
                     }
-                    else if (mask.IntMPStatus == 2)
+                    else if (periodStatus.IntMPStatus == 2)
                     {
 
-                        mStatus = mStatus + " (" + mask.ReceivedDate?.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ")";
+                        mStatus = mStatus + " (" + periodStatus.ReceivedDate?.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture) + ")";
                         vh.mMarkingPName.SetTextColor(Android.Graphics.Color.ParseColor("#328B00"));
                         vh.mMarkingPStatus.SetTextColor(Android.Graphics.Color.ParseColor("#328B00"));
                         vh.mSubmit.Text = "Un-Submit";
@@ -237,7 +236,7 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
 
                     // The lock suffix is added after the status-specific text. For example,
                     // "Submitted (03-15-2024) (Locked)".
-                    if (mask.LockStatus)
+                    if (periodStatus.LockStatus)
                     {
                         mStatus = mStatus + " (Locked)";
                     }
@@ -264,7 +263,7 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                 try
                 {
                     MarkingPeriodStatus periodStatus = list[position];
-                    string slName = periodStatus.MarkingPeriod25;
+                    string markingPeriodName = periodStatus.MarkingPeriod25;
                     // Un-submitting skips the confirmation dialog. It returns early, so a locked
                     // period never reaches this branch, because of the LockStatus check.
                     if ((periodStatus.IntMPStatus == 1 || periodStatus.IntMPStatus == 2) && !periodStatus.LockStatus)
@@ -290,7 +289,7 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                         AlertDialog.Builder dialogBuilder = new AlertDialog.Builder(context);
                         AlertDialog alert = dialogBuilder.Create();
                         alert.SetTitle("Information");
-                        alert.SetMessage(String.Format("{0} has been locked by officer/manager. Please contact your office/manager to unlock", slName));
+                        alert.SetMessage(String.Format("{0} has been locked by officer/manager. Please contact your office/manager to unlock", markingPeriodName));
                         alert.SetButton("OK", (c, ev) =>
                         {
                             alert.Dismiss();
@@ -303,7 +302,7 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                         AlertDialog.Builder dialogBuilder = new AlertDialog.Builder(context);
                         AlertDialog alert = dialogBuilder.Create();
                         alert.SetTitle("Confirmation");
-                        alert.SetMessage(String.Format("There are columns which are not counted in average for the {0}. Are you sure that your grades are ready to be submitted?", slName));
+                        alert.SetMessage(String.Format("There are columns which are not counted in average for the {0}. Are you sure that your grades are ready to be submitted?", markingPeriodName));
                         alert.SetButton("Yes", (c, ev) =>
                         {
                             // Connectivity is checked again when Yes is tapped, because the
@@ -331,7 +330,7 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                         AlertDialog.Builder dialogBuilder = new AlertDialog.Builder(context);
                         AlertDialog alert = dialogBuilder.Create();
                         alert.SetTitle("Confirmation");
-                        alert.SetMessage(String.Format("Are you sure that your {0} grades are ready to be submitted?", slName));
+                        alert.SetMessage(String.Format("Are you sure that your {0} grades are ready to be submitted?", markingPeriodName));
                         alert.SetButton("Yes", (c, ev) =>
                         {
                             if (Utils.IsConnected(context))
