@@ -39,9 +39,9 @@ namespace Dralevik.GradeBook.Droid.AllColumns
         {
         }
 
-        public void ShowColumn(string allcolumnname, int assignmentid, int sectionid)
+        public void ShowColumn(string gradebookName, int assignmentid, int sectionid)
         {
-            iView.OnAllColumnClick(allcolumnname, assignmentid, sectionid);
+            iView.OnAllColumnClick(gradebookName, assignmentid, sectionid);
         }
 
         /// <summary>
@@ -51,8 +51,6 @@ namespace Dralevik.GradeBook.Droid.AllColumns
         async void GBAllColumnDetails(Context context, int sectionId, int mpId)
         {
             AllColumnDetailsResponse allColumnDetailsResponse = null;
-            List<Gbheaders> myColmunlist = new List<Gbheaders>();
-            List<ColumnStatistics> myStatisticsList = new List<ColumnStatistics>();
             AllColumnRequest allColumnRequest = new AllColumnRequest();
             try
             {
