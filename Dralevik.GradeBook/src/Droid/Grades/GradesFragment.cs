@@ -506,7 +506,7 @@ namespace Dralevik.GradeBook.Droid.Grades
             private View popupView;
             private RelativeLayout numberlayout;
             public EditText gradeText;
-            string standerdView;
+            string sectionType;
 
             public override int ItemCount
             {
@@ -525,14 +525,14 @@ namespace Dralevik.GradeBook.Droid.Grades
                     UIHelper.LogException(ex, context);
                 }
             }
-            public AllColumnsGradeAdapter(Activity _context, List<StudentAverageAndGradeModel> listGradeResponse, List<APGradeSymbols> listMasterGrades, Color withdrawnColor, List<AllStudentsPhotoResponse> listphotoList, string _standerdView)
+            public AllColumnsGradeAdapter(Activity _context, List<StudentAverageAndGradeModel> listGradeResponse, List<APGradeSymbols> listMasterGrades, Color withdrawnColor, List<AllStudentsPhotoResponse> listphotoList, string _sectionType)
             {
                 context = _context;
                 gradeResponse = listGradeResponse;
                 masterGrades = listMasterGrades;
                 listphoto = listphotoList;
                 this.withdrawnColor = withdrawnColor;
-                standerdView = _standerdView;
+                sectionType = _sectionType;
             }
             public class AllColumnsGradeHolder : RecyclerView.ViewHolder
             {
@@ -604,8 +604,8 @@ namespace Dralevik.GradeBook.Droid.Grades
                         vh.mProfileImage.SetImageResource(Resource.Drawable.ic_StudenPortait);
                     }
                     vh.mCollumnname.Text = studentAverageAndGrade.StudentName;
-                    var withdrawnColor = studentAverageAndGrade.DeleteStatus;
-                    switch (withdrawnColor)
+                    var deleteStatus = studentAverageAndGrade.DeleteStatus;
+                    switch (deleteStatus)
                     {
                         case "D":
                             vh.mCollumnname.SetTextColor(this.withdrawnColor);
@@ -623,7 +623,7 @@ namespace Dralevik.GradeBook.Droid.Grades
                     // In Standard gradebooks the average column is hidden completely. Other types
                     // show AutoAverage with two decimals, for example 87.5 shows as "87.50", or "
                     // -- " when there is no average.
-                    if (standerdView != null && standerdView.Equals("Standard"))
+                    if (sectionType != null && sectionType.Equals("Standard"))
                     {
                         vh.mLinearAverage.Visibility = ViewStates.Gone;
                     }
@@ -656,11 +656,11 @@ namespace Dralevik.GradeBook.Droid.Grades
                     {
                         vh.mGradePer.SetTextColor(Constants.CommonGradeBookGreen);
                     }
-                        else if (standerdView != null && standerdView.Equals("Standard"))
+                        else if (sectionType != null && sectionType.Equals("Standard"))
                         {
                             vh.mGradePer.SetTextColor(Color.Black);
                         }
-                        else if (standerdView != null && standerdView.Equals("Hybrid"))
+                        else if (sectionType != null && sectionType.Equals("Hybrid"))
                         {
                             vh.mGradePer.SetTextColor(Color.Black);
                         }
@@ -687,7 +687,7 @@ namespace Dralevik.GradeBook.Droid.Grades
                     {
                         // Standard and Hybrid gradebooks can only be viewed here, so their rows
                         // show an explanation instead of the override popup.
-                        if (standerdView != null && (standerdView.Equals("Standard") || standerdView.Equals("Hybrid")))
+                        if (sectionType != null && (sectionType.Equals("Standard") || sectionType.Equals("Hybrid")))
                         {
                             vh.mLinearGrade.Click -= Grade_Alert;
                             vh.mLinearGrade.Click += Grade_Alert;
@@ -725,8 +725,8 @@ namespace Dralevik.GradeBook.Droid.Grades
             {
                 try
                 {
-                    String title = standerdView.Equals("Standard") ? "Standard Enabled Gradebook" : "Hybrid Gradebook";
-                    String message = standerdView.Equals("Standard") ? "In TeacherPlus for Phones, you can only view the data in Standard enabled gradebooks.\n\nTo modify data please use TeacherPlus Gradebook web application." : "In TeacherPlus for Phones, you can only view the data in Hybrid gradebooks.\n\nTo modify data please use TeacherPlus Gradebook web application.";
+                    String title = sectionType.Equals("Standard") ? "Standard Enabled Gradebook" : "Hybrid Gradebook";
+                    String message = sectionType.Equals("Standard") ? "In TeacherPlus for Phones, you can only view the data in Standard enabled gradebooks.\n\nTo modify data please use TeacherPlus Gradebook web application." : "In TeacherPlus for Phones, you can only view the data in Hybrid gradebooks.\n\nTo modify data please use TeacherPlus Gradebook web application.";
                     UIHelper.Alert(context, title, message);
                 }
                 catch (Exception ex)
@@ -1267,8 +1267,8 @@ namespace Dralevik.GradeBook.Droid.Grades
                         // FindIndex returns -1 when the student is no longer in the list, for
                         // example after a refresh. The assignment on the next line then throws and
                         // is only logged.
-                        var scount = listGrade.FindIndex(y => y.StudentID == studentId);
-                        listGrade[scount] = student;
+                        var studentIndex = listGrade.FindIndex(y => y.StudentID == studentId);
+                        listGrade[studentIndex] = student;
                     }
                     if (listGrade != null)
                         madapter.UpdateList(Activity, listGrade);

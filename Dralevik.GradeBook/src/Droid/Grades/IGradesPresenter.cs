@@ -8,7 +8,7 @@ namespace Dralevik.GradeBook.Droid.Grades
         /// <summary>
         /// Loads student averages and grades for one marking period in one section.
         /// </summary>
-        void GetAllColumns(Activity _activity,Context context, int mpId, int sectionid);
+        void GetAllColumns(Activity _activity,Context context, int sectionId, int mpId);
         void ErrorToLoadAllColumns();
     }
 }
