@@ -171,7 +171,7 @@ namespace Dralevik.GradeBook.Droid.Grades
                     .Where(x => x.SectionID == extra_section_id).ToList();
 
 
-                LinearLayout ll_mp_spinner = (LinearLayout)view.FindViewById<LinearLayout>(Resource.Id.mark_spinner);
+                LinearLayout ll_mp_spinner = view.FindViewById<LinearLayout>(Resource.Id.mark_spinner);
                 txt_CurrentMp = view.FindViewById<TextView>(Resource.Id.txt_CurrentMp);
 
                 progressBar = (ProgressBar)view.FindViewById(Resource.Id.timeline_progress_bar);
@@ -1052,8 +1052,7 @@ namespace Dralevik.GradeBook.Droid.Grades
             {
                 View itemView = Android.Views.LayoutInflater.From(parent.Context).
                        Inflate(Resource.Layout.all_columns_grades, parent, false);
-                var vh = new AllColumnsGradeHolder(itemView, OnClick);
-                return vh;
+                return new AllColumnsGradeHolder(itemView, OnClick);
             }
             void OnClick(int obj)
             {
@@ -1234,8 +1233,7 @@ namespace Dralevik.GradeBook.Droid.Grades
                             // If the call fails, the cached snapshot restores the row.
                             GradesFragment.listGrade[selectedStudentPosition].Grade = enteredText;
                             GradesFragment.listGrade[selectedStudentPosition].Overrided = true;
-                            var madapter = GradesFragment.madapter;
-                            madapter.NotifyDataSetChanged();
+                            GradesFragment.madapter.NotifyDataSetChanged();
                             // The override is sent with the flag set to true and the asterisk
                             // resource string. The restore path in Grade_Click sends false with
                             // the computed AutoGrade.
