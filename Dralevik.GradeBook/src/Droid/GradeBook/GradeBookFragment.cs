@@ -208,8 +208,8 @@ namespace Dralevik.GradeBook.Droid.GradeBook
                     Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
                 }
 
-                RecyclerView.LayoutManager staggerdGridLayoutManager = new LinearLayoutManager(Activity);
-                recyclerViewGradebook.SetLayoutManager(staggerdGridLayoutManager);
+                RecyclerView.LayoutManager layoutManager = new LinearLayoutManager(Activity);
+                recyclerViewGradebook.SetLayoutManager(layoutManager);
 
                 // The adapter receives the presenter, which routes row taps back to this
                 // fragment's On...Click methods.
@@ -352,7 +352,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
         /// The period name and id come from the last ShowAllGradeBooks or period switch. Before the
         /// first load they are null.
         /// </summary>
-        public void OnAllcolumnskClick(string gradebookName, int sectionId, int columnCount, string columnWeight)
+        public void OnAllColumnsClick(string gradebookName, int sectionId, int columnCount, string columnWeight)
         {
             try
             {

@@ -135,8 +135,8 @@ namespace Dralevik.GradeBook.Droid.GradeBook
 
         public string GetAttendanceStatus(string attendanceStatus, out bool isAttendanceFilled)
         {
-            AttendanceFactory gradeBookFactory = AttendanceFactory.GetInstance;
-            IAttendance attendanceObject = gradeBookFactory.CreateAttendanceInstance(AttendanceTypeEnum.Attendace);
+            AttendanceFactory attendanceFactory = AttendanceFactory.GetInstance;
+            IAttendance attendanceObject = attendanceFactory.CreateAttendanceInstance(AttendanceTypeEnum.Attendace);
             return attendanceObject.GetAttendanceButtonText(attendanceStatus, out isAttendanceFilled);
         }
         #endregion
@@ -146,14 +146,14 @@ namespace Dralevik.GradeBook.Droid.GradeBook
             iView.OnGradeBookClick(gradebookName, assignmentId, sectionId, columnCount, columnWeight);
         }
 
-        public void ShowAllColumn(string gradebookName, int sectionId, int columnCount, string columnWeightt)
+        public void ShowAllColumn(string gradebookName, int sectionId, int columnCount, string columnWeight)
         {
-            iView.OnAllcolumnskClick(gradebookName, sectionId, columnCount, columnWeightt);
+            iView.OnAllColumnsClick(gradebookName, sectionId, columnCount, columnWeight);
         }
 
-        public void ShowAllGrades(string gradebookName, int sectionId, int columnCount, string columnWeightt, string sectiontype)
+        public void ShowAllGrades(string gradebookName, int sectionId, int columnCount, string columnWeight, string sectiontype)
         {
-            iView.OnAllGradesClick(gradebookName, sectionId, columnCount, columnWeightt, sectiontype);
+            iView.OnAllGradesClick(gradebookName, sectionId, columnCount, columnWeight, sectiontype);
         }
 
         public void AddColumn(int sortOrder, string gradebookName, int sectionId, string columnWeight, int position)

@@ -8,7 +8,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
         /// <summary>
         /// columnWeight is passed as text, as the server sends it.
         /// </summary>
-        void ShowColumn(string screenName, int assignmentId, int sectionId, int columnCount, string columnWeight);
+        void ShowColumn(string gradebookName, int assignmentId, int sectionId, int columnCount, string columnWeight);
         /// <summary>
         /// Loads every gradebook for the signed-in staff member.
         /// </summary>

@@ -5,7 +5,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
     interface IGradeBookView
     {
         void OnGradeBookClick(string gradebookName, int assignmentId, int sectionId, int columnCount, string columnWeight);
-        void OnAllcolumnskClick(string gradebookName, int sectionId, int columnCount, string columnWeightt);
+        void OnAllColumnsClick(string gradebookName, int sectionId, int columnCount, string columnWeight);
         /// <summary>
         /// sortOrder and position place the new column among the existing ones.
         /// </summary>
@@ -14,7 +14,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
         /// <summary>
         /// sectiontype is passed through so the grades screen can tell section kinds apart.
         /// </summary>
-        void OnAllGradesClick(string gradebookName, int sectionId, int columnCount, string columnWeightt, string sectiontype);
+        void OnAllGradesClick(string gradebookName, int sectionId, int columnCount, string columnWeight, string sectiontype);
         void OnErrorLoadingAllGradeBooks(string errormsg);
     }
 }
