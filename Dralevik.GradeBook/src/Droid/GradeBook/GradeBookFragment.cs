@@ -55,8 +55,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
 
         public static GradeBookFragment NewInstance()
         {
-            var fragment = new GradeBookFragment();
-            return fragment;
+            return new GradeBookFragment();
         }
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -845,8 +844,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
                 View itemView = LayoutInflater.From(parent.Context).
                             Inflate(Resource.Layout.gradebook_list_row, parent, false);
 
-                GradeBookHolder vh = new GradeBookHolder(itemView);
-                return vh;
+                return new GradeBookHolder(itemView);
             }
 
             /// <summary>

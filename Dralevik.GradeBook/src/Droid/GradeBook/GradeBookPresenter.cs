@@ -123,14 +123,12 @@ namespace Dralevik.GradeBook.Droid.GradeBook
         /// </summary>
         public async Task<GradeBookDetailResponse> AllGradebooks(int staffID, string attendanceDate, int markingPeriodID = 0)
         {
-            GradeBookDetailResponse gradeBookRequest = null;
             AllGradebookRequest allGradebookRequest = new AllGradebookRequest();
             GradeBookFactory gradeBookFactory = GradeBookFactory.GetInstance;
             IGradeBook gradeBookObject = gradeBookFactory.CreateGradeBookInstance(GradeBookTypeEnum.GradeBook);
             allGradebookRequest.AttendanceDate = attendanceDate;
             allGradebookRequest.StaffId = staffID;
-            gradeBookRequest = await gradeBookObject.AllGradebooks(allGradebookRequest, markingPeriodID);
-            return gradeBookRequest;
+            return await gradeBookObject.AllGradebooks(allGradebookRequest, markingPeriodID);
         }
 
         public string GetAttendanceStatus(string attendanceStatus, out bool isAttendanceFilled)
@@ -238,12 +236,9 @@ namespace Dralevik.GradeBook.Droid.GradeBook
 
         public async Task<List<AllStudentsPhotoResponse>> GetAllStudentsPhoto()
         {
-            List<AllStudentsPhotoResponse> response = null;
             AccountFactory accountFactory = AccountFactory.GetInstance;
             IAccount accountObject = accountFactory.CreateAccountInstance(AccountTypeEnum.Login);
-            response = await accountObject.GetAllStudentsPhoto();
-
-            return response;
+            return await accountObject.GetAllStudentsPhoto();
 
         }
     }
