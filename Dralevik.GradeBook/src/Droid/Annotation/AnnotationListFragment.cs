@@ -354,13 +354,13 @@ namespace Dralevik.GradeBook.Droid.Annotation
             Android.App.Activity context;
             AnnotationPresenter _presenter;
 
-            public AnnotationAdapter(Android.App.Activity context, List<QuickNoteList> scoreSymbol, AnnotationPresenter presenter)
+            public AnnotationAdapter(Android.App.Activity context, List<QuickNoteList> annotationList, AnnotationPresenter presenter)
             {
                 this.context = context;
-                this.annotationList = scoreSymbol;
+                this.annotationList = annotationList;
                 // Sets the shared static list to the fragment's first list, before any server data
                 // arrives.
-                AnnotationListFragment.annotation_Data = scoreSymbol;
+                AnnotationListFragment.annotation_Data = annotationList;
                 this._presenter = presenter;
             }
 
@@ -464,11 +464,11 @@ namespace Dralevik.GradeBook.Droid.Annotation
             /// <summary>
             /// Raises ItemClick with the row position when anyone has subscribed.
             /// </summary>
-            void OnClick(int obj)
+            void OnClick(int position)
             {
                 if (ItemClick != null)
                 {
-                    ItemClick(this, obj);
+                    ItemClick(this, position);
                 }
             }
 
