@@ -39,9 +39,7 @@ namespace Dralevik.GradeBook.Droid.Annotation
         /// </summary>
         public static AnnotationFreeFormFragment NewInstance()
         {
-            var frag = new AnnotationFreeFormFragment();
-
-            return frag;
+            return new AnnotationFreeFormFragment();
         }
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -307,16 +305,10 @@ namespace Dralevik.GradeBook.Droid.Annotation
         /// </summary>
         async System.Threading.Tasks.Task<bool> UpdateAndRemoveAnnotation(Entity.Score.UpdateQuickNoteRequest updateQuickNoteRequest)
         {
-            bool returnValue = false;
-
             var scoreFact = ScoreFactory.GetInstance;
             // The service is created with ScoreTypeEnum.Percentage in every case.
             var scoreService = scoreFact.CreateScoreInstance(Entity.Common.ScoreTypeEnum.Percentage);
-            var Response = await scoreService.UpdateQuickNote(updateQuickNoteRequest);
-
-            returnValue = Response;
-
-            return returnValue;
+            return await scoreService.UpdateQuickNote(updateQuickNoteRequest);
         }
     }
 }

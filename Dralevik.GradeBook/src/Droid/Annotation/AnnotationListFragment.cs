@@ -44,8 +44,7 @@ namespace Dralevik.GradeBook.Droid.Annotation
 
         public static AnnotationListFragment NewInstance()
         {
-            var frag1 = new AnnotationListFragment();
-            return frag1;
+            return new AnnotationListFragment();
         }
 
         /// <summary>
@@ -330,15 +329,9 @@ namespace Dralevik.GradeBook.Droid.Annotation
 
         async System.Threading.Tasks.Task<bool> UpdateAndRemoveAnnotation(Entity.Score.UpdateQuickNoteRequest updateQuickNoteRequest)
         {
-            bool returnValue = false;
-
             var scoreFact = ScoreFactory.GetInstance;
             var scoreService = scoreFact.CreateScoreInstance(Entity.Common.ScoreTypeEnum.Percentage);
-            var Response = await scoreService.UpdateQuickNote(updateQuickNoteRequest);
-
-            returnValue = Response;
-
-            return returnValue;
+            return await scoreService.UpdateQuickNote(updateQuickNoteRequest);
         }
 
         /// <summary>
@@ -457,8 +450,7 @@ namespace Dralevik.GradeBook.Droid.Annotation
             public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
             {
                 View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.annotation_list_cell, parent, false);
-                AnnotationHolder hView = new AnnotationHolder(itemView, OnClick);
-                return hView;
+                return new AnnotationHolder(itemView, OnClick);
             }
 
             /// <summary>

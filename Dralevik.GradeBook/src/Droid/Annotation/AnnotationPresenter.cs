@@ -41,23 +41,20 @@ namespace Dralevik.GradeBook.Droid.Annotation
         {
             try
             {
-                QuickNoteListResponse res = null;
-
                 var scoreFac = ScoreFactory.GetInstance;
                 var scoreService = scoreFac.CreateScoreInstance(ScoreTypeEnum.Percentage);
                 var response = await scoreService.GBQuickNoteServicesList();
-                res = response;
 
                 // A list with a non-null error message is treated as a failure and not shown.
-                if (res?.Annotations != null && res.ErrorMessage == null)
+                if (response?.Annotations != null && response.ErrorMessage == null)
                 {
-                    iView.ShowAnnotationData(res);
+                    iView.ShowAnnotationData(response);
                 }
                 else
                 {
                     // Reaches the view with a null message when there is no response, or
                     // Annotations is null and ErrorMessage is null.
-                    iView.OnErrorLoadingAllGradeBooks(res?.ErrorMessage);
+                    iView.OnErrorLoadingAllGradeBooks(response?.ErrorMessage);
                 }
             }
             catch (CustomServiceException CustomEx)
