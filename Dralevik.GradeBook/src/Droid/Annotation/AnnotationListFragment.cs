@@ -44,8 +44,7 @@ namespace Dralevik.GradeBook.Droid.Annotation
 
         public static AnnotationListFragment NewInstance()
         {
-            var frag1 = new AnnotationListFragment();
-            return frag1;
+            return new AnnotationListFragment();
         }
 
         /// <summary>
@@ -330,15 +329,9 @@ namespace Dralevik.GradeBook.Droid.Annotation
 
         async System.Threading.Tasks.Task<bool> UpdateAndRemoveAnnotation(Entity.Score.UpdateQuickNoteRequest updateQuickNoteRequest)
         {
-            bool returnValue = false;
-
             var scoreFact = ScoreFactory.GetInstance;
             var scoreService = scoreFact.CreateScoreInstance(Entity.Common.ScoreTypeEnum.Percentage);
-            var Response = await scoreService.UpdateQuickNote(updateQuickNoteRequest);
-
-            returnValue = Response;
-
-            return returnValue;
+            return await scoreService.UpdateQuickNote(updateQuickNoteRequest);
         }
 
         /// <summary>
@@ -354,13 +347,13 @@ namespace Dralevik.GradeBook.Droid.Annotation
             Android.App.Activity context;
             AnnotationPresenter _presenter;
 
-            public AnnotationAdapter(Android.App.Activity context, List<QuickNoteList> scoreSymbol, AnnotationPresenter presenter)
+            public AnnotationAdapter(Android.App.Activity context, List<QuickNoteList> annotationList, AnnotationPresenter presenter)
             {
                 this.context = context;
-                this.annotationList = scoreSymbol;
+                this.annotationList = annotationList;
                 // Sets the shared static list to the fragment's first list, before any server data
                 // arrives.
-                AnnotationListFragment.annotation_Data = scoreSymbol;
+                AnnotationListFragment.annotation_Data = annotationList;
                 this._presenter = presenter;
             }
 
@@ -457,18 +450,17 @@ namespace Dralevik.GradeBook.Droid.Annotation
             public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
             {
                 View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.annotation_list_cell, parent, false);
-                AnnotationHolder hView = new AnnotationHolder(itemView, OnClick);
-                return hView;
+                return new AnnotationHolder(itemView, OnClick);
             }
 
             /// <summary>
             /// Raises ItemClick with the row position when anyone has subscribed.
             /// </summary>
-            void OnClick(int obj)
+            void OnClick(int position)
             {
                 if (ItemClick != null)
                 {
-                    ItemClick(this, obj);
+                    ItemClick(this, position);
                 }
             }
 

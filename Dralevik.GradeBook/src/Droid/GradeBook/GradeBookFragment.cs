@@ -55,8 +55,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
 
         public static GradeBookFragment NewInstance()
         {
-            var fragment = new GradeBookFragment();
-            return fragment;
+            return new GradeBookFragment();
         }
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -208,8 +207,8 @@ namespace Dralevik.GradeBook.Droid.GradeBook
                     Activity.Window.AddFlags(WindowManagerFlags.NotTouchable);
                 }
 
-                RecyclerView.LayoutManager staggerdGridLayoutManager = new LinearLayoutManager(Activity);
-                recyclerViewGradebook.SetLayoutManager(staggerdGridLayoutManager);
+                RecyclerView.LayoutManager layoutManager = new LinearLayoutManager(Activity);
+                recyclerViewGradebook.SetLayoutManager(layoutManager);
 
                 // The adapter receives the presenter, which routes row taps back to this
                 // fragment's On...Click methods.
@@ -352,7 +351,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
         /// The period name and id come from the last ShowAllGradeBooks or period switch. Before the
         /// first load they are null.
         /// </summary>
-        public void OnAllcolumnskClick(string gradebookName, int sectionId, int columnCount, string columnWeight)
+        public void OnAllColumnsClick(string gradebookName, int sectionId, int columnCount, string columnWeight)
         {
             try
             {
@@ -845,8 +844,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
                 View itemView = LayoutInflater.From(parent.Context).
                             Inflate(Resource.Layout.gradebook_list_row, parent, false);
 
-                GradeBookHolder vh = new GradeBookHolder(itemView);
-                return vh;
+                return new GradeBookHolder(itemView);
             }
 
             /// <summary>

@@ -123,20 +123,18 @@ namespace Dralevik.GradeBook.Droid.GradeBook
         /// </summary>
         public async Task<GradeBookDetailResponse> AllGradebooks(int staffID, string attendanceDate, int markingPeriodID = 0)
         {
-            GradeBookDetailResponse gradeBookRequest = null;
             AllGradebookRequest allGradebookRequest = new AllGradebookRequest();
             GradeBookFactory gradeBookFactory = GradeBookFactory.GetInstance;
             IGradeBook gradeBookObject = gradeBookFactory.CreateGradeBookInstance(GradeBookTypeEnum.GradeBook);
             allGradebookRequest.AttendanceDate = attendanceDate;
             allGradebookRequest.StaffId = staffID;
-            gradeBookRequest = await gradeBookObject.AllGradebooks(allGradebookRequest, markingPeriodID);
-            return gradeBookRequest;
+            return await gradeBookObject.AllGradebooks(allGradebookRequest, markingPeriodID);
         }
 
         public string GetAttendanceStatus(string attendanceStatus, out bool isAttendanceFilled)
         {
-            AttendanceFactory gradeBookFactory = AttendanceFactory.GetInstance;
-            IAttendance attendanceObject = gradeBookFactory.CreateAttendanceInstance(AttendanceTypeEnum.Attendace);
+            AttendanceFactory attendanceFactory = AttendanceFactory.GetInstance;
+            IAttendance attendanceObject = attendanceFactory.CreateAttendanceInstance(AttendanceTypeEnum.Attendace);
             return attendanceObject.GetAttendanceButtonText(attendanceStatus, out isAttendanceFilled);
         }
         #endregion
@@ -146,14 +144,14 @@ namespace Dralevik.GradeBook.Droid.GradeBook
             iView.OnGradeBookClick(gradebookName, assignmentId, sectionId, columnCount, columnWeight);
         }
 
-        public void ShowAllColumn(string gradebookName, int sectionId, int columnCount, string columnWeightt)
+        public void ShowAllColumn(string gradebookName, int sectionId, int columnCount, string columnWeight)
         {
-            iView.OnAllcolumnskClick(gradebookName, sectionId, columnCount, columnWeightt);
+            iView.OnAllColumnsClick(gradebookName, sectionId, columnCount, columnWeight);
         }
 
-        public void ShowAllGrades(string gradebookName, int sectionId, int columnCount, string columnWeightt, string sectiontype)
+        public void ShowAllGrades(string gradebookName, int sectionId, int columnCount, string columnWeight, string sectiontype)
         {
-            iView.OnAllGradesClick(gradebookName, sectionId, columnCount, columnWeightt, sectiontype);
+            iView.OnAllGradesClick(gradebookName, sectionId, columnCount, columnWeight, sectiontype);
         }
 
         public void AddColumn(int sortOrder, string gradebookName, int sectionId, string columnWeight, int position)
@@ -238,12 +236,9 @@ namespace Dralevik.GradeBook.Droid.GradeBook
 
         public async Task<List<AllStudentsPhotoResponse>> GetAllStudentsPhoto()
         {
-            List<AllStudentsPhotoResponse> response = null;
             AccountFactory accountFactory = AccountFactory.GetInstance;
             IAccount accountObject = accountFactory.CreateAccountInstance(AccountTypeEnum.Login);
-            response = await accountObject.GetAllStudentsPhoto();
-
-            return response;
+            return await accountObject.GetAllStudentsPhoto();
 
         }
     }
