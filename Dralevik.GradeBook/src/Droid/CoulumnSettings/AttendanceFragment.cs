@@ -41,8 +41,9 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
     public class AttendanceFragment : Android.Support.V4.App.Fragment, IAttendanceView
     {
         /// <summary>
-        /// Static so that PresenterMethod, called on a throwaway AttendanceFragment instance from
-        /// the date listener, can still reach the live presenter. It is set to null in OnDestroy.
+        /// Static so that LoadStudentAttendance, called on a throwaway AttendanceFragment instance
+        /// from the date listener, can still reach the live presenter. It is set to null in
+        /// OnDestroy.
         /// </summary>
         private static AttendancePresenter presenter;
 
@@ -240,8 +241,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                 {
                     withdrawn.Checked = false;
                 }
-                // 48 is the Android Gravity value CENTER_HORIZONTAL (1) | CENTER_VERTICAL (16) |
-                // CENTER (16+1)... rather, 48 is TOP, which places the date and day-name text at
+                // 48 is the Android Gravity value TOP, which places the date and day-name text at
                 // the top of each cell.
                 calendarView.Adapter.DateTextPosition = (48);
                 calendarView.Adapter.DayNameTextPosition = (48);
@@ -578,8 +578,8 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                     }
                 };
 
-                // Dismisses the code popup. attendanceCodePopup is created in SchoolListDialog, so
-                // it is null until the first list load has finished.
+                // Dismisses the code popup. attendanceCodePopup is created in
+                // CreateAttendanceCodePopup, so it is null until the first list load has finished.
                 backgroundDimLayout.Click += (a, c) =>
                 {
                     attendanceCodePopup.Dismiss();
@@ -686,7 +686,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
         /// on a new AttendanceFragment instance as long as it does not touch that instance's views.
         /// It uses the instance's Resources only when offline.
         /// </summary>
-        public void PresenterMethod(Android.Content.Context _context, int _currentGradebookId, string _formattedDateTime,bool _isWithdrawn)
+        public void LoadStudentAttendance(Android.Content.Context _context, int _currentGradebookId, string _formattedDateTime,bool _isWithdrawn)
         {
             try
             {
@@ -775,12 +775,12 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
             }
         }
         /// <summary>
-        /// Presenter callback with the loaded day. sumbitBtnText picks which of the submit,
+        /// Presenter callback with the loaded day. submitBtnText picks which of the submit,
         /// unsubmit and resubmit buttons is visible, compared without regard to case. An unknown
         /// value shows Submit when the list is present and Un-Submit when it is null. The code
         /// popup is rebuilt on every load.
         /// </summary>
-        public void StudentAttendanceDetails(StudentAttendanceInfoResponse response, string sumbitBtnText)
+        public void StudentAttendanceDetails(StudentAttendanceInfoResponse response, string submitBtnText)
         {
             try
             {
@@ -804,19 +804,19 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                         // used.
                         absentCountLabel.Text = absentCount.ToString() ?? "";
                         tardyCountLabel.Text = tardyCount.ToString() ?? "";
-                        if (string.Equals(sumbitBtnText, "Submit", StringComparison.CurrentCultureIgnoreCase))
+                        if (string.Equals(submitBtnText, "Submit", StringComparison.CurrentCultureIgnoreCase))
                         {
                             attendanceSubmitStatus.Visibility = ViewStates.Visible;
                             attendanceUnSubmitStatus.Visibility = ViewStates.Gone;
                             attendanceReSubmitStatus.Visibility = ViewStates.Gone;
                         }
-                        else if (string.Equals(sumbitBtnText, "Re-Submit", StringComparison.CurrentCultureIgnoreCase))
+                        else if (string.Equals(submitBtnText, "Re-Submit", StringComparison.CurrentCultureIgnoreCase))
                         {
                             attendanceSubmitStatus.Visibility = ViewStates.Gone;
                             attendanceUnSubmitStatus.Visibility = ViewStates.Gone;
                             attendanceReSubmitStatus.Visibility = ViewStates.Visible;
                         }
-                        else if (string.Equals(sumbitBtnText, "Un-Submit", StringComparison.CurrentCultureIgnoreCase))
+                        else if (string.Equals(submitBtnText, "Un-Submit", StringComparison.CurrentCultureIgnoreCase))
                         {
                             attendanceSubmitStatus.Visibility = ViewStates.Gone;
                             attendanceUnSubmitStatus.Visibility = ViewStates.Visible;
@@ -849,19 +849,19 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                         // empty studentAttendance.
                         studentAttendance = null;
                         withdrawnColorCode = null;
-                        if (string.Equals(sumbitBtnText, "Submit", StringComparison.CurrentCultureIgnoreCase))
+                        if (string.Equals(submitBtnText, "Submit", StringComparison.CurrentCultureIgnoreCase))
                         {
                             attendanceSubmitStatus.Visibility = ViewStates.Visible;
                             attendanceUnSubmitStatus.Visibility = ViewStates.Gone;
                             attendanceReSubmitStatus.Visibility = ViewStates.Gone;
                         }
-                        else if (string.Equals(sumbitBtnText, "Re-Submit", StringComparison.CurrentCultureIgnoreCase))
+                        else if (string.Equals(submitBtnText, "Re-Submit", StringComparison.CurrentCultureIgnoreCase))
                         {
                             attendanceSubmitStatus.Visibility = ViewStates.Gone;
                             attendanceUnSubmitStatus.Visibility = ViewStates.Gone;
                             attendanceReSubmitStatus.Visibility = ViewStates.Visible;
                         }
-                        else if (string.Equals(sumbitBtnText, "Un-Submit", StringComparison.CurrentCultureIgnoreCase))
+                        else if (string.Equals(submitBtnText, "Un-Submit", StringComparison.CurrentCultureIgnoreCase))
                         {
                             attendanceSubmitStatus.Visibility = ViewStates.Gone;
                             attendanceUnSubmitStatus.Visibility = ViewStates.Visible;
@@ -890,14 +890,14 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                     if (response.GbAttendanceCodesLst != null && response.GbAttendanceCodesLst.Count > 0)
                     {
                         attendanceCodes = response.GbAttendanceCodesLst;
-                        SchoolListDialog();
+                        CreateAttendanceCodePopup();
 
                     }
                     else
                     {
                         try
                         {
-                            SchoolListDialog();
+                            CreateAttendanceCodePopup();
                         }
                         catch (Exception e)
                         {
@@ -1016,12 +1016,12 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                     {
                         progressBar.Visibility = ViewStates.Visible;
                         attendanceActivity.Window.AddFlags(WindowManagerFlags.KeepScreenOn);
-                        // PresenterMethod on this new instance uses only static state, so the
+                        // LoadStudentAttendance on this new instance uses only static state, so the
                         // instance is never attached. When offline, its use of Resources would
                         // throw on the unattached instance, but this listener shows its own alert
                         // before reaching that path.
-                        var attendancePresenter = new AttendanceFragment();
-                        attendancePresenter.PresenterMethod(attendanceActivity.ApplicationContext, currentGradebookId, formattedDateTime, isWithdrawn);
+                        var attendanceFragment = new AttendanceFragment();
+                        attendanceFragment.LoadStudentAttendance(attendanceActivity.ApplicationContext, currentGradebookId, formattedDateTime, isWithdrawn);
                     }
                     else
                     {
@@ -1277,9 +1277,9 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                         // are ignored when it is inflated.
                         view = context.LayoutInflater.Inflate(Resource.Layout.attendance_codelist_row, null);
                     }
-                    var bookName = view.FindViewById<TextView>(Resource.Id.attendance_code);
-                    var bookDescription = view.FindViewById<TextView>(Resource.Id.attendance_code_desc);
-                    var bookIcon = view.FindViewById<ImageView>(Resource.Id.attendance_code_select);
+                    var codeLabel = view.FindViewById<TextView>(Resource.Id.attendance_code);
+                    var descriptionLabel = view.FindViewById<TextView>(Resource.Id.attendance_code_desc);
+                    var selectedIcon = view.FindViewById<ImageView>(Resource.Id.attendance_code_select);
 
 
                     try
@@ -1289,39 +1289,39 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                         // student rows show a missing code.
                         if (items[position].Attendancecode == null)
                         {
-                            bookName.Text = "\u2713";
-                            bookDescription.Text = items[position].AttendancecodeDescription;
+                            codeLabel.Text = "\u2713";
+                            descriptionLabel.Text = items[position].AttendancecodeDescription;
                             GradientDrawable shape = new GradientDrawable();
                             shape.SetColor(Android.Graphics.Color.ParseColor("#98E2B0"));
                             shape.SetCornerRadius(radius);
-                            bookName.Background = shape;
+                            codeLabel.Background = shape;
 
                         }
                         else if (items[position].Attendancecode.Length > 2)
                         {
-                            bookName.Text = items[position].Attendancecode;
-                            bookDescription.Text = items[position].AttendancecodeDescription;
+                            codeLabel.Text = items[position].Attendancecode;
+                            descriptionLabel.Text = items[position].AttendancecodeDescription;
                             GradientDrawable shape = new GradientDrawable();
                             shape.SetColor(Android.Graphics.Color.ParseColor(items[position].AttendanceColorCode));
                             shape.SetCornerRadius(radius);
-                            bookName.Background = shape;
+                            codeLabel.Background = shape;
                         }
                         else
                         {
-                            bookName.Text = items[position].Attendancecode;
-                            bookDescription.Text = items[position].AttendancecodeDescription;
+                            codeLabel.Text = items[position].Attendancecode;
+                            descriptionLabel.Text = items[position].AttendancecodeDescription;
                             GradientDrawable shape = new GradientDrawable();
                             shape.SetColor(Android.Graphics.Color.ParseColor(items[position].AttendanceColorCode));
                             shape.SetCornerRadius(radius);
-                            bookName.Background = shape;
+                            codeLabel.Background = shape;
                         }
                         if (items[position].Attendancecode == studentClickedCode)
                         {
-                            bookIcon.Visibility = ViewStates.Visible;
+                            selectedIcon.Visibility = ViewStates.Visible;
                         }
                         else
                         {
-                            bookIcon.Visibility = ViewStates.Gone;
+                            selectedIcon.Visibility = ViewStates.Gone;
                         }
                     }
                     catch (Exception e)
@@ -1342,7 +1342,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
         /// minus 50 px. Its inner panel is centred at 4/5 of the width; for example, a 1080 px
         /// screen gives an 864 px panel. Tapping outside the panel dismisses it.
         /// </summary>
-        public  void SchoolListDialog()
+        public  void CreateAttendanceCodePopup()
         {
             try
             {
@@ -1415,8 +1415,8 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                         attendanceCache.Add(studentAttendance[studentPosition].StudentID, oldAttendance);
 
                         // e.Position indexes attendanceCodes directly, so the popup list must be
-                        // built from the same list instance; SchoolListDialog binds its adapter to
-                        // attendanceCodes for this reason.
+                        // built from the same list instance; CreateAttendanceCodePopup binds its
+                        // adapter to attendanceCodes for this reason.
                         studentAttendance[studentPosition].AttCode = attendanceCodes[e.Position].Attendancecode;
                         studentAttendance[studentPosition].AttCodeDescription = attendanceCodes[e.Position].AttendancecodeDescription;
                         studentAttendance[studentPosition].AttCodeID = attendanceCodes[e.Position].AttendancecodeID;

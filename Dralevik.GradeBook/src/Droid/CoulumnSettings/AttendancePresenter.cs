@@ -135,10 +135,10 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                     // gets the message instead of the data.
                     if (studentAttendanceInfo.ErrorMessage == null)
                     {
-                        bool iSSubmitStatusEnabled;
+                        bool isSubmitStatusEnabled;
                         // The submit-enabled flag returned through out is not forwarded. The view
                         // only gets the button text derived from AttSubmitStatus.
-                        string buttonText = attendanceFacade.GetAttendanceButtonText(studentAttendanceInfo.AttSubmitStatus, out iSSubmitStatusEnabled);
+                        string buttonText = attendanceFacade.GetAttendanceButtonText(studentAttendanceInfo.AttSubmitStatus, out isSubmitStatusEnabled);
 
                         iView.StudentAttendanceDetails(studentAttendanceInfo, buttonText);
                     }

@@ -7,7 +7,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
         /// <summary>
         /// Also gets the submit button label chosen from the submit status.
         /// </summary>
-        void StudentAttendanceDetails(StudentAttendanceInfoResponse response, string sumbitBtnText);
+        void StudentAttendanceDetails(StudentAttendanceInfoResponse response, string submitBtnText);
         void OnErrorLoadingStudentsAttendance(string errorMsg);
         /// <summary>
         /// False means the attendance submission failed.
