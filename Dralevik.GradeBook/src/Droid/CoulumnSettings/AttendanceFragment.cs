@@ -102,8 +102,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
 
         public static AttendanceFragment NewInstance()
         {
-            var frag = new AttendanceFragment();
-            return frag;
+            return new AttendanceFragment();
         }
 
         /// <summary>
@@ -127,7 +126,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                 studentAttendance = new List<StudentAttendance>();
                 presenter = new AttendancePresenter(this);
                 gradeBookDBBL = new GradeBookDBBL();
-                bundle = ((Activity)Activity).Intent.Extras;
+                bundle = Activity.Intent.Extras;
                 if (bundle != null)
                 {
                     currentGradebookId = (bundle.GetInt("section_id"));
@@ -1193,8 +1192,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
                 try
                 {
                     itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.student_attendance_card, parent, false);
-                    AttendanceHolder vh = new AttendanceHolder(itemView);
-                    return vh;
+                    return new AttendanceHolder(itemView);
                 }
                 catch (Exception ex)
                 {
@@ -1477,8 +1475,7 @@ namespace Dralevik.GradeBook.Droid.CoulumnSettings
 
             try
             {
-                var result = await iAttendance.InsertOrUpdateStudentAttendance(request);
-                response = result;
+                response = await iAttendance.InsertOrUpdateStudentAttendance(request);
             }
             catch (Exception ex) when (!(ex is CustomServiceException))
             {
