@@ -202,8 +202,8 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
                     }
                 };
 
-                TextView other_gardes = mRootView.FindViewById<TextView>(Resource.Id.otherGrades);
-                other_gardes.Click += delegate (object s, EventArgs e)
+                TextView otherGrades = mRootView.FindViewById<TextView>(Resource.Id.otherGrades);
+                otherGrades.Click += delegate (object s, EventArgs e)
                 {
                     // Column grades are not opened here: the fragment returns Ok to its caller and
                     // finishes, and the flags set on ColumnDetailFragment tell that screen where
@@ -254,8 +254,8 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
                                     // Only the message text is fetched here, built for the flipped
                                     // public value; nothing is saved until the teacher confirms in
                                     // the dialog.
-                                    UpdateColumnProperty updateReponseMessage = iGradeBook.GetColumnSettingMessage(info.DefaultColumnSettings, gbHeaders.CountInAverage, !gbHeaders.PublicAssignment);
-                                    AlertPrivatePublicChange(updateReponseMessage);
+                                    UpdateColumnProperty settingMessage = iGradeBook.GetColumnSettingMessage(info.DefaultColumnSettings, gbHeaders.CountInAverage, !gbHeaders.PublicAssignment);
+                                    AlertPrivatePublicChange(settingMessage);
                                 }
                                 catch (CustomServiceException exc)
                                 {
@@ -288,17 +288,17 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
                         if (Utils.IsConnected(Activity))
                         {
                             ColumnDetail.ColumnDetailFragment.countInAverageClick = true;
-                            GBUpdateAssignmentHeaderModelRequest onLockClick = new GBUpdateAssignmentHeaderModelRequest();
-                            onLockClick.AssignmentId = gbHeaders.AssignmentID;
-                            onLockClick.PublicAssignment = gbHeaders.PublicAssignment;
-                            onLockClick.CountInAverage = gbHeaders.CountInAverage;
+                            GBUpdateAssignmentHeaderModelRequest lockRequest = new GBUpdateAssignmentHeaderModelRequest();
+                            lockRequest.AssignmentId = gbHeaders.AssignmentID;
+                            lockRequest.PublicAssignment = gbHeaders.PublicAssignment;
+                            lockRequest.CountInAverage = gbHeaders.CountInAverage;
                             // Sends the flipped lock with every other property unchanged;
                             // gbHeaders.ColumnLock is updated only when the presenter calls back
                             // LockColumn.
-                            onLockClick.ColumnLock = !gbHeaders.ColumnLock;
-                            onLockClick.ColumnWeight = Convert.ToDecimal(gbHeaders.AssignmentWeight);
+                            lockRequest.ColumnLock = !gbHeaders.ColumnLock;
+                            lockRequest.ColumnWeight = Convert.ToDecimal(gbHeaders.AssignmentWeight);
 
-                            gbUpdateTogglesPresenter.OnLockClick(Activity, Activity, !gbHeaders.ColumnLock, onLockClick);
+                            gbUpdateTogglesPresenter.OnLockClick(Activity, Activity, !gbHeaders.ColumnLock, lockRequest);
 
                         }
                         else
@@ -586,8 +586,7 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
             public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
             {
                 var view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.columninfo_layout, parent, false);
-                var item = new ColumnInfoHolder(view, OnClick);
-                return item;
+                return new ColumnInfoHolder(view, OnClick);
             }
 
             #region ColumnInfoHolder Class

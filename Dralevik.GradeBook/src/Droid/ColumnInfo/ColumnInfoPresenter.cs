@@ -13,8 +13,7 @@ using System;
 namespace Dralevik.GradeBook.Droid.ColumnInfo
 {
     /// <summary>
-    /// Holds the view for column-info actions; the type strings are not used in the code shown
-    /// here.
+    /// Holds the view for column-info actions; the type strings are not used.
     /// </summary>
     class ColumnInfoPresenter : IColumnInfoPresenter
     {

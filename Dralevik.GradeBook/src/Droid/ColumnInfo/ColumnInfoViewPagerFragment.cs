@@ -47,8 +47,7 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
         /// </summary>
         public static ColumnInfoViewPagerFragment NewInstance(int index, string columnInfoObject, int sectionId)
         {
-            ColumnInfoViewPagerFragment fragment = new ColumnInfoViewPagerFragment();
-            return fragment;
+            return new ColumnInfoViewPagerFragment();
         }
 
         public override void OnCreate(Bundle savedInstanceState)
