@@ -7,9 +7,9 @@ namespace Dralevik.GradeBook.Droid.Score
     interface IScorePresenter
     {
         /// <summary>
-        /// symbelCode is handed back through IScoreView.UpdateFinalScore after the save.
+        /// symbolCode is handed back through IScoreView.UpdateFinalScore after the save.
         /// </summary>
-        void UpdateScore(Context context, UpdateScoreRequest request, string symbelCode);
+        void UpdateScore(Context context, UpdateScoreRequest request, string symbolCode);
         void GetGBScoreGradeList(Activity _activity, Context context);
         void GetAnnotationList();
         void UpdateAnnotation(string code, int noteId, string note);
@@ -19,7 +19,7 @@ namespace Dralevik.GradeBook.Droid.Score
         /// <summary>
         /// Checks a typed score against possiblePoints and the grade symbol list before saving.
         /// </summary>
-        void EditScoreValidaton(UpdateScoreRequest request, string score,
+        void EditScoreValidation(UpdateScoreRequest request, string score,
             decimal possiblePoints, GradeSymbolResponse gradeList);
     }
 }

@@ -18,9 +18,9 @@ namespace Dralevik.GradeBook.Droid.Score
         void UpdateSpecialScoresToList(string specialScore);
         void ScoreValidationResponse(ScoreValidationResponse response);
         /// <summary>
-        /// responseBool reports whether the save succeeded; symbelCode is the code sent with the
+        /// isScoreUpdated reports whether the save succeeded; symbolCode is the code sent with the
         /// update.
         /// </summary>
-        void UpdateFinalScore(bool responseBool, string symbelCode);
+        void UpdateFinalScore(bool isScoreUpdated, string symbolCode);
     }
 }

@@ -61,7 +61,7 @@ namespace Dralevik.GradeBook.Droid.Score
         /// symbols. An accepted score or symbol is filled into the request, with the shown score as
         /// the previous one.
         /// </summary>
-        public void EditScoreValidaton(UpdateScoreRequest request, string score, decimal possiblePoints, GradeSymbolResponse gradeList)
+        public void EditScoreValidation(UpdateScoreRequest request, string score, decimal possiblePoints, GradeSymbolResponse gradeList)
         {
             try
             {
@@ -88,9 +88,9 @@ namespace Dralevik.GradeBook.Droid.Score
         }
 
         /// <summary>
-        /// Saves the request's score or symbol; symbelCode goes back to the view with the outcome.
+        /// Saves the request's score or symbol; symbolCode goes back to the view with the outcome.
         /// </summary>
-        public async void UpdateScore(Context context, UpdateScoreRequest request, string symbelCode)
+        public async void UpdateScore(Context context, UpdateScoreRequest request, string symbolCode)
         {
             try
             {
@@ -118,7 +118,7 @@ namespace Dralevik.GradeBook.Droid.Score
                     Constants.isColumnDataModified = true;
                     ColumnDetail.ColumnDetailFragment.countInAverageClick = true;
                 }
-                iView.UpdateFinalScore(updated, symbelCode);
+                iView.UpdateFinalScore(updated, symbolCode);
             }
             catch (CustomServiceException ex)
             {

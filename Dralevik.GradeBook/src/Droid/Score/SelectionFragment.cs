@@ -351,8 +351,7 @@ namespace Dralevik.GradeBook.Droid.Score
                             thisholder.indicator.SetImageResource(Resource.Drawable.ic_down);
                             // A collapse starts from the current laid-out height. A body that was
                             // never shown has height 0, so the animation does nothing.
-                            int finalHeight = thisholder.body.Height;
-                            ValueAnimator mAnimator = slideAnimator(finalHeight, 0, thisholder.body);
+                            ValueAnimator mAnimator = slideAnimator(thisholder.body.Height, 0, thisholder.body);
 
                             mAnimator.Start();
                             // The body is hidden only after the height reaches 0, so the shrink
@@ -466,8 +465,7 @@ namespace Dralevik.GradeBook.Droid.Score
                             Inflate(Resource.Layout.selection_single_item, parent, false);
 
 
-                SelctionHolder vh = new SelctionHolder(itemView);
-                return vh;
+                return new SelctionHolder(itemView);
             }
 
             /// <summary>
@@ -550,17 +548,17 @@ namespace Dralevik.GradeBook.Droid.Score
 
                     for (int i = 0; i < response.Annotations.Count; i++)
                     {
-                        var SSELM = new SingleSelectionExpandableListModel();
-                        SSELM.header = response.Annotations[i].Code;
-                        SSELM.name = response.Annotations[i].Note;
+                        var listItem = new SingleSelectionExpandableListModel();
+                        listItem.header = response.Annotations[i].Code;
+                        listItem.name = response.Annotations[i].Note;
                         // Annotations have no shortcut or value. Leaving them null hides those
                         // fields when a row is bound.
-                        SSELM.shortcut = null;
-                        SSELM.value = null;
-                        SSELM.isSelected = false;
-                        SSELM.isExpandable = true;
-                        SSELM.noteId = response.Annotations[i].NoteID;
-                        dataList.Add(SSELM);
+                        listItem.shortcut = null;
+                        listItem.value = null;
+                        listItem.isSelected = false;
+                        listItem.isExpandable = true;
+                        listItem.noteId = response.Annotations[i].NoteID;
+                        dataList.Add(listItem);
                     }
                     iView.LoadAnnotations(dataList);
                 }
@@ -599,17 +597,17 @@ namespace Dralevik.GradeBook.Droid.Score
 
                     for (int i = 0; i < response.AddScoreSymbols.Count; i++)
                     {
-                        var SSELM = new SingleSelectionExpandableListModel();
-                        SSELM.header = response.AddScoreSymbols[i].SymbolCode;
-                        SSELM.name = response.AddScoreSymbols[i].SymbolName;
-                        SSELM.shortcut = response.AddScoreSymbols[i].Shortcut;
-                        SSELM.value = response.AddScoreSymbols[i].Value;
-                        SSELM.isSelected = false;
-                        SSELM.isExpandable = true;
+                        var listItem = new SingleSelectionExpandableListModel();
+                        listItem.header = response.AddScoreSymbols[i].SymbolCode;
+                        listItem.name = response.AddScoreSymbols[i].SymbolName;
+                        listItem.shortcut = response.AddScoreSymbols[i].Shortcut;
+                        listItem.value = response.AddScoreSymbols[i].Value;
+                        listItem.isSelected = false;
+                        listItem.isExpandable = true;
                         // For special scores, noteId holds the symbol id, so the field serves both
                         // list types.
-                        SSELM.noteId = response.AddScoreSymbols[i].SymbolID;
-                        dataList.Add(SSELM);
+                        listItem.noteId = response.AddScoreSymbols[i].SymbolID;
+                        dataList.Add(listItem);
                     }
                     iView.LoadSpecialScores(dataList);
                 }

@@ -193,7 +193,7 @@ namespace Dralevik.GradeBook.Droid.Score
                         args.Handled = true;
                         // Validation starts before the text is normalised to a symbol code, so the
                         // request carries the text as typed.
-                        ScoreServieMethod();                         
+                        ValidateScoreEdit();                         
                         // Input matches a symbol by code, name or shortcut, ignoring case; on a
                         // match the box is rewritten to the symbol code, for example a typed
                         // shortcut becomes its code.
@@ -283,7 +283,7 @@ namespace Dralevik.GradeBook.Droid.Score
         /// Builds the update request only when the text differs from oldScore; when it is unchanged
         /// no validation runs and no request is sent.
         /// </summary>
-        private void ScoreServieMethod()
+        private void ValidateScoreEdit()
         {
             try
             {
@@ -299,7 +299,7 @@ namespace Dralevik.GradeBook.Droid.Score
                         StudentId = responseData[position].StudentID,
                         UserName = localDataSource.GetUserLastName() + ", " + localDataSource.GetUserFirstName()
                     };
-                    presenter.EditScoreValidaton(updateScoreRequest, studentScoreValue.Text, fullData.ScoreColumnDetails.PossiblePoints, gradeList);
+                    presenter.EditScoreValidation(updateScoreRequest, studentScoreValue.Text, fullData.ScoreColumnDetails.PossiblePoints, gradeList);
                 }
             }
             catch(Exception ex)
@@ -310,7 +310,7 @@ namespace Dralevik.GradeBook.Droid.Score
 
         private void LlScroll_Score_Click(object sender, EventArgs e)
         {
-            ScoreServieMethod();          
+            ValidateScoreEdit();          
         }
 
         /// <summary>
@@ -392,7 +392,7 @@ namespace Dralevik.GradeBook.Droid.Score
         /// Called after the save attempt; on failure the box reverts to oldScore so the screen
         /// matches the stored value.
         /// </summary>
-        public void UpdateFinalScore(bool isScoreUpdated, string symbelCode)
+        public void UpdateFinalScore(bool isScoreUpdated, string symbolCode)
         {
             try
             {
@@ -412,11 +412,11 @@ namespace Dralevik.GradeBook.Droid.Score
                 }
                 else if (isScoreUpdated)
                 {
-                    studentScoreValue.Text = symbelCode;
+                    studentScoreValue.Text = symbolCode;
                     decimal d;
                     // Numeric results are normalised through decimal and clear the symbol fields;
                     // anything else is stored as a symbol code and clears the manual grade.
-                    if (decimal.TryParse(symbelCode, out d))
+                    if (decimal.TryParse(symbolCode, out d))
                     {
                         studentScoreModel.ManualGrade = d.ToString();
                         studentScoreModel.SymbolCode = null;
@@ -425,11 +425,11 @@ namespace Dralevik.GradeBook.Droid.Score
                     }
                     else
                     {
-                        studentScoreModel.SymbolCode = symbelCode;
+                        studentScoreModel.SymbolCode = symbolCode;
                         studentScoreModel.ManualGrade = null;
                     }
 
-                    oldScore = symbelCode;
+                    oldScore = symbolCode;
                     ScoreViewPagerFragment.mViewPager.SetPagingEnabled(true);
                 }
             }
@@ -539,8 +539,8 @@ namespace Dralevik.GradeBook.Droid.Score
             base.OnActivityResult(requestCode, resultCode, data);
             try
             {
-                // -1 is the platform's result-OK value; cancelled selections are ignored.
-                if (resultCode == -1 && data.GetStringExtra("selection_type") != null)
+                // Cancelled selections are ignored.
+                if (resultCode == (int)Result.Ok && data.GetStringExtra("selection_type") != null)
                 {
                     string type = data.GetStringExtra("selection_type");
                     if (type.Equals("special_scores"))
