@@ -237,16 +237,16 @@ namespace Dralevik.GradeBook.Droid
         /// <summary>
         /// On click of an item in the list
         /// </summary>
-        /// <param name="studentPosition"></param>
-        public void OnStudentImageClick(int studentPosition)
+        /// <param name="studentId"></param>
+        public void OnStudentImageClick(int studentId)
         {
             try
             {
                 Intent intent = new Intent(Activity, typeof(DemographicsDetail.DemographicsDetailActivity));
                 // The whole last response is passed through the static field, not through the
-                // intent; only the chosen position travels as an extra.
+                // intent; only the chosen student's ID travels as an extra.
                 demographicsDeatilsData = JsonConvert.SerializeObject(response_demographics_Main);
-                intent.PutExtra("demoSelectedPosition", studentPosition);
+                intent.PutExtra("demoSelectedPosition", studentId);
                 StartActivity(intent);
             }
             catch (Exception ex)

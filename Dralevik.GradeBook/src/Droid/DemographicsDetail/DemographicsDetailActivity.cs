@@ -33,7 +33,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
     {
         DemographicsViewPagerFragment demographicsDetailViewPager;
         DemographicsDetailFragment detailFragment;
-        int demographicsSelectedPosition;
+        int selectedStudentId;
         string responseData;
         public int searchCount;
         Android.Support.V7.Widget.SearchView searchViewDemographicsDetails;
@@ -60,7 +60,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
                 searchCount = 1;
                 // "demoSelectedPosition" is required. If the extras are missing, this throws and
                 // the catch logs it before the fragment is added.
-                demographicsSelectedPosition = Intent.Extras.GetInt("demoSelectedPosition");
+                selectedStudentId = Intent.Extras.GetInt("demoSelectedPosition");
                 // The student list arrives as JSON in a static field of DemographicsFragment, not
                 // through the intent. It must be set before this activity opens.
                 responseData = DemographicsFragment.demographicsDeatilsData;
@@ -73,7 +73,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
                 detailFragment = (DemographicsDetailFragment)SupportFragmentManager.FindFragmentById(Resource.Id.demographicsContentFrame);
                 if (detailFragment == null)
                 {
-                    detailFragment = DemographicsDetailFragment.NewInstance(demographicsSelectedPosition);
+                    detailFragment = DemographicsDetailFragment.NewInstance(selectedStudentId);
 
                     Util.ActivityUtils.AddFragmentToActivity(SupportFragmentManager, detailFragment,
                             Resource.Id.demographicsContentFrame);
@@ -136,10 +136,10 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
                 Database.MatrixCursor cursor = new Database.MatrixCursor(SearchResultColumns);
                 foreach (StudentContacts stu in extra_response.StudentContacts)
                 {
-                    var stuRes = stu.StudentID.ToString();
+                    var studentId = stu.StudentID.ToString();
                     var name = stu.LastName+ " " + stu.FirstName;
 
-                    values = new Java.Lang.Object[] { stuRes, name };
+                    values = new Java.Lang.Object[] { studentId, name };
                     // An empty query lists every student. Otherwise the match is a
                     // case-insensitive substring of "Last First", with no character stripping,
                     // unlike the list screen.
@@ -185,9 +185,9 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
                     string id = cursor.GetString(cursor.GetColumnIndex("_id"));
                     if (detailFragment != null)
                     {
-                        int posStudent = 0;
-                        int.TryParse(id, out posStudent);
-                        studentContact = extra_response.StudentContacts.FirstOrDefault(x => x.StudentID == posStudent);
+                        int studentId = 0;
+                        int.TryParse(id, out studentId);
+                        studentContact = extra_response.StudentContacts.FirstOrDefault(x => x.StudentID == studentId);
                         detailFragment.LoadDetails(studentContact);
                         detailFragment.ResetViewPager(studentContact);
                     }

@@ -38,7 +38,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
         #region Private Variables
         private ViewPager mDemoViewPager;
 
-        private int studentPosition;
+        private int studentId;
 
 
         private DemoViewAdapter mDemoViewAdapter;
@@ -75,11 +75,11 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
         /// The int stored under "demographicsPosition" is later matched against StudentID, not used
         /// as a list index, so callers must pass the student's ID.
         /// </summary>
-        internal static DemographicsDetailFragment NewInstance(int demographicsSelectedPosition)
+        internal static DemographicsDetailFragment NewInstance(int studentId)
         {
             fragment = new DemographicsDetailFragment();
             Bundle bundle = new Bundle();
-            bundle.PutInt("demographicsPosition", demographicsSelectedPosition);
+            bundle.PutInt("demographicsPosition", studentId);
             fragment.Arguments = bundle;
             return fragment;
         }
@@ -90,7 +90,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
             {
                 view = inflater.Inflate(Resource.Layout.fragment_demographics_detail, container, false);
                 rl_HeadingUserData = view.FindViewById<Android.Widget.RelativeLayout>(Resource.Id.rl_HeadingUserData);
-                studentPosition = Arguments.GetInt("demographicsPosition");
+                studentId = Arguments.GetInt("demographicsPosition");
 
                 // Reads the raw JSON that DemographicsFragment left in its static field; this
                 // fragment parses it again rather than receiving objects.
@@ -109,7 +109,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
 
                 // Null when no entry has this StudentID; LoadDetails then throws inside its own
                 // try and logs, and the name, photo and tab order are left unset.
-                selectedStudentDetail = demographicsDetailData.FirstOrDefault(x => x.StudentID == studentPosition);
+                selectedStudentDetail = demographicsDetailData.FirstOrDefault(x => x.StudentID == studentId);
 
                 // The adapter keeps the same StudentContacts object that LoadDetails reorders
                 // next, so the tab order and titles reflect the reordering, because the tabs are
