@@ -301,10 +301,10 @@ namespace Dralevik.GradeBook.Droid
         /// <summary>
         /// Use to display call alert
         /// </summary>
-        /// <param name="mDemographicsModelAlbum"></param>
-        /// <param name="id"></param>
+        /// <param name="students"></param>
+        /// <param name="position"></param>
         /// <param name="itemHeight"></param>
-        public void CallAlert(List<StudentContacts> mDemographicsModelAlbum, int id, int itemHeight)
+        public void CallAlert(List<StudentContacts> students, int position, int itemHeight)
         {
 
             windowManager = this.Activity.GetSystemService(Context.WindowService).JavaCast<IWindowManager>(); ;
@@ -324,10 +324,10 @@ namespace Dralevik.GradeBook.Droid
             RelativeLayout relativeLayout1 = (RelativeLayout)popupView.FindViewById(Resource.Id.relativeLayout1);
             // Each alert row is taken as seven eighths of the list item height; for example, 80 px
             // gives 70 px.
-            var itemHeight1 = Convert.ToInt32((itemHeight*3.5)/4);
+            var rowHeight = Convert.ToInt32((itemHeight*3.5)/4);
             // Two extra rows are added for the title and close bar, so 3 alert fields at 70 px
             // give 350 px.
-            var itemHeightTotal = itemHeight1* (2+(mDemographicsModelAlbum[id].AlertFieldDetails.Count));
+            var itemHeightTotal = rowHeight* (2+(students[position].AlertFieldDetails.Count));
             // The popup height is capped at three quarters of the screen; above that cap, the
             // inner RecyclerView has to scroll.
             var screenHeight = displayMetrics.HeightPixels *3/4;
@@ -351,7 +351,7 @@ namespace Dralevik.GradeBook.Droid
             // The popup covers the whole screen and is focusable, so it takes every touch until it
             // is dismissed. The visible box is the centred relativeLayout1.
             alertCodePopup = new PopupWindow(popupView, displayMetrics.WidthPixels, displayMetrics.HeightPixels, true);
-            PopupStudentDetailsAdapter mAdapter = new PopupStudentDetailsAdapter(base.Activity, mDemographicsModelAlbum[id].AlertFieldDetails, presenter);
+            PopupStudentDetailsAdapter mAdapter = new PopupStudentDetailsAdapter(base.Activity, students[position].AlertFieldDetails, presenter);
             codelistView.SetAdapter(mAdapter);
             alertCodePopup.ShowAtLocation(popupView, GravityFlags.Center, 0, 0);
 

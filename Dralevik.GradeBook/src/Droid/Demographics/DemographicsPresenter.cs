@@ -111,11 +111,11 @@ namespace Dralevik.GradeBook.Droid.Demographics
 
         #region RestrictionAlert
         /// <summary>
-        /// Passes the rows, value and height straight to the view. Their meaning is decided there.
+        /// Passes the rows, the tapped row's position and the row height straight to the view.
         /// </summary>
-        public void OnAlertClick(List<StudentContacts> data, int value, int height)
+        public void OnAlertClick(List<StudentContacts> data, int position, int height)
         {
-            iView.CallAlert(data, value, height);
+            iView.CallAlert(data, position, height);
         }
         #endregion
 

@@ -11,9 +11,10 @@ namespace Dralevik.GradeBook.Droid.Demographics
         void OnErrorLoadingAllGradeBooks();
         void ShowDemographics(StudentContactDetailsResponse response_demographics);
         /// <summary>
-        /// value and height are used to size and place the contact list alert.
+        /// position picks the student whose alert fields are listed; height, the list row height,
+        /// sizes the popup.
         /// </summary>
-        void CallAlert(List<StudentContacts> data, int value, int height);
+        void CallAlert(List<StudentContacts> data, int position, int height);
 
 
     }
