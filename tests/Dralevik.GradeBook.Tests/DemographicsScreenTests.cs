@@ -46,7 +46,7 @@ namespace Dralevik.GradeBook.Tests
             return Enumerable.Range(0, tabs.TabCount).Select(i => tabs.GetTabAt(i).Text).ToArray();
         }
 
-        private static bool Banner(TestPhone phone) => phone.Host.Run(() => DemographicsDetailActivity.myLinear.Visibility == ViewStates.Visible);
+        private static bool Banner(TestPhone phone) => phone.Host.Run(() => DemographicsDetailActivity.snackBarLayout.Visibility == ViewStates.Visible);
 
         [Fact]
         public void StudentsRow_ListsTheSectionsStudents_WithPhotoAndIconsAsTheDataHas_RefreshReloads()

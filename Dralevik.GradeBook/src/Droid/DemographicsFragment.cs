@@ -47,7 +47,7 @@ namespace Dralevik.GradeBook.Droid
         /// Static so the detail activity can read the serialized response; only the JSON of the
         /// last list loaded is kept.
         /// </summary>
-        public static string demographicsDeatilsData;
+        public static string demographicsDetailsData;
         internal int gradebookID;
         private View view;
         private ProgressBar progressBar;
@@ -85,8 +85,7 @@ namespace Dralevik.GradeBook.Droid
 
         public static DemographicsFragment NewInstance()
         {
-            DemographicsFragment demographicsFragment = new DemographicsFragment();
-            return demographicsFragment;
+            return new DemographicsFragment();
         }
 
         /// <summary>
@@ -245,7 +244,7 @@ namespace Dralevik.GradeBook.Droid
                 Intent intent = new Intent(Activity, typeof(DemographicsDetail.DemographicsDetailActivity));
                 // The whole last response is passed through the static field, not through the
                 // intent; only the chosen student's ID travels as an extra.
-                demographicsDeatilsData = JsonConvert.SerializeObject(response_demographics_Main);
+                demographicsDetailsData = JsonConvert.SerializeObject(response_demographics_Main);
                 intent.PutExtra("demoSelectedPosition", studentId);
                 StartActivity(intent);
             }

@@ -268,9 +268,9 @@ namespace Dralevik.GradeBook.Droid
                 // height; with no visible rows GetChildAt returns null and the exception is
                 // logged.
                 View itemView = _mRecyclerView.GetChildAt(0);
-                int cellHight = itemView.Bottom - itemView.Top;
+                int cellHeight = itemView.Bottom - itemView.Top;
 
-                presenter.OnAlertClick(mDemographicsModelAlbum, position, cellHight);
+                presenter.OnAlertClick(mDemographicsModelAlbum, position, cellHeight);
 
             }
             catch (Exception Ex)

@@ -15,7 +15,7 @@ namespace Dralevik.GradeBook.Droid
         public ImageView alertImage { get; set; }
         public ImageView callImage { get; set; }
         public ImageView emailImage { get; set; }
-        public ImageView devider { get; set; }
+        public ImageView divider { get; set; }
 
 
         public StudentImageAdapterViewHolder(View itemView) : base(itemView)
@@ -25,8 +25,7 @@ namespace Dralevik.GradeBook.Droid
             alertImage = itemView.FindViewById<ImageView>(Resource.Id.alertImage);
             callImage = itemView.FindViewById<ImageView>(Resource.Id.callImage);
             emailImage = itemView.FindViewById<ImageView>(Resource.Id.emailImage);
-            // The property is named devider but binds the view with id divider.
-            devider = itemView.FindViewById<ImageView>(Resource.Id.divider);
+            divider = itemView.FindViewById<ImageView>(Resource.Id.divider);
 
         }
     }

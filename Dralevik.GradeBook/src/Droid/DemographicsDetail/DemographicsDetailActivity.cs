@@ -47,14 +47,14 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
         /// The field is static so that the nested receiver, which has no reference to the activity,
         /// can toggle the snackbar area. It holds the most recently created activity's view.
         /// </summary>
-        public static RelativeLayout myLinear;
+        public static RelativeLayout snackBarLayout;
         protected override void OnCreate(Bundle savedInstanceState)
         {
             try
             {
                 base.OnCreate(savedInstanceState);
                 SetContentView(Resource.Layout.demographics_detail_activity);
-                myLinear = FindViewById<RelativeLayout>(Resource.Id.snackBarLayout);
+                snackBarLayout = FindViewById<RelativeLayout>(Resource.Id.snackBarLayout);
                 receiver = new MySampleBroadcastReceiver();
                 frameLayout = FindViewById<FrameLayout>(Resource.Id.demographicsContentFrame);
                 searchCount = 1;
@@ -63,7 +63,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
                 selectedStudentId = Intent.Extras.GetInt("demoSelectedPosition");
                 // The student list arrives as JSON in a static field of DemographicsFragment, not
                 // through the intent. It must be set before this activity opens.
-                responseData = DemographicsFragment.demographicsDeatilsData;
+                responseData = DemographicsFragment.demographicsDetailsData;
                 Android.Support.V7.Widget.Toolbar toolbar = FindViewById<Android.Support.V7.Widget.Toolbar>(Resource.Id.toolbarDemographics);
                 SetSupportActionBar(toolbar);
                 SupportActionBar.SetDisplayHomeAsUpEnabled(true);
@@ -229,10 +229,10 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
 
                     if (msg == true)
                     {
-                        myLinear.Visibility = ViewStates.Visible;
+                        snackBarLayout.Visibility = ViewStates.Visible;
                     }
                     else
-                        myLinear.Visibility = ViewStates.Gone;
+                        snackBarLayout.Visibility = ViewStates.Gone;
                 }
                 catch (Exception)
                 {

@@ -94,7 +94,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
 
                 // Reads the raw JSON that DemographicsFragment left in its static field; this
                 // fragment parses it again rather than receiving objects.
-                responseData = DemographicsFragment.demographicsDeatilsData;
+                responseData = DemographicsFragment.demographicsDetailsData;
 
                 StudentContactDetailsResponse studentContactDetailsResponse = JsonConvert.DeserializeObject<StudentContactDetailsResponse>(responseData);
 
@@ -152,8 +152,8 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
                         byte[] buffer_img = selectedStudentDetail.Photo;
                         // A non-empty byte array that is not a valid image is caught here and
                         // logged, and the previous image stays in the view.
-                        Bitmap bitArray = BitmapFactory.DecodeByteArray(buffer_img, 0, buffer_img.Length);
-                        img_Student_DemoDetail.SetImageBitmap(bitArray);
+                        Bitmap bitmap = BitmapFactory.DecodeByteArray(buffer_img, 0, buffer_img.Length);
+                        img_Student_DemoDetail.SetImageBitmap(bitmap);
                     }
                     catch (Exception ex)
                     {

@@ -62,8 +62,7 @@ namespace Dralevik.GradeBook.Droid.DemographicsDetail
                 // The keys must match the ones written by NewInstance(string, int).
                 responseData = Arguments.GetString("demographicsResponse");
 
-                List<StudentDemographicDetails> deserializedProduct = JsonConvert.DeserializeObject<List<StudentDemographicDetails>>(responseData);
-                extra_response = deserializedProduct;
+                extra_response = JsonConvert.DeserializeObject<List<StudentDemographicDetails>>(responseData);
 
                 studentPosition = Arguments.GetInt("demographicsPosition");
                 mRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.recyclerViewForMarks_details);
