@@ -9,7 +9,7 @@ namespace Dralevik.GradeBook.Utility.DataAccess
 {
     public class GradeBookDAL
     {
-        private const string GardeBookDbName = "GradeBook.sqlite";
+        private const string GradeBookDbName = "GradeBook.sqlite";
         private const string SelectAllSchoolInfoQuery = "select * from SchoolInfo";
         private const string SelectAllMarkingPeriodQuery = "select * from MarkingPeriod";
         private const string SelectAllStaffPhotoQuery = "select * from StaffPhoto";
@@ -57,10 +57,8 @@ namespace Dralevik.GradeBook.Utility.DataAccess
         {
             get
             {
-                string dbPath = "";
-                string filename = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-                dbPath = System.IO.Path.Combine(filename, GardeBookDbName);
-                return dbPath;
+                string folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+                return System.IO.Path.Combine(folder, GradeBookDbName);
             }
         }
 
@@ -187,11 +185,10 @@ namespace Dralevik.GradeBook.Utility.DataAccess
         public StaffPhotoTable GetStaffPhoto(int staffId)
         {
             List<StaffPhotoTable> staffPhotoTables = GetAllStaffPhoto();
-            StaffPhotoTable schoolPhoto = staffPhotoTables.Find(x =>
+            return staffPhotoTables.Find(x =>
             {
                 return x.StaffId == staffId;
             });
-            return schoolPhoto;
         }
 
         /// <summary>

@@ -188,7 +188,7 @@ namespace Dralevik.GradeBook.Utility.DataAccess
 		/// non-empty table adds a second set, so it is only reached through the empty check in
 		/// GetColumnViewStatistics.
 		/// </summary>
-		public void InsertDefaultColumnViewStaisticsData()
+		public void InsertDefaultColumnViewStatisticsData()
         {
 			var columnStatisticsDBList = new List<ColumnStatisticsTable>();
 			columnStatisticsDBList.Add(new ColumnStatisticsTable { StatisticsName = "Mean", IsEnabled = false });
@@ -230,7 +230,7 @@ namespace Dralevik.GradeBook.Utility.DataAccess
 			// An empty or missing table is seeded with the eleven default statistics, all
 			// disabled, before reading. So a first read after logout or a fresh install always
 			// returns the defaults rather than an empty list.
-			if (gradeBookDAL.GetColumnViewStatistics() == null || gradeBookDAL.GetColumnViewStatistics().Count==0) InsertDefaultColumnViewStaisticsData();
+			if (gradeBookDAL.GetColumnViewStatistics() == null || gradeBookDAL.GetColumnViewStatistics().Count==0) InsertDefaultColumnViewStatisticsData();
 			var columnStatisticsList = gradeBookDAL.GetColumnViewStatistics();
 
 			var result = columnStatisticsList.Select(x => new ColumnStatisticsDB
