@@ -22,9 +22,9 @@ namespace Dralevik.GradeBook.Core
         /// Result of making a column public (columnStatus true) or private. The column keeps its
         /// count-in-average unless the school settings lock it, then the school default applies.
         /// </summary>
-        public UpdateColumnProperty GetColumnSettingMessage(ColumnSpecification columnSepc, bool countInAverage, bool columnStatus)
+        public UpdateColumnProperty GetColumnSettingMessage(ColumnSpecification columnSpec, bool countInAverage, bool columnStatus)
         {
-            bool counts = columnSepc.CountInAverageIsEnabled ? countInAverage : columnSepc.CountInAverage;
+            bool counts = columnSpec.CountInAverageIsEnabled ? countInAverage : columnSpec.CountInAverage;
             string message = columnStatus
                 ? (counts ? "This column will be shared on the PlusPortals and will count in the students' averages."
                           : "This column will be shared on the PlusPortals yet will not count in the students' averages.")

@@ -45,7 +45,7 @@ namespace Dralevik.GradeBook.Utility.Contracts
         /// Builds the column property message from the settings and two flags without a server
         /// call.
         /// </summary>
-        UpdateColumnProperty GetColumnSettingMessage(ColumnSpecification columnSepc, bool countInAverage, bool columnStatus);
+        UpdateColumnProperty GetColumnSettingMessage(ColumnSpecification columnSpec, bool countInAverage, bool columnStatus);
 
         Task<StudentAveragesAndGradesResponse> GetStudentAveragesAndGrades(int sectionID, int markingPeriodID);
         /// <summary>

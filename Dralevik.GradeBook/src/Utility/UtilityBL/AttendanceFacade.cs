@@ -41,7 +41,7 @@ namespace Dralevik.GradeBook.Utility.UtilityBL
                 {
                     // The seeded default has null IDs and an empty code, and only the description
                     // "PRESENT" identifies it.
-                    GBAttendanceCodeListResponse gbAttendanceCodeListResponse1 = new GBAttendanceCodeListResponse()
+                    GBAttendanceCodeListResponse presentCode = new GBAttendanceCodeListResponse()
                     {
                         APAttendancecodeID = null,
                         Attendancecode = "",
@@ -49,7 +49,7 @@ namespace Dralevik.GradeBook.Utility.UtilityBL
                         AttendancecodeID = null
 
                     };
-                    gbAttendanceCodeListResponse.Add(gbAttendanceCodeListResponse1);
+                    gbAttendanceCodeListResponse.Add(presentCode);
                     // The seed is persisted, so later calls find a non-empty list and return the
                     // stored codes instead of seeding again.
                     gradeBookDBBL.InsertAttendanceCode(gbAttendanceCodeListResponse);
@@ -103,15 +103,13 @@ namespace Dralevik.GradeBook.Utility.UtilityBL
         public async Task<SubmitAttendanceCodeResponse> InsertOrUpdateStudentAttendance(InsertOrUpdateStudentsAttendanceModelRequest insertOrUpdateStudentsAttendanceModelRequest)
         {
             AttendanceServiceProxy attendanceServiceProxy = new AttendanceServiceProxy();
-            SubmitAttendanceCodeResponse result1 = await attendanceServiceProxy.InsertOrUpdateStudentAttendance(insertOrUpdateStudentsAttendanceModelRequest);
-            return result1;
+            return await attendanceServiceProxy.InsertOrUpdateStudentAttendance(insertOrUpdateStudentsAttendanceModelRequest);
         }
 
         public async Task<bool> SubmitAttendanceStatus(SubmitAttendanceStatusModelRequest submitAttendanceStatusModelRequest)
         {
             AttendanceServiceProxy attendanceServiceProxy = new AttendanceServiceProxy();
-            bool result1 = await attendanceServiceProxy.SubmitAttendance(submitAttendanceStatusModelRequest);
-            return result1;
+            return await attendanceServiceProxy.SubmitAttendance(submitAttendanceStatusModelRequest);
         }
 
         /// <summary>

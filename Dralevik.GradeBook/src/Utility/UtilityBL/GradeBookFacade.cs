@@ -222,10 +222,10 @@ namespace Dralevik.GradeBook.Utility.UtilityBL
         /// Runs locally with no service call; the wording of the message comes from
         /// Core.GradebookBL.
         /// </summary>
-        public UpdateColumnProperty GetColumnSettingMessage(ColumnSpecification columnSepc, bool countInAverage, bool columnStatus)
+        public UpdateColumnProperty GetColumnSettingMessage(ColumnSpecification columnSpec, bool countInAverage, bool columnStatus)
         {
             Core.GradebookBL gradeBookBl = new Core.GradebookBL();
-            return gradeBookBl.GetColumnSettingMessage(columnSepc, countInAverage, columnStatus);
+            return gradeBookBl.GetColumnSettingMessage(columnSpec, countInAverage, columnStatus);
         }
 
         public async Task<StudentAveragesAndGradesResponse> GetStudentAveragesAndGrades(int sectionID, int markingPeriodID)

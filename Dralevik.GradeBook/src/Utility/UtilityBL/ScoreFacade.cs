@@ -35,8 +35,7 @@ namespace Dralevik.GradeBook.Utility.UtilityBL
             if (gradeSymbolList == null || gradeSymbolList.Count == 0)
             {
                 scoreServiceProxy = new ScoreServiceProxy();
-                var result = await scoreServiceProxy.GetGBScoreSymbolList();
-                gradeSymbolResponse = result;
+                gradeSymbolResponse = await scoreServiceProxy.GetGBScoreSymbolList();
                 // Only a non-empty symbol list is stored, which keeps the local table empty and
                 // the next call going back to the service.
                 if (gradeSymbolResponse != null && gradeSymbolResponse.AddScoreSymbols != null && gradeSymbolResponse.AddScoreSymbols.Count != 0)
@@ -66,8 +65,7 @@ namespace Dralevik.GradeBook.Utility.UtilityBL
             if (quickNoteList == null || quickNoteList.Count == 0)
             {
                 scoreServiceProxy = new ScoreServiceProxy();
-                var result = await scoreServiceProxy.GBQuickNoteServicesList();
-                responseData = result;
+                responseData = await scoreServiceProxy.GBQuickNoteServicesList();
                 // Unlike the symbol path, the result is stored with no empty check; a null
                 // response is returned as it is.
                 if (responseData != null)
