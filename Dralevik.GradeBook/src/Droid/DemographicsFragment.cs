@@ -356,7 +356,7 @@ namespace Dralevik.GradeBook.Droid
 
             // A new popup view is inflated on each call, so this handler is never attached twice
             // to the same button.
-            txt_close.Click += delegate (object sender2, EventArgs e2)
+            txt_close.Click += delegate (object s, EventArgs args)
             {
                 alertCodePopup.Dismiss();
             };

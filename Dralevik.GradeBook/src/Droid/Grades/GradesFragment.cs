@@ -843,12 +843,12 @@ namespace Dralevik.GradeBook.Droid.Grades
 
                     alertCodePopup.ShowAtLocation(popupView, GravityFlags.Center, 0, 0);
 
-                    closeButton.Click += delegate (object sender2, EventArgs e2)
+                    closeButton.Click += delegate (object s, EventArgs args)
                     {
                         alertCodePopup.Dismiss();
                     };
 
-                    gradeText.TextChanged += (sender8, args3) =>
+                    gradeText.TextChanged += (s, args) =>
                     {
                         try
                         {
@@ -900,7 +900,7 @@ namespace Dralevik.GradeBook.Droid.Grades
                         }
                     };
 
-                    gradeText.FocusChange += (sender4, args) =>
+                    gradeText.FocusChange += (s, args) =>
                     {
                         try
                         {
@@ -927,11 +927,11 @@ namespace Dralevik.GradeBook.Droid.Grades
                         }
                     };
 
-                    gradeText.KeyPress += (sender7, e2) =>
+                    gradeText.KeyPress += (s, args) =>
                     {
                         try
                         {
-                            if (e2.KeyCode == Keycode.Search || e2.KeyCode == Keycode.Enter)
+                            if (args.KeyCode == Keycode.Search || args.KeyCode == Keycode.Enter)
                             {
                                 imm.HideSoftInputFromWindow(popupView.WindowToken, 0);
                                 {
@@ -939,8 +939,8 @@ namespace Dralevik.GradeBook.Droid.Grades
                                 }
                             }
                             // Back is left to the popup, which closes on it.
-                            e2.Handled = e2.KeyCode != Keycode.Back;
-                            if (e2.KeyCode == Keycode.Del && e2.Event.Action == KeyEventActions.Down)
+                            args.Handled = args.KeyCode != Keycode.Back;
+                            if (args.KeyCode == Keycode.Del && args.Event.Action == KeyEventActions.Down)
                             {
                                 // Delete is handled by hand, once a press (on its key-down): the
                                 // character before the cursor is removed, and then the filter runs
@@ -987,7 +987,7 @@ namespace Dralevik.GradeBook.Droid.Grades
                     // Tapping the asterisk restores the computed grade by sending AutoGrade with
                     // the flag set to false. The row is not changed before the answer, so an older
                     // snapshot of the student is dropped and OnErrorGradeDetails only alerts.
-                    overrideAsterix.Click += delegate (object sender5, EventArgs e5)
+                    overrideAsterix.Click += delegate (object s, EventArgs args)
                     {
                         try
                         {
@@ -1010,11 +1010,11 @@ namespace Dralevik.GradeBook.Droid.Grades
                         }
                     };
 
-                    numberGrade.CheckedChange += delegate (object sender3, Android.Widget.CompoundButton.CheckedChangeEventArgs e3)
+                    numberGrade.CheckedChange += delegate (object s, Android.Widget.CompoundButton.CheckedChangeEventArgs args)
                     {
                         try
                         {
-                            if (e3.IsChecked)
+                            if (args.IsChecked)
                             {
                                 GradesData = masterGrades;
                             }
