@@ -45,9 +45,9 @@ namespace Dralevik.GradeBook.ServiceAccess
             return PostAsync<HealthQuesResponse>(new { username });
         }
 
-        public Task<ErrorMessageModel> SaveHealthQuestionnaire(HealthQuesResponse quesResquest)
+        public Task<ErrorMessageModel> SaveHealthQuestionnaire(HealthQuesResponse quesRequest)
         {
-            return PostAsync<ErrorMessageModel>(quesResquest);
+            return PostAsync<ErrorMessageModel>(quesRequest);
         }
     }
 }

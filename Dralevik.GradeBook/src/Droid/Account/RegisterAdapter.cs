@@ -160,14 +160,14 @@ namespace Dralevik.GradeBook.Droid.Account
         public TextView SchoolName { get; set; }
         public CheckBox Schoolscheck { get; set; }
         public ImageView Schoolscheckimg { get; set; }
-        public ImageView devider { get; set; }
+        public ImageView divider { get; set; }
         public bool ClickHandlersSet { get; set; }
         public RegisterAdapterViewHolder(View itemView, Action<int> listener) : base(itemView)
         {
             SchoolName = itemView.FindViewById<TextView>(Resource.Id.tvSchoolListItem);
             Schoolscheck = itemView.FindViewById<CheckBox>(Resource.Id.Schoolscheck);
             Schoolscheckimg = itemView.FindViewById<ImageView>(Resource.Id.Schoolscheckimg);
-            devider = itemView.FindViewById<ImageView>(Resource.Id.devider);
+            divider = itemView.FindViewById<ImageView>(Resource.Id.devider);
         }
     }
 

@@ -66,7 +66,7 @@ namespace Dralevik.GradeBook.Droid.AllColumns
         public PopupWindow popupWindow;
         FloatingActionButton fab_scroll_up;
         InputMethodManager imm;
-        public static string standerdView;
+        public static string sectionType;
 
         public static AllColumnsFragment NewInstance()
         {
@@ -393,7 +393,7 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                 if (response != null)
                 {
                     this.response = response;
-                    standerdView = response.SectionType;
+                    sectionType = response.SectionType;
                     _mpLock = response.MPLockStatus;
                     // Headers and statistics are replaced only when both are present. The lock
                     // flag and section type are taken from any response that is not null.
@@ -701,7 +701,7 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                         // without the list being passed in again.
                         coloumnStatisticsList = gradeBookDBBL.GetColumnViewStatistics();
                         ColumnStatisticsDB currentSelection = coloumnStatisticsList.FirstOrDefault(x => x.isEnabled == true);
-                        if (standerdView != null && standerdView.Equals("Standard"))
+                        if (sectionType != null && sectionType.Equals("Standard"))
                         {
                             mViewHolder.mColumnsStatistics.Visibility = ViewStates.Gone;
                         }
@@ -788,7 +788,7 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                             // Standard gradebooks hide the points value. The label is made
                             // Invisible rather than Gone so it still takes its space in the
                             // layout.
-                            if (standerdView != null && standerdView.Equals("Standard"))
+                            if (sectionType != null && sectionType.Equals("Standard"))
                             {
                                 mViewHolder.mPossiblePoints.Visibility = ViewStates.Gone;
                                 mViewHolder.mPossiblePointsText.Visibility = ViewStates.Invisible;
@@ -815,7 +815,7 @@ namespace Dralevik.GradeBook.Droid.AllColumns
                         }
                         else
                         {
-                            if (standerdView != null && standerdView.Equals("Standard"))
+                            if (sectionType != null && sectionType.Equals("Standard"))
                             {
                                 mViewHolder.mPossiblePointsText.Visibility = ViewStates.Invisible;
                                 mViewHolder.mPossiblePoints.Visibility = ViewStates.Gone;

@@ -1428,7 +1428,7 @@ namespace Dralevik.GradeBook.Droid.ColumnDetail
             }
         }
 
-        public void MakeColumnPrivate(bool value)
+        public void MakeColumnPrivate(bool isPublic)
         {
             try
             {

@@ -648,25 +648,25 @@ namespace Dralevik.GradeBook.Droid.ColumnInfo
         /// depends on whether shared columns are enabled and on the marking-period lock; under that
         /// lock the private icons are always used.
         /// </summary>
-        public void MakeColumnPrivate(bool value)
+        public void MakeColumnPrivate(bool isPublic)
         {
             try
             {
-                gbHeaders.PublicAssignment = value;
+                gbHeaders.PublicAssignment = isPublic;
                 if (!marking_period_lock)
                 {
                     if (info.DefaultColumnSettings.SharedColumnIsEnabled)
                     {
-                        publicPrivate.SetImageResource(value ? Resource.Mipmap.makingitpublicpressed : Resource.Mipmap.makingitpublic);
+                        publicPrivate.SetImageResource(isPublic ? Resource.Mipmap.makingitpublicpressed : Resource.Mipmap.makingitpublic);
                     }
                     else
                     {
-                        publicPrivate.SetImageResource(value ? Resource.Mipmap.makingitprivatepressed : Resource.Mipmap.makeitprivate);
+                        publicPrivate.SetImageResource(isPublic ? Resource.Mipmap.makingitprivatepressed : Resource.Mipmap.makeitprivate);
                     }
                 }
                 else
                 {
-                    publicPrivate.SetImageResource(value ? Resource.Mipmap.makingitprivatepressed : Resource.Mipmap.makeitprivate);
+                    publicPrivate.SetImageResource(isPublic ? Resource.Mipmap.makingitprivatepressed : Resource.Mipmap.makeitprivate);
                 }
                 UpdateEditableLockUI();
             }

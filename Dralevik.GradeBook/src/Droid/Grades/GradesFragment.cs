@@ -81,7 +81,7 @@ namespace Dralevik.GradeBook.Droid.Grades
         /// Set elsewhere to ask for a reload on the next OnResume. It is only cleared after a
         /// reload has actually started, so an offline resume tries again next time.
         /// </summary>
-        public static bool markingPeroidChange;
+        public static bool markingPeriodChange;
 
         List<APGradeSymbols> masterGrades;
         private static bool markingperiodlock;
@@ -134,7 +134,7 @@ namespace Dralevik.GradeBook.Droid.Grades
             try
             {
                 base.OnResume();
-                if (markingPeroidChange)
+                if (markingPeriodChange)
                 {
                     if (presenter != null && Utils.IsConnected(Activity))
                     {
@@ -144,7 +144,7 @@ namespace Dralevik.GradeBook.Droid.Grades
                         // missing or non-numeric id makes Convert throw, and the catch only logs
                         // it.
                         presenter.GetAllColumns(Activity, Activity, extra_section_id, Convert.ToInt32(extra_marking_period_id));
-                        markingPeroidChange = false;
+                        markingPeriodChange = false;
                     }
                     else
                     {

@@ -88,14 +88,14 @@ namespace Dralevik.GradeBook.Droid.MarkingPeriodSubmission
                     // reload after a successful submit or un-submit.
                     iView.GetMPSubmitStatus(markingPeriodStatusResponse);
 
-                    Dralevik.GradeBook.Droid.Grades.GradesFragment.markingPeroidChange = true;
+                    Dralevik.GradeBook.Droid.Grades.GradesFragment.markingPeriodChange = true;
                     Dralevik.GradeBook.Droid.Util.Constants.isGBDataModified = true;
                     Dralevik.GradeBook.Droid.Util.Constants.isColumnDataModified = true;
                 }
                 else
                 {
                     iView.GetMPSubmitStatus(null);
-                    Dralevik.GradeBook.Droid.Grades.GradesFragment.markingPeroidChange = false;
+                    Dralevik.GradeBook.Droid.Grades.GradesFragment.markingPeriodChange = false;
                 }
             }
             catch (CustomServiceException e)

@@ -30,6 +30,6 @@ namespace Dralevik.GradeBook.Utility.Contracts
         Task<SchoolDetailResponse> SearchSchoolDetails(string username);
 
         Task<HealthQuesResponse> GetHealthQuestionnaire(string username);
-        Task<ErrorMessageModel> SaveHealthQuestionnaire(HealthQuesResponse quesResquest);
+        Task<ErrorMessageModel> SaveHealthQuestionnaire(HealthQuesResponse quesRequest);
     }
 }

@@ -119,10 +119,10 @@ namespace Dralevik.GradeBook.Utility.UtilityBL
             return quesresponse;
         }
 
-        public async Task<ErrorMessageModel> SaveHealthQuestionnaire(HealthQuesResponse quesResquest)
+        public async Task<ErrorMessageModel> SaveHealthQuestionnaire(HealthQuesResponse quesRequest)
         {
             AccountServiceProxy accountServiceProxy = new AccountServiceProxy();
-            ErrorMessageModel quesresponse = await accountServiceProxy.SaveHealthQuestionnaire(quesResquest);
+            ErrorMessageModel quesresponse = await accountServiceProxy.SaveHealthQuestionnaire(quesRequest);
             return quesresponse;
         }
     }

@@ -3,9 +3,9 @@ namespace Dralevik.GradeBook.Droid.Common.Presenter
     interface IGBUpdateAssignmentHeaderTogglesView
     {
         /// <summary>
-        /// true makes the column private.
+        /// isPublic is the column's new public state.
         /// </summary>
-        void MakeColumnPrivate(bool value);
+        void MakeColumnPrivate(bool isPublic);
 
         void LockColumn(bool value);
     }
