@@ -4,6 +4,7 @@ using Android.App;
 using Android.Content;
 using Dralevik.GradeBook.Entity;
 using Dralevik.GradeBook.Entity.Common;
+using Dralevik.GradeBook.Droid.Util;
 using Dralevik.GradeBook.Entity.GradeBook;
 using Dralevik.GradeBook.Utility.Factory;
 
@@ -81,7 +82,7 @@ namespace Dralevik.GradeBook.Droid
             catch (Exception ex)
             {
                 UIHelper.LogException(ex, context);
-                iView.ErrorOnChangingMarkingPeriod(new ErrorMessageModel { ErrorMessage = "Unable to reach server. Please try again after sometime." });
+                iView.ErrorOnChangingMarkingPeriod(new ErrorMessageModel { ErrorMessage = Constants.UnreachableMessage });
             }
         }
 

@@ -25,7 +25,6 @@ namespace Dralevik.GradeBook.Droid.GradeBook
     /// </summary>
     class GradeBookPresenter : IGradeBookPresenter
     {
-        private const string UnreachableMessage = "Unable to reach server. Please try again after sometime.";
         IGradeBookView iView;
         GradeBookDBBL gradeBookDBBL;
         LocalDataSource localDataSource;
@@ -101,7 +100,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
                 }
                 else
                 {
-                    iView.OnErrorLoadingAllGradeBooks(gradeBookData?.ErrorMessage ?? UnreachableMessage);
+                    iView.OnErrorLoadingAllGradeBooks(gradeBookData?.ErrorMessage ?? Constants.UnreachableMessage);
                 }
             }
             catch (CustomServiceException ex)
@@ -113,7 +112,7 @@ namespace Dralevik.GradeBook.Droid.GradeBook
             catch (Exception ex)
             {
                 UIHelper.LogException(ex, context);
-                iView.OnErrorLoadingAllGradeBooks(UnreachableMessage);
+                iView.OnErrorLoadingAllGradeBooks(Constants.UnreachableMessage);
             }
         }
 

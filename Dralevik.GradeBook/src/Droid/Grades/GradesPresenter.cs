@@ -2,6 +2,7 @@ using System;
 using Android.App;
 using Android.Content;
 using Dralevik.GradeBook.Droid.LocalData;
+using Dralevik.GradeBook.Droid.Util;
 using Dralevik.GradeBook.Entity;
 using Dralevik.GradeBook.Entity.Common;
 using Dralevik.GradeBook.Entity.GradeBook;
@@ -16,7 +17,6 @@ namespace Dralevik.GradeBook.Droid.Grades
     /// </summary>
     class GradesPresenter : IGradesPresenter
     {
-        private const string UnreachableMessage = "Unable to reach server. Please try again after sometime.";
         IGradesView iView;
         Activity activity;
 
@@ -27,7 +27,7 @@ namespace Dralevik.GradeBook.Droid.Grades
 
         public void ErrorToLoadAllColumns()
         {
-            iView.OnErrorLoadingAllColumns(UnreachableMessage);
+            iView.OnErrorLoadingAllColumns(Constants.UnreachableMessage);
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace Dralevik.GradeBook.Droid.Grades
                 }
                 else
                 {
-                    iView.OnErrorGradeDetails(context, result?.ErrorMessage ?? UnreachableMessage, studentId);
+                    iView.OnErrorGradeDetails(context, result?.ErrorMessage ?? Constants.UnreachableMessage, studentId);
                 }
             }
             catch (CustomServiceException ex)

@@ -23,6 +23,11 @@ namespace Dralevik.GradeBook.Droid.Util
         /// </summary>
         public static bool isStatisticsModified;
 
+        /// <summary>
+        /// Shown when the service gives no answer or cannot be reached.
+        /// </summary>
+        public const string UnreachableMessage = "Unable to reach server. Please try again after sometime.";
+
         public static readonly Color CommonGradeBookGreen = Color.ParseColor("#328B00");
     }
 }
